@@ -15,7 +15,6 @@ using Avalonia.Markup.Xaml.MarkupExtensions;
 using Avalonia.Media;
 using Avalonia.Media.Immutable;
 using Avalonia.Threading;
-using Daldevel.AvaloniaControls;
 using Daldevel.AvaloniaControls.Converters;
 using Avalonia.Styling;
 using Avalonia.Markup.Xaml;

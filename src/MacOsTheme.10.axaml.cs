@@ -19,11 +19,6 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
 
 internal partial class MacOsTheme : Styles
 {
-    public MacOsTheme()
-    {
-        InitializeComponent();
-    }
-
     /// <summary>
     /// Left inset of 4 and right inset of 0 keep inner-left content off the control edge while
     /// sitting flush with what follows.

@@ -16,20 +16,6 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
 
 internal partial class MacOsTheme : Styles
 {
-    /// <summary>
-    /// Throws KeyNotFoundException when the key is missing, rather than returning null, so a
-    /// missing resource fails while the template is being built.
-    /// </summary>
-    private object? FindStaticResource(string key)
-    {
-        if (TryGetResource(key, null, out var value))
-        {
-            return value;
-        }
-
-        throw new KeyNotFoundException($"Static resource '{key}' not found.");
-    }
-
     private static void BindTemplate(AvaloniaObject target, AvaloniaProperty property, TemplateBinding binding)
     {
         AvaloniaObjectExtensions.Bind(target, property, binding);

@@ -14,12 +14,10 @@ using Avalonia.Markup.Xaml.MarkupExtensions;
 using Avalonia.Media;
 using Avalonia.Metadata;
 using Avalonia.Styling;
-using Avalonia.Themes.Fluent;
 using Avalonia.Data.Converters;
 using Avalonia.LogicalTree;
 using Avalonia.Media.Immutable;
 
-using Daldevel.AvaloniaControls;
 using Daldevel.AvaloniaControls.Converters;
 
 #pragma warning disable CS9182 // Invalid value passed as parameter for 'CallerArgumentExpression' parameter.

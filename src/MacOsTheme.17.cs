@@ -15,20 +15,6 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
 
 internal partial class MacOsTheme : Styles
 {
-    /// <summary>
-    /// Looks in this style set first, then in the application. Returns null when neither has the
-    /// key. The value is read once, so later resource changes are not followed.
-    /// </summary>
-    private object? FindStaticResource(object key)
-    {
-        if (TryGetResource(key, null, out var value))
-        {
-            return value;
-        }
-
-        return Application.Current?.TryGetResource(key, null, out value) == true ? value : null;
-    }
-
     private Control BuildMenuFlyoutPresenterLayout(INameScope nameScope)
     {
         var layoutRoot = new Border { Name = "LayoutRoot" };

@@ -18,7 +18,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 {
     internal partial class MacOsTheme : global::Avalonia.Styling.Styles
     {
-        private class XamlClosure_41
+        private partial class XamlClosure_41
         {
             public static object Build_253(global::System.IServiceProvider p)
             {
@@ -129,9 +129,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             {
                 // Page buttons keep their full stretched area for clicks and repeat, but Opacity 0
                 // and a transparent fill hide them.
-                return new ControlTheme
+                return new ControlTheme(typeof(RepeatButton))
                 {
-                    TargetType = typeof(RepeatButton),
                     new Setter
                     {
                         Property = TemplatedControl.BackgroundProperty,

@@ -24,7 +24,7 @@ internal partial class MacOsTheme : Styles
         // so only this template applies.
         var ct = new ControlTheme(typeof(ToggleButton))
         {
-            BasedOn = this.FindResource("FluentTextBoxButton") as ControlTheme,
+            BasedOn = FindStaticResource("FluentTextBoxButton") as ControlTheme,
         };
         // The template is a lone ContentPresenter bound to Background, Content and Padding, so no
         // border or other chrome is drawn.

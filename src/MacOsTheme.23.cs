@@ -17,7 +17,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 {
     internal partial class MacOsTheme : Styles
     {
-        private class XamlClosure_41
+        private partial class XamlClosure_41
         {
             public static object Build_292(IServiceProvider serviceProvider)
             {

@@ -7,18 +7,6 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
 // ReSharper disable once UnusedType.Global
 internal partial class MacOsTheme: Styles
 {
-public override void Add(IStyle style)
-{
-// Fills the light and dark colour sets only once, on the first style added; later adds find them
-// present and leave them as they are.
-if (ThemeDictionaries.Count == 0)
-{
-ThemeDictionaries["Light"] = new macOS.Color.Light();
-ThemeDictionaries["Dark"] = new macOS.Color.Dark();
-}
-base.Add(style);
-}
-
 private static Border BuildAdornerLayerBorder()
 {
 var border = new Border();

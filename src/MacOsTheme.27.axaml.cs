@@ -13,7 +13,6 @@ using Avalonia.Markup.Xaml;
 using Avalonia.Media;
 using Avalonia.Media.Immutable;
 using Avalonia.Styling;
-using Daldevel.AvaloniaControls;
 
 namespace Daldevel.AvaloniaTheme.MacOS.Internal;
 

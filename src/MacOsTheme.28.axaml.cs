@@ -12,7 +12,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 {
     internal partial class MacOsTheme : Styles
     {
-        private static class ThemeBrushes
+        private static partial class ThemeBrushes
         {
             public static object CreateControlBorderAccentBrush(IServiceProvider serviceProvider)
             {

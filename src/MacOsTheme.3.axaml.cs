@@ -4,6 +4,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
     using global::Avalonia.Controls.Primitives;
     using global::Avalonia.Controls.Templates;
     using global::Avalonia.Data;
+    using global::Avalonia.Input;
     using global::Avalonia.Layout;
     using global::Avalonia.Markup.Xaml.MarkupExtensions;
     using global::Avalonia.Media;

@@ -10,19 +10,10 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
 internal partial class MacOsTheme : Styles
 {
     /// <summary>
-    /// Merges the styles declared in the paired markup into this instance; sp is passed through for
-    /// resource resolution during loading.
-    /// </summary>
-    public MacOsTheme(IServiceProvider? sp = null)
-    {
-        AvaloniaXamlLoader.Load(sp, this);
-    }
-
-    /// <summary>
     /// Brush factories called from the theme markup; each call returns a new brush instance, so no
     /// brush is shared between resources.
     /// </summary>
-    private static class ThemeBrushes
+    private static partial class ThemeBrushes
     {
         /// <summary>
         /// Tracks the "CalendarIconColor" resource, so the brush follows theme variant changes
@@ -132,15 +123,6 @@ internal partial class MacOsTheme : Styles
                 brush.Opacity = value;
             }
 
-            return brush;
-        }
-
-        private static SolidColorBrush CreateDynamicBrush(IServiceProvider sp, string colorKey)
-        {
-            var brush = new SolidColorBrush();
-            // The colour is bound rather than assigned, so later changes to the resource under
-            // colorKey still reach this brush.
-            brush.Bind(SolidColorBrush.ColorProperty, new DynamicResourceExtension(colorKey).ProvideValue(sp));
             return brush;
         }
     }

@@ -17,11 +17,6 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 {
     internal partial class MacOsTheme : Styles
     {
-        public MacOsTheme()
-        {
-            AvaloniaXamlLoader.Load(this);
-        }
-
         private static ControlTheme BuildComboBoxItemTheme()
         {
             var theme = new ControlTheme(typeof(ComboBoxItem));

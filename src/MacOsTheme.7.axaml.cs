@@ -15,10 +15,6 @@ using Avalonia.Platform;
 using Avalonia.Styling;
 using Avalonia.Threading;
 using Avalonia.Utilities;
-using Daldevel.AvaloniaControls;
-using Daldevel.AvaloniaControls.Buttons;
-using Daldevel.AvaloniaControls.Utils;
-using Ursa.Common;
 using Ursa.Controls;
 
 namespace Daldevel.AvaloniaTheme.MacOS.Internal;

@@ -21,7 +21,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
         /// Builds the TextBox theme on top of the theme already registered for TextBox, so only the
         /// setters and nested style added here change it.
         /// </summary>
-        private static ControlTheme BuildTextBoxTheme(IServiceProvider serviceProvider)
+        private static ControlTheme BuildDataGridCellTextBoxTheme(IServiceProvider serviceProvider)
         {
             var theme = new ControlTheme(typeof(TextBox))
             {

@@ -15,11 +15,6 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 {
     internal partial class MacOsTheme : Styles
     {
-        public MacOsTheme()
-        {
-            this.InitializeComponent();
-        }
-
         /// <summary>
         /// This builds the theme for the calendar's navigation buttons. Colours are dynamic
         /// resources, so they follow theme changes.

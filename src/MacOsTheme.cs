@@ -17,6 +17,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             // The XAML part of this class must be loaded before any resource lookups against it
             // can succeed.
             AvaloniaXamlLoader.Load(sp, this);
+            Resources.ThemeDictionaries[ThemeVariant.Light] = new macOS.Color.Light();
+            Resources.ThemeDictionaries[ThemeVariant.Dark] = new macOS.Color.Dark();
         }
 
         private ControlTheme CreateAutoCompleteBoxTheme()

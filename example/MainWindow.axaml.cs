@@ -1,0 +1,21 @@
+using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
+
+namespace Example;
+
+public partial class MainWindow : Window
+{
+    public record Person(string Name, int Age, bool Active);
+
+    public MainWindow()
+    {
+        AvaloniaXamlLoader.Load(this);
+        this.FindControl<DataGrid>("Grid")!.ItemsSource = new[]
+        {
+            new Person("Ada", 36, true),
+            new Person("Brian", 52, false),
+            new Person("Chloe", 24, true),
+            new Person("Dev", 41, false),
+        };
+    }
+}

@@ -1,0 +1,15 @@
+using Avalonia.Markup.Xaml;
+using Avalonia.Styling;
+
+namespace Daldevel.AvaloniaTheme.MacOS.Internal;
+
+/// <summary>
+/// The global (non-ControlTheme) styles of MacOsTheme.2.axaml, added after the base theme.
+/// </summary>
+internal class DaldevelMacOsThemeGlobalStyles : Styles
+{
+    public DaldevelMacOsThemeGlobalStyles()
+    {
+        AvaloniaXamlLoader.Load(this);
+    }
+}

@@ -1,9 +1,0 @@
-using Avalonia.Controls;
-using Avalonia.Markup.Xaml;
-using Avalonia.Styling;
-
-namespace Daldevel.AvaloniaTheme.MacOS.Internal;
-
-internal partial class MacOsTheme : Styles
-{
-}
