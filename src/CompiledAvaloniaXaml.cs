@@ -33,6 +33,9 @@ namespace CompiledAvaloniaXaml
             /// <summary>The property a markup extension is providing a value for, set only for that call.</summary>
             public object? ProvideTargetProperty;
 
+            /// <summary>The theme that builds with this context; when unset, the wrapped provider's root.</summary>
+            public object? RootObject;
+
             /// <summary>The root of the tree a Build_N method returns (a template's root control).</summary>
             public object? IntermediateRoot;
 
@@ -95,7 +98,7 @@ namespace CompiledAvaloniaXaml
             object IProvideValueTarget.TargetProperty => ProvideTargetProperty!;
 
             object IRootObjectProvider.RootObject =>
-                (_sp?.GetService(typeof(IRootObjectProvider)) as IRootObjectProvider)?.RootObject!;
+                RootObject ?? (_sp?.GetService(typeof(IRootObjectProvider)) as IRootObjectProvider)?.RootObject!;
             object IRootObjectProvider.IntermediateRootObject => IntermediateRoot!;
 
             public Uri BaseUri { get; set; }

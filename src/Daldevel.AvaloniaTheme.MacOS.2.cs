@@ -102,7 +102,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                         tabstripPanel[!global::Avalonia.Layout.Layoutable.MarginProperty] = new global::Avalonia.Data.Binding
                         {
                             Source = new global::Avalonia.Markup.Xaml.MarkupExtensions.StaticResourceExtension("InputControlsSpaceForFocusBorder").ProvideValue(provider),
-                            Converter = global::Daldevel.AvaloniaControls.Converters.VallaTo.ThicknessToSelectiveThicknessConverter,
+                            Converter = global::Daldevel.AvaloniaControls.Converters.DevoConverters.ThicknessToSelectiveThicknessConverter,
                             ConverterParameter = new global::Avalonia.Markup.Xaml.MarkupExtensions.StaticResourceExtension("TabControlSpaceForFocusFactors").ProvideValue(provider)
                         };
                         var __control = new global::Avalonia.Controls.Presenters.ItemsPresenter();

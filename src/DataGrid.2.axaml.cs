@@ -143,7 +143,7 @@ internal partial class MacOsTheme : Styles
         scrollBarsSeparator.Bind(Border.BorderThicknessProperty, new Binding
         {
             Source = dataGrid.FindResource("ScrollBarTrackBorderThickness"),
-            Converter = DalvimexConverters.ThicknessToSelectiveThicknessConverter,
+            Converter = DevoConverters.ThicknessToSelectiveThicknessConverter,
             ConverterParameter = dataGrid.FindResource("ScrollBarSeparatorBorderFactors"),
         });
 

@@ -93,7 +93,7 @@ internal partial class MacOsTheme : Styles
                 new Setter(ContentControl.VerticalContentAlignmentProperty, VerticalAlignment.Center),
                 new Setter(Visual.ClipToBoundsProperty, false),
                 new Setter(Control.FocusAdornerProperty, null),
-                new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<ToggleButton>(CreateExpanderToggleButtonTemplate)),
+                new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<ToggleButton>((_, scope) => BuildExpanderToggleButtonTemplate(scope))),
             },
             Children =
             {

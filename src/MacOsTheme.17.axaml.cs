@@ -19,14 +19,11 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             theme.Setters.Add(new Setter(Layoutable.MinHeightProperty, new DynamicResourceExtension("ScrollBarSize")));
 
             // Both templates must supply the Root panel, TrackBorder, and VerticalRoot or
-            // HorizontalRoot borders, or the selectors below match nothing.
+            // HorizontalRoot borders, or the selectors below match nothing. The horizontal one is
+            // the ScrollBar:horizontal style of MacOsTheme.2.axaml.
             Style vertical = new Style(x => x.Nesting().Class(":vertical"));
             vertical.Setters.Add(new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<ScrollBar>(BuildVerticalScrollBarTemplate)));
             theme.Children.Add(vertical);
-
-            Style horizontal = new Style(x => x.Nesting().Class(":horizontal"));
-            horizontal.Setters.Add(new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<ScrollBar>(BuildHorizontalScrollBarTemplate)));
-            theme.Children.Add(horizontal);
 
             Style pointerOverThumb = new Style(x => x.Nesting().Class(":pointerover").Template().OfType<Panel>().Name("Root").Descendant().OfType<Thumb>());
             pointerOverThumb.Setters.Add(new Setter(Visual.OpacityProperty, 1.0));

@@ -58,7 +58,7 @@ internal partial class MacOsTheme : Avalonia.Styling.Styles
             AvaloniaObjectExtensions.Bind(trackBorder, Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty));
             AvaloniaObjectExtensions.Bind(trackBorder, Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty)
             {
-                Converter = DalvimexConverters.ThicknessToSelectiveThicknessConverter,
+                Converter = DevoConverters.ThicknessToSelectiveThicknessConverter,
                 ConverterParameter = new StaticResourceExtension("ScrollBarTrackVerticalBorderFactors").ProvideValue(serviceProvider),
             });
             // The border starts fully transparent; any style that raises Opacity fades it in

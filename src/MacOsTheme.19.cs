@@ -213,10 +213,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                 ((StyleBase)controlTheme).Add(new Avalonia.Styling.Setter
                 {
                     Property = TemplatedControl.TemplateProperty,
-                    Value = new ControlTemplate
-                    {
-                        Content = Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((nint)(delegate*<System.IServiceProvider, object>)&Build_251, @tmp)
-                    }
+                    Value = new FuncControlTemplate(BuildMultiComboBoxItemTemplate)
                 });
                 ControlTheme item5 = controlTheme;
                 Style style = new Style();

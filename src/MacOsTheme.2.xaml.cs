@@ -33,7 +33,7 @@ internal partial class MacOsTheme : Styles
         theme.Setters.Add(new Setter(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center));
         theme.Setters.Add(new Setter(ContentControl.HorizontalContentAlignmentProperty, HorizontalAlignment.Left));
         theme.Setters.Add(new Setter(ContentControl.VerticalContentAlignmentProperty, VerticalAlignment.Center));
-        theme.Setters.Add(new Setter(Control.FocusAdornerProperty, new FuncTemplate<Control>(BuildToggleSwitchFocusAdorner)));
+        theme.Setters.Add(new Setter(Control.FocusAdornerProperty, new FuncTemplate<Control>(BuildAdornerLayerBorder)));
         // Only Canvas.Left is animated, so the knob slides horizontally over 200 ms, easing out.
         // Other knob changes apply at once.
         theme.Setters.Add(new Setter(ToggleSwitch.KnobTransitionsProperty, new Transitions

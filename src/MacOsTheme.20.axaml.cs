@@ -6,6 +6,7 @@ using Avalonia.Controls.Primitives;
 using Avalonia.Layout;
 using Avalonia.Markup.Xaml.MarkupExtensions;
 using Avalonia.Markup.Xaml.Templates;
+using Avalonia.Markup.Xaml.XamlIl.Runtime;
 using Avalonia.Media.Immutable;
 using Avalonia.Styling;
 
@@ -111,7 +112,7 @@ internal partial class MacOsTheme : Styles
             Property = TemplatedControl.TemplateProperty,
             Value = new ControlTemplate()
             {
-                Content = (Func<IServiceProvider, object>)BuildHorizontalTabItemTemplate,
+                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlClosure_41.Build_269, sp),
             },
         });
         Style topBottomFocusStyle = new Style();
@@ -221,7 +222,7 @@ internal partial class MacOsTheme : Styles
             Property = TemplatedControl.TemplateProperty,
             Value = new ControlTemplate()
             {
-                Content = (Func<IServiceProvider, object>)BuildVerticalTabItemTemplate,
+                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlClosure_41.Build_270, sp),
             },
         });
         Style sideFocusStyle = new Style();

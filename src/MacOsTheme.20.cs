@@ -129,34 +129,33 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             {
                 // Page buttons keep their full stretched area for clicks and repeat, but Opacity 0
                 // and a transparent fill hide them.
-                return new ControlTheme(typeof(RepeatButton))
+                var theme = new ControlTheme(typeof(RepeatButton));
+                theme.Add(new Setter
                 {
-                    new Setter
-                    {
-                        Property = TemplatedControl.BackgroundProperty,
-                        Value = new ImmutableSolidColorBrush(16777215u)
-                    },
-                    new Setter
-                    {
-                        Property = Layoutable.VerticalAlignmentProperty,
-                        Value = VerticalAlignment.Stretch
-                    },
-                    new Setter
-                    {
-                        Property = Layoutable.HorizontalAlignmentProperty,
-                        Value = HorizontalAlignment.Stretch
-                    },
-                    new Setter
-                    {
-                        Property = Visual.OpacityProperty,
-                        Value = 0d
-                    },
-                    new Setter
-                    {
-                        Property = TemplatedControl.TemplateProperty,
-                        Value = new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(Build_257, p) }
-                    }
-                };
+                    Property = TemplatedControl.BackgroundProperty,
+                    Value = new ImmutableSolidColorBrush(16777215u)
+                });
+                theme.Add(new Setter
+                {
+                    Property = Layoutable.VerticalAlignmentProperty,
+                    Value = VerticalAlignment.Stretch
+                });
+                theme.Add(new Setter
+                {
+                    Property = Layoutable.HorizontalAlignmentProperty,
+                    Value = HorizontalAlignment.Stretch
+                });
+                theme.Add(new Setter
+                {
+                    Property = Visual.OpacityProperty,
+                    Value = 0d
+                });
+                theme.Add(new Setter
+                {
+                    Property = TemplatedControl.TemplateProperty,
+                    Value = new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(Build_257, p) }
+                });
+                return theme;
             }
 
             public static object Build_257(global::System.IServiceProvider p)

@@ -7,6 +7,7 @@ using Avalonia.Data;
 using Avalonia.Layout;
 using Avalonia.Markup.Xaml.MarkupExtensions;
 using Avalonia.Markup.Xaml.Templates;
+using Avalonia.Markup.Xaml.XamlIl.Runtime;
 using Avalonia.Platform;
 using Avalonia.Styling;
 using Daldevel.AvaloniaControls.Converters;
@@ -71,7 +72,7 @@ internal partial class MacOsTheme : Styles
         theme.Setters.Add(new Setter(ScrollViewer.AllowAutoHideProperty, false));
         theme.Setters.Add(new Setter(TemplatedControl.TemplateProperty, new ControlTemplate
         {
-            Content = new Func<IServiceProvider, object>(Build_281)
+            Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlClosure_41.Build_281, serviceProvider)
         }));
 
         // Disabled text uses the low-emphasis brush, and the inner border's background changes as
@@ -107,7 +108,7 @@ internal partial class MacOsTheme : Styles
             .Not(y => y.OfType<TextBox>().Class(":empty")));
         revealPasswordStyle.Setters.Add(new Setter(TextBox.InnerRightContentProperty, new Template
         {
-            Content = new Func<IServiceProvider, object>(Build_282)
+            Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(TextBoxButtonTemplates.BuildPasswordRevealButton, serviceProvider)
         }));
         theme.Children.Add(revealPasswordStyle);
 
@@ -130,7 +131,7 @@ internal partial class MacOsTheme : Styles
             .Not(y => y.OfType<TextBox>().Class(":empty")));
         clearButtonStyle.Setters.Add(new Setter(TextBox.InnerRightContentProperty, new Template
         {
-            Content = new Func<IServiceProvider, object>(Build_283)
+            Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(TextBoxButtonTemplates.BuildClearButton, serviceProvider)
         }));
         theme.Children.Add(clearButtonStyle);
 

@@ -1,3 +1,5 @@
+using Avalonia.Styling;
+
 namespace Daldevel.AvaloniaTheme.MacOS.Internal;
 
 internal partial class MacOsTheme : global::Avalonia.Styling.Styles

@@ -3,6 +3,7 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
+using Avalonia.Controls.Templates;
 using Avalonia.Layout;
 using Avalonia.Markup.Xaml.MarkupExtensions;
 using Avalonia.Markup.Xaml.Templates;
@@ -43,11 +44,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 
                 // The template content is created through Build_296 for each TreeViewItem that
                 // applies this theme.
-                ControlTemplate template = new ControlTemplate
-                {
-                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)&Build_296, param),
-                };
-                theme.Add(new Setter(TemplatedControl.TemplateProperty, template));
+                theme.Add(new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<TreeViewItem>(ThemeResourceBuilders.BuildTreeViewItemTemplate)));
 
                 theme.Add(new Style(x => x.Nesting().Class(":disabled").Template().OfType<Border>().Name("PART_LayoutRoot"))
                 {

@@ -4,6 +4,7 @@ using Avalonia.Controls;
 using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Shapes;
+using Avalonia.Controls.Templates;
 using Avalonia.Data;
 using Avalonia.Layout;
 using Avalonia.Markup.Xaml.MarkupExtensions;
@@ -123,11 +124,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 theme.Add(new Setter(Control.FocusAdornerProperty, null));
                 theme.Add(new Setter(Visual.ClipToBoundsProperty, false));
 
-                var template = new ControlTemplate
-                {
-                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(Build_27, serviceProvider)
-                };
-                theme.Add(new Setter(TemplatedControl.TemplateProperty, template));
+                theme.Add(new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<MultiComboBox>(MultiComboBoxTemplate.Build)));
 
                 // Only while the selection is empty is the placeholder text made visible, which
                 // assumes the template hides it otherwise.

@@ -80,7 +80,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             theme.Setters.Add(new Setter(TemplatedControl.CornerRadiusProperty, new DynamicResourceExtension("ControlCornerRadius")));
             theme.Setters.Add(new Setter(TemplatedControl.PaddingProperty, new Thickness(2, 2, 2, 2)));
             theme.Setters.Add(new Setter(CalendarItem.DayTitleTemplateProperty, new FuncTemplate<Control>(CreateDayTitle)));
-            theme.Setters.Add(new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<CalendarItem>(BuildCalendarItemTemplate)));
+            theme.Setters.Add(new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<CalendarItem>(CalendarItemTemplate.Build)));
 
             // This fills the arrow polygons that are direct children of a pressed button in the
             // calendar item's template.

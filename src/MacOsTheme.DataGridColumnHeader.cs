@@ -163,7 +163,7 @@ internal partial class MacOsTheme
             Setters =
             {
                 new Setter(TemplatedControl.TemplateProperty,
-                    new FuncControlTemplate<DataGridColumnHeader>(BuildColumnHeaderThemeTemplate)),
+                    new FuncControlTemplate<DataGridColumnHeader>(BuildColumnHeaderTemplate)),
             },
         };
     }

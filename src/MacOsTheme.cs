@@ -6,6 +6,7 @@ using Avalonia.Controls.Templates;
 using Avalonia.Layout;
 using Avalonia.Markup.Xaml;
 using Avalonia.Markup.Xaml.MarkupExtensions;
+using Avalonia.Markup.Xaml.Styling;
 using Avalonia.Styling;
 
 namespace Daldevel.AvaloniaTheme.MacOS.Internal
@@ -19,6 +20,37 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             AvaloniaXamlLoader.Load(sp, this);
             Resources.ThemeDictionaries[ThemeVariant.Light] = new macOS.Color.Light();
             Resources.ThemeDictionaries[ThemeVariant.Dark] = new macOS.Color.Dark();
+            Resources.MergedDictionaries.Add(new ResourceInclude((Uri?)null)
+            {
+                Source = new Uri("avares://Daldevel.AvaloniaTheme.MacOS/Source/Themes/r3.14/Daldevel.AvaloniaTheme.MacOS/Controls/ToggleSwitch.axaml"),
+            });
+            // Values first: the control themes built after them read them.
+            RegisterValues();
+            RegisterControlThemes();
+        }
+
+        /// <summary>
+        /// Registers a Build_N root or a C# theme builder under its key. It is built at once, with
+        /// a XAML context rooted at this theme, so a lookup of its own key made while building it
+        /// (a BasedOn) still finds the theme it replaces.
+        /// </summary>
+        private void Register(IResourceDictionary dictionary, object key, Func<IServiceProvider, object> build)
+        {
+            dictionary[key] = build(CreateThemeContext());
+        }
+
+        private void Register(object key, Func<IServiceProvider, object> build) => Register(Resources, key, build);
+
+        /// <summary>
+        /// A context whose parents are this theme, then the application (Fluent's keys and themes).
+        /// </summary>
+        private CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> CreateThemeContext()
+        {
+            var context = CreateContext(null);
+            context.RootObject = this;
+            context.PushParent(Application.Current!);
+            context.PushParent(this);
+            return context;
         }
 
         private ControlTheme CreateAutoCompleteBoxTheme()

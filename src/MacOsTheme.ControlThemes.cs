@@ -1,0 +1,99 @@
+using Avalonia.Controls;
+using Avalonia.Controls.Primitives;
+using Avalonia.Controls.Embedding;
+using Avalonia.Controls.Templates;
+using Avalonia.Markup.Xaml.Templates;
+using Avalonia.Markup.Xaml.XamlIl.Runtime;
+using Avalonia.Styling;
+using Daldevel.AvaloniaControls.Controls;
+using Ursa.Controls;
+
+namespace Daldevel.AvaloniaTheme.MacOS.Internal;
+
+internal partial class MacOsTheme : Styles
+{
+    /// <summary>
+    /// Registers every control theme root under the key its consumers read. A theme that reads
+    /// another one (BasedOn, a nested Theme) comes after it.
+    /// </summary>
+    private void RegisterControlThemes()
+    {
+        // Buttons and toggles
+        Register(typeof(Button), XamlClosure_41.Build_3);
+        Register(typeof(RepeatButton), XamlClosure_41.Build_43);
+        Register("PopUpToggleButton", XamlClosure_41.Build_63);
+        Register(typeof(RadioButton), _ => Resources["RadioButtonDefaultTheme"]!);
+        Register(typeof(CheckBox), XamlClosure_41.Build_11);
+        Register(typeof(ToggleSwitch), _ => BuildToggleSwitchTheme());
+
+        // Text input
+        Register("FluentTextBoxToggleButton", _ => BuildTextBoxToggleButtonTheme());
+        Register(typeof(TextBox), BuildTextBoxTheme);
+        Register(typeof(AutoCompleteBox), _ => CreateAutoCompleteBoxTheme());
+        Register(typeof(ButtonSpinner), XamlClosure_41.Build_45);
+        Register(typeof(NumericUpDown), _ => NumericUpDownThemeBuilder.Build());
+
+        // Combo boxes
+        Register(typeof(ComboBox), XamlClosure_41.Build_65);
+        Register(typeof(ComboBoxItem), _ => BuildComboBoxItemTheme());
+        Register(typeof(EditableComboBox), _ => EditableComboBox.CreateBaseTheme());
+        Register(typeof(EditableComboBox), _ => CreateEditableComboBoxTheme());
+        Register(typeof(EditableComboBox.InnerComboBox), XamlClosure_41.Build_218);
+        Register(typeof(EditableComboBoxItem), _ => BuildEditableComboBoxItemTheme());
+        Register(typeof(ClosableTag), XamlClosure_41.Build_60);
+        Register(typeof(MultiComboBox), XamlClosure_41.Build_26);
+        Register(typeof(MultiComboBoxItem), XamlClosure_41.Build_250);
+        Register(typeof(MultiComboBoxSelectAllItem), BuildMultiComboBoxSelectAllItemTheme);
+
+        // Lists, trees, scrolling
+        Register(typeof(ListBox), sp => new ControlTheme(typeof(ListBox))
+        {
+            Setters = { new Setter(TemplatedControl.TemplateProperty, new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlClosure_41.Build_23, sp) }) },
+        });
+        Register(typeof(ListBoxItem), XamlClosure_41.Build_24);
+        Register("TreeViewItemLeftMarginConverter", XamlClosure_41.Build_292);
+        Register("FluentTreeViewExpandCollapseChevron", XamlClosure_41.Build_293);
+        Register(typeof(TreeViewItem), XamlClosure_41.Build_295);
+        Register("ScrollBarThumbTheme", XamlClosure_41.Build_254);
+        Register("ScrollBarPageButtonTheme", XamlClosure_41.Build_256);
+        Register(typeof(ScrollBar), _ => CreateScrollBarTheme());
+
+        // Calendar and dates
+        Register("FluentCalendarButton", _ => BuildCalendarNavigationButtonTheme());
+        Register(typeof(CalendarDayButton), XamlClosure_41.Build_9);
+        Register(typeof(CalendarItem), _ => BuildCalendarItemTheme());
+        Register(typeof(Calendar), _ => BuildCalendarTheme());
+        Register(typeof(CalendarDatePicker), BuildCalendarDatePickerTheme);
+
+        // DataGrid
+        Register("DataGridCellTextBoxTheme", BuildDataGridCellTextBoxTheme);
+        Register(typeof(DataGridCell), BuildDataGridCellTheme);
+        Register(typeof(DataGridRow), BuildDataGridRowTheme);
+        Register(typeof(DataGridColumnHeader), _ => CreateColumnHeaderTheme());
+        Register(typeof(DataGrid), _ => new ControlTheme(typeof(DataGrid))
+        {
+            BasedOn = (ControlTheme?)FindStaticResource(typeof(DataGrid)),
+            Setters = { new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<DataGrid>(BuildDataGridTemplate)) },
+        });
+
+        // Menus
+        Register("DaldevelMacOsMenuItemIconTheme", _ => CreateScaledContentControlTheme());
+        Register("DaldevelMacOsTopLevelMenuItemIconTheme", _ => CreateSmallIconTheme());
+        Register("DaldevelMacOsTopLevelMenuItem", _ => BuildMenuItemTheme());
+        Register(typeof(MenuItem), XamlClosure_41.Build_245);
+        Register(typeof(Menu), XamlClosure_41.Build_236);
+        Register(typeof(MenuFlyoutPresenter), XamlClosure_41.Build_238);
+        Register("HorizontalMenuFlyoutPresenter", _ => CreateHorizontalMenuFlyoutPresenterTheme());
+        Register(typeof(ContextMenu), XamlClosure_41.Build_15);
+
+        // Tabs, expander, window root
+        Register(typeof(TabItem), BuildTabItemTheme);
+        Register(typeof(TabControl), XamlClosure_41.Build_261);
+        Register("ExpanderToggleButtonTheme", _ => CreateExpanderToggleButtonTheme());
+        Register("ExpanderToggleButtonUpTheme", _ => CreateExpanderUpToggleButtonTheme());
+        Register("ExpanderToggleButtonDownTheme", _ => CreateExpanderDownToggleButtonTheme());
+        Register("ExpanderToggleButtonLeftTheme", _ => CreateExpanderLeftToggleButtonTheme());
+        Register(typeof(Expander), XamlClosure_41.Build_229);
+        Register(typeof(EmbeddableControlRoot), XamlClosure_41.Build_17);
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Controls.Primitives;
+using Avalonia.Markup.Xaml;
+using Avalonia.Styling;
+
+namespace Daldevel.AvaloniaTheme.MacOS.Internal;
+
+/// <summary>
+/// Joins the template builders to the names their callers use. A Build_N body is run with the
+/// template's name scope and the application's resources (this theme's and Fluent's) as parents.
+/// </summary>
+internal partial class MacOsTheme : Styles
+{
+    private static Control BuildTemplate(Func<IServiceProvider, object> build, INameScope scope)
+    {
+        var context = CreateContext(null);
+        context.AvaloniaNameScope = scope;
+        context.PushParent(Application.Current!);
+        return (Control)build(context);
+    }
+
+    private static Control BuildAutoCompleteBoxTemplate(AutoCompleteBox _, INameScope scope) => BuildTemplate(XamlClosure_41.Build_2, scope);
+
+    private static Control BuildCalendarDatePickerTemplate(CalendarDatePicker _, INameScope scope) => BuildTemplate(XamlClosure_41.Build_50, scope);
+
+    private static Control BuildMenuItemTemplate(MenuItem _, INameScope scope) => BuildTemplate(XamlClosure_41.Build_234, scope);
+
+    private static Control BuildMenuItemSeparatorTemplate(MenuItem _, INameScope scope) => BuildTemplate(XamlClosure_41.Build_235, scope);
+
+    private static Control BuildVerticalScrollBarTemplate(ScrollBar _, INameScope scope) => BuildTemplate(VerticalScrollBarTemplate.Build, scope);
+
+    private partial class XamlClosure_41
+    {
+        public static object Build_4(IServiceProvider serviceProvider)
+        {
+            var context = CreateContext(serviceProvider);
+            return ((MacOsTheme)((IRootObjectProvider)context).RootObject).BuildFocusableContentTemplate(null!, context.AvaloniaNameScope);
+        }
+
+        public static object Build_12(IServiceProvider serviceProvider) => BuildCheckBoxTemplate(serviceProvider, CreateContext(serviceProvider).AvaloniaNameScope);
+
+        public static object Build_230(IServiceProvider serviceProvider) => BuildExpanderTemplate(CreateContext(serviceProvider).AvaloniaNameScope);
+
+        public static object Build_239(IServiceProvider serviceProvider)
+        {
+            var context = CreateContext(serviceProvider);
+            return ((MacOsTheme)((IRootObjectProvider)context).RootObject).BuildMenuFlyoutPresenterLayout(context.AvaloniaNameScope);
+        }
+    }
+}
