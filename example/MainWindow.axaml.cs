@@ -1,5 +1,6 @@
 using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
+using Daldevel.AvaloniaControls.Controls;
 
 namespace Example;
 
@@ -10,6 +11,9 @@ public partial class MainWindow : Window
     public MainWindow()
     {
         AvaloniaXamlLoader.Load(this);
+        this.FindControl<AutoCompleteBox>("Fruit")!.ItemsSource = new[] { "Apple", "Apricot", "Banana", "Cherry" };
+        this.FindControl<EditableComboBox>("City")!.ItemsSource = new[] { "London", "Lisbon", "Paris" };
+        this.FindControl<MultiComboBox>("Numbers")!.ItemsSource = new[] { "One", "Two", "Three", "Four" };
         this.FindControl<DataGrid>("Grid")!.ItemsSource = new[]
         {
             new Person("Ada", 36, true),

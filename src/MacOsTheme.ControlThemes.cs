@@ -1,7 +1,9 @@
+using System;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Embedding;
 using Avalonia.Controls.Templates;
+using Avalonia.Markup.Xaml.Styling;
 using Avalonia.Markup.Xaml.Templates;
 using Avalonia.Markup.Xaml.XamlIl.Runtime;
 using Avalonia.Styling;
@@ -93,6 +95,10 @@ internal partial class MacOsTheme : Styles
         Register("ExpanderToggleButtonUpTheme", _ => CreateExpanderUpToggleButtonTheme());
         Register("ExpanderToggleButtonDownTheme", _ => CreateExpanderDownToggleButtonTheme());
         Register("ExpanderToggleButtonLeftTheme", _ => CreateExpanderLeftToggleButtonTheme());
+        Resources.MergedDictionaries.Add(new ResourceInclude(CreateThemeContext())
+        {
+            Source = new Uri("avares://Daldevel.AvaloniaTheme.MacOS/resources/dark/ControlThemes/ToggleButton.axaml"),
+        });
         Register(typeof(Expander), XamlClosure_41.Build_229);
         Register(typeof(EmbeddableControlRoot), XamlClosure_41.Build_17);
     }

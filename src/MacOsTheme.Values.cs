@@ -1,3 +1,5 @@
+using System;
+using Avalonia.Controls;
 using Avalonia.Styling;
 
 namespace Daldevel.AvaloniaTheme.MacOS.Internal;
@@ -10,5 +12,159 @@ internal partial class MacOsTheme : Styles
     /// </summary>
     private void RegisterValues()
     {
+        // Shared values first: several factories below look them up statically, with no theme
+        // variant, and a static lookup does not see the Light and Dark dictionaries.
+        Register("TransparentBrush", DeferredResources.CreateTransparentBrush);
+        Register("ForegroundHighBrush", DeferredResources.CreateStrongForegroundBrush);
+        Register("ForegroundMidBrush", DeferredValues.BuildSecondaryForegroundBrush);
+        Register("ForegroundMidLowBrush", DeferredValues.BuildTertiaryForegroundBrush);
+        Register("ForegroundLowBrush", DeferredResources.CreateMutedForegroundBrush);
+        Register("SimpleToggleSwitchContainerUnCheckedForeground", DeferredResources.CreateMutedForegroundBrush);
+        Register("ToggleSwitchPillForeground", DeferredResources.CreateNearForegroundBrush);
+        Register("SystemControlErrorTextForegroundBrush", DeferredResources.CreateErrorTextBrush);
+        Register("ControlBackgroundHighBrush", DeferredResources.CreateControlBackgroundHighBrush);
+        Register("ControlBackgroundRecessedBrush", DeferredResources.CreateForegroundOverlayBrush);
+        Register("ControlBackgroundAccentRaisedBrush", DeferredResources.CreateAccentBrush);
+        Register("ButtonBackgroundAccentRecessedBrush", DeferredResources.CreateAccentRecessedBackgroundBrush);
+        Register("ControlForegroundAccentHighBrush", DeferredResources.CreateAccentForegroundBrush);
+        Register("ControlForegroundAccentInactiveHighBrush", DeferredResources.CreateSecondaryStrongForegroundBrush);
+        Register("ControlBorderRaisedBrush", DeferredResources.CreateRaisedBorderBrush);
+        Register("TextBoxBorderBrush", DeferredResources.CreateRecessedBorderBrush);
+        Register("ButtonBorderAccentBrush", DeferredResources.CreateBorderAccentBrush);
+        Register("LayoutBorderMidBrush", DeferredResources.CreateBorderMidBrush);
+        Register("MenuFlyoutPresenterBorderBrush", DeferredResources.CreateBorderLowBrush);
+        Register("FocusBorderBrush", DeferredResources.CreateHalfAccentBrush);
+        Register("SimpleToggleSwitchContainerCheckedForeground", DeferredResources.CreateSoftAccentBrush);
+        Register("SortIconForegroundBrush", DeferredResources.CreateDefaultIconBrush);
+
+        Register("ControlBorderAccentBrush", ThemeBrushes.CreateControlBorderAccentBrush);
+        Register("TabControlBackgroundBrush", ThemeBrushes.CreateTabControlBackgroundBrush);
+        Register("PopupBackgroundBrush", ThemeBrushes.CreatePopupBackgroundBrush);
+        Register("MenuFlyoutPresenterBackground", ThemeBrushes.CreateAlternatePopupBackgroundBrush);
+        Register("TextBoxBackgroundBrush", ThemeBrushes.CreateTextBoxBackgroundBrush);
+        Register("TextBoxClearButtonBackgroundBrush", ThemeBrushes.CreateTextBoxClearButtonBackgroundBrush);
+        Register("TextBoxSelectionHighlightBrush", ThemeBrushes.CreateFaintSystemAccentBrush);
+        Register("LayoutBackgroundLowBrush", ThemeBrushes.CreateHalfBackgroundBrush);
+        Register("LayoutBackgroundHighBrush", ThemeBrushes.CreateFaintForegroundBrush);
+        Register("DataGridItemBackgroundSelected", ThemeBrushes.CreateAccentBrush);
+        Register("DataGridForegroundSelectedBrush", ThemeBrushes.CreateAccentForegroundBrush);
+        Register("ControlBackgroundAccentMidBrush", ThemeBrushes.CreateAlternateAccentBrush);
+        Register("TreeViewItemForegroundSelected", ThemeBrushes.CreateAlternateAccentForegroundBrush);
+        Register("ScrollBarTrackBrush", ThemeBrushes.CreateScrollBarTrackBrush);
+        Register("ScrollBarTrackBorderBrush", ThemeBrushes.CreateScrollBarTrackBorderBrush);
+        Register("ButtonSpinnerButtonPressedBrush", ThemeBrushes.CreateButtonSpinnerButtonPressedBrush);
+        Register("CalendarIconBrush", ThemeBrushes.CreateCalendarIconBrush);
+        Register("CalendarSelectedBackgroundBrush", ThemeBrushes.CreateCalendarSelectedBackgroundBrush);
+
+        // Fixed colours: the precise accent buttons and the toggle switch track.
+        Register("TempButtonAccentBackgroundPrecise", _ => ThemeBrushes.CreateAccentBrush());
+        Register("TempButtonAccentPressedBackgroundPrecise", _ => ThemeBrushes.CreatePressedAccentBrush());
+        Register("ToggleSwitchContainerCheckedDefaultBackground", _ => ThemeBrushes.CreateAccentBrush());
+        Register("ToggleSwitchContainerCheckedPointeroverBackground", _ => ThemeBrushes.CreateAccentBrushAlternate());
+        Register("ToggleSwitchContainerCheckedPressedBackground", _ => ThemeBrushes.CreatePressedAccentBrush());
+        Register("ToggleSwitchContainerCheckedDisabledBackground", _ => ThemeBrushes.CreateTranslucentAccentBrush());
+        Register("ToggleSwitchContainerUnCheckedDefaultBackground", _ => ThemeBrushes.CreateFaintDarkBrush());
+        Register("ToggleSwitchContainerUnCheckedPointeroverBackground", _ => ThemeBrushes.CreateFaintDarkBrushAlternate());
+        Register("ToggleSwitchContainerUnCheckedPressedBackground", _ => ThemeBrushes.CreateLightDarkBrush());
+        Register("ToggleSwitchContainerUnCheckedDisabledBackground", _ => ThemeBrushes.CreateFaintestDarkBrush());
+        Register("ToggleSwitchContainerUnCheckedDisabledBorderBrush", _ => ThemeBrushes.CreateMediumDarkBrush());
+
+        // Geometries, the font and the gradients of MacOSTheme.25.cs.
+        Register("ChevronPath", ThemeResourceBuilders.BuildChevronUpGeometry);
+        Register("CheckMarkPath", ThemeResourceBuilders.BuildCheckMarkGeometry);
+        Register("PasswordRevealPath", ThemeResourceBuilders.BuildEyeGeometry);
+        Register("PasswordHidePath", ThemeResourceBuilders.BuildEyeOffGeometry);
+        Register("XShapePath", ThemeResourceBuilders.BuildCloseGeometry);
+        Register("DefaultCloseIcon", ThemeResourceBuilders.BuildCloseGeometry);
+        Register("MacOsThemeFontFamily", ThemeResourceBuilders.BuildDefaultFontFamily);
+        Register("ControlBorderBrush", ThemeResourceBuilders.BuildControlBorderBrush);
+        Register("AccentButtonBackground", ThemeResourceBuilders.BuildAccentButtonBackgroundBrush);
+
+        // ClosableTag: the close glyph is the DefaultCloseIcon above.
+        Register("ClosableTagCloseIconGlyph", XamlClosure_41.Build_56);
+        Register("ClosableTagBorder", XamlClosure_41.Build_57);
+        Register("ClosableTagBackground", XamlClosure_41.Build_58);
+        Register("ClosableTagForeground", XamlClosure_41.Build_59);
+
+        // DataGrid values, in the order of Build_187-197.
+        Register("DataGridRowGroupHeaderIconClosedPath", XamlClosure_41.Build_187);
+        Register("DataGridRowGroupHeaderIconOpenedPath", XamlClosure_41.Build_188);
+        Register("DataGridRowBackgroundBrush", XamlClosure_41.Build_189);
+        Register("DataGridRowSelectedBackgroundOpacity", XamlClosure_41.Build_190);
+        Register("DataGridRowSelectedHoveredBackgroundOpacity", XamlClosure_41.Build_191);
+        Register("DataGridRowSelectedUnfocusedBackgroundOpacity", XamlClosure_41.Build_192);
+        Register("DataGridRowSelectedHoveredUnfocusedBackgroundOpacity", XamlClosure_41.Build_193);
+        Register("DataGridCellBackgroundBrush", XamlClosure_41.Build_194);
+        Register("DataGridCurrencyVisualPrimaryBrush", XamlClosure_41.Build_195);
+        Register("DataGridFillerColumnGridLinesBrush", XamlClosure_41.Build_196);
+        Register("DataGridCellTextBlockTheme", XamlClosure_41.Build_197);
+
+        Register("KeyGestureConverter", _ => CreatePlatformKeyGestureConverter());
+
+        RegisterVariantValues();
+    }
+
+    /// <summary>
+    /// The Light set (Build_155-186) and the Dark set (CreateSharedBrushFactories) go by position:
+    /// Light entry i pairs with Dark entry i + 2. The dark set reads its static keys through this
+    /// theme with no variant, so these come after the shared values. Keys whose values the two
+    /// sets do not hold are in macOS/Color/Light.axaml and Dark.axaml.
+    /// </summary>
+    private void RegisterVariantValues()
+    {
+        var light = (IResourceDictionary)Resources.ThemeDictionaries[ThemeVariant.Light];
+        var dark = (IResourceDictionary)Resources.ThemeDictionaries[ThemeVariant.Dark];
+        var darkSet = CreateSharedBrushFactories();
+
+        void Pair(string key, Func<IServiceProvider, object> lightBuild, int darkIndex)
+        {
+            Register(light, key, lightBuild);
+            Register(dark, key, _ => darkSet[darkIndex]()!);
+        }
+
+        Pair("ButtonDefaultPointeroverBackground", XamlClosure_41.Build_155, 2);
+        Pair("TabStripVerticalBackgroundBrush", XamlClosure_41.Build_156, 3);
+        Pair("CheckBoxPressedBackgroundBrush", XamlClosure_41.Build_157, 4);
+        Pair("ControlBackgroundActiveHighBrush", XamlClosure_41.Build_158, 5);
+        Pair("DataGridDisabledVisualElementBackground", XamlClosure_41.Build_159, 6);
+        Pair("ControlBackgroundDisabledHighBrush", XamlClosure_41.Build_160, 7);
+        Pair("ScrollBarThumbBrush", XamlClosure_41.Build_161, 8);
+        Pair("ControlBorderDisabledBrush", XamlClosure_41.Build_162, 9);
+        Pair("CheckBoxBackgroundBrush", XamlClosure_41.Build_163, 10);
+        Pair("ThemeForegroundBrush", XamlClosure_41.Build_164, 11);
+        Pair("CalendarSelectedBackgroundColor", XamlClosure_41.Build_165, 12);
+        Pair("LayoutBackgroundMidBrush", XamlClosure_41.Build_166, 13);
+        Pair("SelectionInInactiveWindow", XamlClosure_41.Build_167, 14);
+        Pair("TextBoxBackgroundDisabledHighBrush", XamlClosure_41.Build_168, 15);
+        Pair("DataGridItemBackgroundAlternating", XamlClosure_41.Build_169, 16);
+        // Build_170 and dark entry 17 (4-5% foreground) have no key that reads them, nor have dark
+        // entries 0, 1 and 35.
+        Pair("ControlBorderRaisedTopColor", XamlClosure_41.Build_171, 18);
+        Pair("ControlBorderRaisedBottomColor", XamlClosure_41.Build_172, 19);
+        Pair("ControlBorderRecessedTopColor", XamlClosure_41.Build_173, 20);
+        Pair("ControlBorderRecessedBottomColor", XamlClosure_41.Build_174, 21);
+        Pair("AccentButtonTopColor", XamlClosure_41.Build_175, 22);
+        Pair("AccentButtonBottomColor", XamlClosure_41.Build_176, 23);
+        Pair("TabItemSelectedPressedBrush", XamlClosure_41.Build_177, 24);
+        Pair("ControlBackgroundAccentRecessedTopColor", XamlClosure_41.Build_178, 25);
+        Pair("ControlBackgroundAccentRecessedBottomColor", XamlClosure_41.Build_179, 26);
+        Pair("ControlBorderAccentColor", XamlClosure_41.Build_180, 27);
+        Pair("TextBoxBottomBorderBrush", XamlClosure_41.Build_181, 28);
+        Pair("TextBoxInnerForeground", XamlClosure_41.Build_182, 29);
+        Pair("MenuItemForegroundBrush", XamlClosure_41.Build_183, 30);
+        Pair("ControlBackgroundMidBrush", XamlClosure_41.Build_184, 31);
+        Pair("ScrollBarDisabledThumbBrush", XamlClosure_41.Build_185, 32);
+        Pair("CheckBoxPressedCheckedBackgroundBrush", XamlClosure_41.Build_186, 33);
+
+        // TabItem borders: the light pair from MacOsTheme.g.cs, the dark one from DeferredValues.
+        Register(light, "TabItemOuterBorderThickness", XamlClosure_41.Build_264);
+        Register(light, "TabItemOuterBorderBrush", XamlClosure_41.Build_265);
+        Register(light, "TabItemInnerBorderBrush", XamlClosure_41.Build_267);
+        Register(dark, "TabItemOuterBorderThickness", DeferredValues.BuildDarkTabItemOuterBorderThickness);
+        Register(dark, "TabItemOuterBorderBrush", DeferredValues.BuildTransparentBrush);
+        Register(dark, "TabItemInnerBorderBrush", DeferredValues.BuildControlBorderRaisedBrush);
+        Register(dark, "BackgroundBrush", DeferredValues.BuildDarkBackgroundBrush);
+        // Dark entry 34 (SystemBaseMediumColor): the outline of a selected cell over the accent row.
+        Register(dark, "DataGridCellBorderSelectedBrush", _ => darkSet[34]()!);
     }
 }
