@@ -39,10 +39,10 @@ internal partial class MacOsTheme : Styles
         // Template bindings pass the DataGrid's own Background, BorderBrush, BorderThickness and
         // CornerRadius through to the outer border, so setting them on the control restyles the
         // frame.
-        dataGridBorder.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
-        dataGridBorder.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty));
-        dataGridBorder.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty));
-        dataGridBorder.Bind(Border.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty));
+        dataGridBorder.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), BindingPriority.Template);
+        dataGridBorder.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty), BindingPriority.Template);
+        dataGridBorder.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty), BindingPriority.Template);
+        dataGridBorder.Bind(Border.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty), BindingPriority.Template);
 
         // A 3x3 grid. Row 0 holds the headers, row 1 the rows and row 2 the horizontal scroll bar.
         // Column 0 is the top-left corner, column 1 the content and column 2 the vertical scroll
@@ -103,7 +103,7 @@ internal partial class MacOsTheme : Styles
         // The rows span columns 0 and 1, so they also fill the space under the top-left corner
         // header.
         rowsPresenter.SetValue(Grid.ColumnSpanProperty, 2, BindingPriority.Template);
-        rowsPresenter.Bind(ScrollViewer.IsScrollInertiaEnabledProperty, new TemplateBinding(DataGrid.IsScrollInertiaEnabledProperty));
+        rowsPresenter.Bind(ScrollViewer.IsScrollInertiaEnabledProperty, new TemplateBinding(DataGrid.IsScrollInertiaEnabledProperty), BindingPriority.Template);
 
         var scrollGestureRecognizer = new ScrollGestureRecognizer
         {
@@ -136,7 +136,7 @@ internal partial class MacOsTheme : Styles
         // so the corner would otherwise be an empty patch.
         scrollBarsSeparator.Bind(
             Visual.IsVisibleProperty,
-            new TemplateBinding(ScrollBar.AllowAutoHideProperty) { Converter = BoolConverters.Not });
+            new TemplateBinding(ScrollBar.AllowAutoHideProperty) { Converter = BoolConverters.Not }, BindingPriority.Template);
         // The corner's border thickness comes from the track thickness resource, scaled per side
         // by the ScrollBarSeparatorBorderFactors parameter. Both resources are read once here, so
         // later changes to them are not picked up, unlike the GetResourceObservable bindings.
@@ -165,7 +165,7 @@ internal partial class MacOsTheme : Styles
         // This 1px border is set locally, so it does not follow the ScrollBarTrackBorderThickness
         // resource used by the corner piece.
         verticalScrollBar.SetValue(TemplatedControl.BorderThicknessProperty, new Thickness(1), BindingPriority.Template);
-        verticalScrollBar.Bind(ScrollBar.AllowAutoHideProperty, new TemplateBinding(ScrollBar.AllowAutoHideProperty));
+        verticalScrollBar.Bind(ScrollBar.AllowAutoHideProperty, new TemplateBinding(ScrollBar.AllowAutoHideProperty), BindingPriority.Template);
         // The vertical bar's width and the horizontal bar's height both come from ScrollBarSize,
         // which keeps the two bars the same thickness as the corner cell they meet at.
         verticalScrollBar.Bind(
@@ -201,7 +201,7 @@ internal partial class MacOsTheme : Styles
             horizontalScrollBar.GetResourceObservable("ScrollBarTrackBorderBrush"),
             BindingPriority.Template);
         horizontalScrollBar.SetValue(TemplatedControl.BorderThicknessProperty, new Thickness(1), BindingPriority.Template);
-        horizontalScrollBar.Bind(ScrollBar.AllowAutoHideProperty, new TemplateBinding(ScrollBar.AllowAutoHideProperty));
+        horizontalScrollBar.Bind(ScrollBar.AllowAutoHideProperty, new TemplateBinding(ScrollBar.AllowAutoHideProperty), BindingPriority.Template);
         horizontalScrollBar.Bind(
             Layoutable.HeightProperty,
             horizontalScrollBar.GetResourceObservable("ScrollBarSize"),

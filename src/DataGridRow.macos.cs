@@ -36,8 +36,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
 
                 Border rowBorder = new Border { Name = "RowBorder" };
                 nameScope.Register("RowBorder", rowBorder);
-                rowBorder.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty));
-                rowBorder.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty));
+                rowBorder.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty), global::Avalonia.Data.BindingPriority.Template);
+                rowBorder.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty), global::Avalonia.Data.BindingPriority.Template);
 
                 // Column 0 holds the row header and column 1 the cells; the three rows are cells,
                 // details and the bottom grid line.
@@ -52,7 +52,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 Border itemBorder = new Border { Name = "ItemBorder" };
                 root.Children.Add(itemBorder);
                 nameScope.Register("ItemBorder", itemBorder);
-                itemBorder.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
+                itemBorder.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), global::Avalonia.Data.BindingPriority.Template);
                 // Spans only the cells and details rows, so the background stays clear of the
                 // bottom grid line.
                 itemBorder.SetValue(Grid.RowSpanProperty, 2, BindingPriority.Template);

@@ -33,11 +33,11 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 layoutRoot.Name = "PART_LayoutRoot";
                 nameScope.Register("PART_LayoutRoot", layoutRoot);
                 layoutRoot.Classes.Add("TreeViewItemLayoutRoot");
-                layoutRoot.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
-                layoutRoot.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty));
-                layoutRoot.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty));
-                layoutRoot.Bind(Border.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty));
-                layoutRoot.Bind(Layoutable.MinHeightProperty, new TemplateBinding(Layoutable.MinHeightProperty));
+                layoutRoot.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), BindingPriority.Template);
+                layoutRoot.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty), BindingPriority.Template);
+                layoutRoot.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty), BindingPriority.Template);
+                layoutRoot.Bind(Border.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty), BindingPriority.Template);
+                layoutRoot.Bind(Layoutable.MinHeightProperty, new TemplateBinding(Layoutable.MinHeightProperty), BindingPriority.Template);
                 // Marks the layout root as the element that draws the template focus visual, since
                 // neither the chevron nor the header presenter takes focus.
                 layoutRoot.SetValue(TemplatedControl.IsTemplateFocusTargetProperty, true, BindingPriority.Template);
@@ -60,7 +60,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 {
                     Mode = BindingMode.OneWay,
                     Converter = treeViewItem.FindResource("TreeViewItemLeftMarginConverter") as IValueConverter
-                });
+                }, BindingPriority.Template);
 
                 Panel chevronContainer = new Panel();
                 header.Children.Add(chevronContainer);
@@ -88,7 +88,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 chevron.Bind(ToggleButton.IsCheckedProperty, new TemplateBinding(TreeViewItem.IsExpandedProperty)
                 {
                     Mode = BindingMode.TwoWay
-                });
+                }, BindingPriority.Template);
 
                 ContentPresenter headerPresenter = new ContentPresenter();
                 header.Children.Add(headerPresenter);
@@ -102,13 +102,13 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 // 16777215 is 0x00FFFFFF: alpha 0, so the background is fully transparent but not
                 // null, which lets clicks on empty header space still hit the presenter.
                 headerPresenter.SetValue(ContentPresenter.BackgroundProperty, new ImmutableSolidColorBrush(16777215U), BindingPriority.Template);
-                headerPresenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(HeaderedItemsControl.HeaderProperty));
-                headerPresenter.Bind(ContentPresenter.ContentTemplateProperty, new TemplateBinding(HeaderedItemsControl.HeaderTemplateProperty));
-                headerPresenter.Bind(Layoutable.HorizontalAlignmentProperty, new TemplateBinding(Layoutable.HorizontalAlignmentProperty));
-                headerPresenter.Bind(Layoutable.VerticalAlignmentProperty, new TemplateBinding(Layoutable.VerticalAlignmentProperty));
+                headerPresenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(HeaderedItemsControl.HeaderProperty), BindingPriority.Template);
+                headerPresenter.Bind(ContentPresenter.ContentTemplateProperty, new TemplateBinding(HeaderedItemsControl.HeaderTemplateProperty), BindingPriority.Template);
+                headerPresenter.Bind(Layoutable.HorizontalAlignmentProperty, new TemplateBinding(Layoutable.HorizontalAlignmentProperty), BindingPriority.Template);
+                headerPresenter.Bind(Layoutable.VerticalAlignmentProperty, new TemplateBinding(Layoutable.VerticalAlignmentProperty), BindingPriority.Template);
                 // The item's Padding is applied as the header's margin, so padding spaces the
                 // header content rather than the whole row.
-                headerPresenter.Bind(Layoutable.MarginProperty, new TemplateBinding(TemplatedControl.PaddingProperty));
+                headerPresenter.Bind(Layoutable.MarginProperty, new TemplateBinding(TemplatedControl.PaddingProperty), BindingPriority.Template);
 
                 ItemsPresenter itemsPresenter = new ItemsPresenter();
                 stackPanel.Children.Add(itemsPresenter);
@@ -116,8 +116,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 nameScope.Register("PART_ItemsPresenter", itemsPresenter);
                 // Children are laid out only while the item is expanded; collapsing hides the
                 // presenter rather than removing its items.
-                itemsPresenter.Bind(Visual.IsVisibleProperty, new TemplateBinding(TreeViewItem.IsExpandedProperty));
-                itemsPresenter.Bind(ItemsPresenter.ItemsPanelProperty, new TemplateBinding(ItemsControl.ItemsPanelProperty));
+                itemsPresenter.Bind(Visual.IsVisibleProperty, new TemplateBinding(TreeViewItem.IsExpandedProperty), BindingPriority.Template);
+                itemsPresenter.Bind(ItemsPresenter.ItemsPanelProperty, new TemplateBinding(ItemsControl.ItemsPanelProperty), BindingPriority.Template);
 
                 return stackPanel;
             }

@@ -16,11 +16,11 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             public static Control Build(TemplatedControl owner, INameScope nameScope)
             {
                 var root = new Border();
-                root.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty));
-                root.Bind(Decorator.PaddingProperty, new TemplateBinding(TemplatedControl.PaddingProperty));
-                root.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
-                root.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty));
-                root.Bind(Border.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty));
+                root.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty), BindingPriority.Template);
+                root.Bind(Decorator.PaddingProperty, new TemplateBinding(TemplatedControl.PaddingProperty), BindingPriority.Template);
+                root.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), BindingPriority.Template);
+                root.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty), BindingPriority.Template);
+                root.Bind(Border.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty), BindingPriority.Template);
 
                 var layoutGrid = new Grid();
                 root.Child = layoutGrid;
@@ -55,7 +55,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 // If the resource is missing or is not a ControlTheme, `as` yields null and no
                 // theme is set from here.
                 headerButton.SetValue(StyledElement.ThemeProperty, owner.FindResource("FluentCalendarButton") as ControlTheme, BindingPriority.Template);
-                headerButton.Bind(TemplatedControl.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty));
+                headerButton.Bind(TemplatedControl.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty), BindingPriority.Template);
                 // The resource observable updates the font size when the resource changes.
                 headerButton.Bind(TemplatedControl.FontSizeProperty, headerButton.GetResourceObservable("ControlFontSize"), BindingPriority.Template);
                 headerButton.SetValue(TemplatedControl.PaddingProperty, new Thickness(0, 0, 0, 0), BindingPriority.Template);
@@ -67,7 +67,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 nameScope.Register("PART_PreviousButton", previousButton);
                 previousButton.SetValue(Grid.ColumnProperty, 1, BindingPriority.Template);
                 previousButton.SetValue(StyledElement.ThemeProperty, owner.FindResource("FluentCalendarButton") as ControlTheme, BindingPriority.Template);
-                previousButton.Bind(TemplatedControl.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty));
+                previousButton.Bind(TemplatedControl.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty), BindingPriority.Template);
                 // Six pixels of right padding here and four of left padding on the next button
                 // keep the two arrows apart.
                 previousButton.SetValue(TemplatedControl.PaddingProperty, new Thickness(0, 0, 6, 0), BindingPriority.Template);
@@ -86,7 +86,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 nameScope.Register("PART_NextButton", nextButton);
                 nextButton.SetValue(Grid.ColumnProperty, 2, BindingPriority.Template);
                 nextButton.SetValue(StyledElement.ThemeProperty, owner.FindResource("FluentCalendarButton") as ControlTheme, BindingPriority.Template);
-                nextButton.Bind(TemplatedControl.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty));
+                nextButton.Bind(TemplatedControl.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty), BindingPriority.Template);
                 nextButton.SetValue(TemplatedControl.PaddingProperty, new Thickness(4, 0, 0, 0), BindingPriority.Template);
                 nextButton.SetValue(ContentControl.HorizontalContentAlignmentProperty, HorizontalAlignment.Left, BindingPriority.Template);
 
@@ -102,7 +102,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 layoutGrid.Children.Add(backgroundLayer);
                 backgroundLayer.Name = "BackgroundLayer";
                 nameScope.Register("BackgroundLayer", backgroundLayer);
-                backgroundLayer.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty));
+                backgroundLayer.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty), BindingPriority.Template);
                 // The 30-pixel top margin matches the month grid's 30-pixel day-title row, so this
                 // fill sits behind the week rows and leaves the day titles uncovered.
                 backgroundLayer.SetValue(Layoutable.MarginProperty, new Thickness(0, 30, 0, 0), BindingPriority.Template);
@@ -144,7 +144,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 layoutGrid.Children.Add(yearView);
                 yearView.Name = "PART_YearView";
                 nameScope.Register("PART_YearView", yearView);
-                yearView.Bind(Panel.BackgroundProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty));
+                yearView.Bind(Panel.BackgroundProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty), BindingPriority.Template);
                 yearView.SetValue(Layoutable.MinHeightProperty, 150.0, BindingPriority.Template);
                 yearView.SetValue(Grid.RowProperty, 1, BindingPriority.Template);
                 yearView.SetValue(Visual.IsVisibleProperty, false, BindingPriority.Template);

@@ -351,7 +351,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 ControlTemplate template = new ControlTemplate();
                 context.PushParent(template);
                 // This template has no TargetType set, unlike the ClosableTag template.
-                template.Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)(&BuildComboBoxChevrons), context);
+                template.Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)(&Build_64), context);
                 context.PopParent();
                 templateSetter.Value = template;
                 context.PopParent();

@@ -23,8 +23,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
         private static Control BuildExpanderTemplate(INameScope scope)
         {
             var root = new DockPanel();
-            root.Bind(Layoutable.MinWidthProperty, new TemplateBinding(Layoutable.MinWidthProperty));
-            root.Bind(Layoutable.MaxWidthProperty, new TemplateBinding(Layoutable.MaxWidthProperty));
+            root.Bind(Layoutable.MinWidthProperty, new TemplateBinding(Layoutable.MinWidthProperty), BindingPriority.Template);
+            root.Bind(Layoutable.MaxWidthProperty, new TemplateBinding(Layoutable.MaxWidthProperty), BindingPriority.Template);
 
             var header = new ToggleButton { Name = "ExpanderHeader" };
             // The header is added before the tray, so the DockPanel docks it first and the tray
@@ -33,14 +33,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             // Each part is registered by name so styles and the control can find it in the
             // template scope.
             scope.Register("ExpanderHeader", header);
-            header.Bind(Layoutable.MinHeightProperty, new TemplateBinding(Layoutable.MinHeightProperty));
-            header.Bind(TemplatedControl.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty));
-            header.Bind(InputElement.IsEnabledProperty, new TemplateBinding(InputElement.IsEnabledProperty));
-            header.Bind(ContentControl.ContentProperty, new TemplateBinding(HeaderedContentControl.HeaderProperty));
-            header.Bind(ContentControl.ContentTemplateProperty, new TemplateBinding(HeaderedContentControl.HeaderTemplateProperty));
+            header.Bind(Layoutable.MinHeightProperty, new TemplateBinding(Layoutable.MinHeightProperty), BindingPriority.Template);
+            header.Bind(TemplatedControl.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty), BindingPriority.Template);
+            header.Bind(InputElement.IsEnabledProperty, new TemplateBinding(InputElement.IsEnabledProperty), BindingPriority.Template);
+            header.Bind(ContentControl.ContentProperty, new TemplateBinding(HeaderedContentControl.HeaderProperty), BindingPriority.Template);
+            header.Bind(ContentControl.ContentTemplateProperty, new TemplateBinding(HeaderedContentControl.HeaderTemplateProperty), BindingPriority.Template);
             // Two-way, so clicking the header writes IsExpanded back to the Expander, and setting
             // IsExpanded in code updates the toggle state.
-            header.Bind(ToggleButton.IsCheckedProperty, new TemplateBinding(Expander.IsExpandedProperty) { Mode = BindingMode.TwoWay });
+            header.Bind(ToggleButton.IsCheckedProperty, new TemplateBinding(Expander.IsExpandedProperty) { Mode = BindingMode.TwoWay }, BindingPriority.Template);
 
             var contentTray = new Panel { Name = "ContentTray" };
             root.Children.Add(contentTray);
@@ -51,25 +51,25 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             scope.Register("ExpanderContent", content);
             // Visibility follows IsExpanded, so collapsed content takes no space in the DockPanel
             // and the section shrinks to its header.
-            content.Bind(Visual.IsVisibleProperty, new TemplateBinding(Expander.IsExpandedProperty) { Mode = BindingMode.TwoWay });
-            content.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
-            content.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty));
-            content.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty));
+            content.Bind(Visual.IsVisibleProperty, new TemplateBinding(Expander.IsExpandedProperty) { Mode = BindingMode.TwoWay }, BindingPriority.Template);
+            content.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), BindingPriority.Template);
+            content.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty), BindingPriority.Template);
+            content.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty), BindingPriority.Template);
             // Set at Template priority so styles can still override the stretch.
             content.SetValue(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Stretch, BindingPriority.Template);
             content.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Stretch, BindingPriority.Template);
-            content.Bind(Decorator.PaddingProperty, new TemplateBinding(TemplatedControl.PaddingProperty));
+            content.Bind(Decorator.PaddingProperty, new TemplateBinding(TemplatedControl.PaddingProperty), BindingPriority.Template);
 
             // The PART_ContentPresenter name is the part Avalonia's content controls look up to
             // host their content.
             var presenter = new ContentPresenter { Name = "PART_ContentPresenter" };
             content.Child = presenter;
             scope.Register("PART_ContentPresenter", presenter);
-            presenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty));
-            presenter.Bind(ContentPresenter.ContentTemplateProperty, new TemplateBinding(ContentControl.ContentTemplateProperty));
-            presenter.Bind(ContentPresenter.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty));
-            presenter.Bind(ContentPresenter.HorizontalContentAlignmentProperty, new TemplateBinding(ContentControl.HorizontalContentAlignmentProperty));
-            presenter.Bind(ContentPresenter.VerticalContentAlignmentProperty, new TemplateBinding(ContentControl.VerticalContentAlignmentProperty));
+            presenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty), BindingPriority.Template);
+            presenter.Bind(ContentPresenter.ContentTemplateProperty, new TemplateBinding(ContentControl.ContentTemplateProperty), BindingPriority.Template);
+            presenter.Bind(ContentPresenter.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty), BindingPriority.Template);
+            presenter.Bind(ContentPresenter.HorizontalContentAlignmentProperty, new TemplateBinding(ContentControl.HorizontalContentAlignmentProperty), BindingPriority.Template);
+            presenter.Bind(ContentPresenter.VerticalContentAlignmentProperty, new TemplateBinding(ContentControl.VerticalContentAlignmentProperty), BindingPriority.Template);
 
             var bottomBorder = new Border { Name = "BottomBorder" };
             contentTray.Children.Add(bottomBorder);
@@ -77,9 +77,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             // BottomBorder starts fully transparent; it draws nothing until something raises its
             // opacity, so the bottom line never shows by default.
             bottomBorder.SetValue(Visual.OpacityProperty, 0d, BindingPriority.Template);
-            bottomBorder.Bind(Border.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty));
+            bottomBorder.Bind(Border.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty), BindingPriority.Template);
             bottomBorder.SetValue(Border.BorderThicknessProperty, new Thickness(0, 0, 0, 1), BindingPriority.Template);
-            bottomBorder.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty));
+            bottomBorder.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty), BindingPriority.Template);
 
             return root;
         }
@@ -107,7 +107,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             var presenter = new ContentPresenter { Name = "PART_ContentPresenter" };
             viewbox.Child = presenter;
             scope.Register("PART_ContentPresenter", presenter);
-            presenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty));
+            presenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty), BindingPriority.Template);
 
             return viewbox;
         }

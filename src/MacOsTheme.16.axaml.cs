@@ -29,8 +29,8 @@ internal partial class MacOsTheme : Styles
         // through Template().Name("RootPanel").
         var rootPanel = new Border { Name = "RootPanel" };
         rootPanel.RegisterInNameScope(scope);
-        rootPanel.Bind(Border.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty));
-        rootPanel.Bind(Decorator.PaddingProperty, new TemplateBinding(TemplatedControl.PaddingProperty));
+        rootPanel.Bind(Border.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty), BindingPriority.Template);
+        rootPanel.Bind(Decorator.PaddingProperty, new TemplateBinding(TemplatedControl.PaddingProperty), BindingPriority.Template);
         // The colour is ARGB with a zero alpha byte, so the background is transparent. Because the
         // brush is non-null, the whole padded area still takes pointer hits. It is set at Template
         // priority so the hover and focus setters on RootPanel can replace it.
@@ -38,14 +38,14 @@ internal partial class MacOsTheme : Styles
 
         var checkBox = new CheckBox();
         rootPanel.Child = checkBox;
-        checkBox.Bind(ContentControl.ContentProperty, new TemplateBinding(ContentControl.ContentProperty));
-        checkBox.Bind(ContentControl.ContentTemplateProperty, new TemplateBinding(ContentControl.ContentTemplateProperty));
+        checkBox.Bind(ContentControl.ContentProperty, new TemplateBinding(ContentControl.ContentProperty), BindingPriority.Template);
+        checkBox.Bind(ContentControl.ContentTemplateProperty, new TemplateBinding(ContentControl.ContentTemplateProperty), BindingPriority.Template);
         // TwoWay lets a click on the check box write back to the item's IsSelected. The item's
         // selection also drives the check state.
         checkBox.Bind(ToggleButton.IsCheckedProperty, new TemplateBinding(MultiComboBoxItem.IsSelectedProperty)
         {
             Mode = BindingMode.TwoWay
-        });
+        }, BindingPriority.Template);
         // This margin leaves 4 units before the check box and 6 after it, inside the border's
         // padding.
         checkBox.SetValue(Layoutable.MarginProperty, new Thickness(4.0, 0.0, 6.0, 0.0), BindingPriority.Template);

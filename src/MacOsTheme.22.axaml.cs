@@ -108,7 +108,7 @@ internal partial class MacOsTheme : Styles
             .Not(y => y.OfType<TextBox>().Class(":empty")));
         revealPasswordStyle.Setters.Add(new Setter(TextBox.InnerRightContentProperty, new Template
         {
-            Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(TextBoxButtonTemplates.BuildPasswordRevealButton, serviceProvider)
+            Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(sp => TextBoxButtonTemplates.BuildPasswordRevealButton(CreateContext(sp)), serviceProvider)
         }));
         theme.Children.Add(revealPasswordStyle);
 
@@ -131,7 +131,7 @@ internal partial class MacOsTheme : Styles
             .Not(y => y.OfType<TextBox>().Class(":empty")));
         clearButtonStyle.Setters.Add(new Setter(TextBox.InnerRightContentProperty, new Template
         {
-            Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(TextBoxButtonTemplates.BuildClearButton, serviceProvider)
+            Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(sp => TextBoxButtonTemplates.BuildClearButton(CreateContext(sp)), serviceProvider)
         }));
         theme.Children.Add(clearButtonStyle);
 

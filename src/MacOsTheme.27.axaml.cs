@@ -25,7 +25,7 @@ internal partial class MacOsTheme : Styles
     {
         var switchBackgroundBorder = new Border { Name = "SwitchBackgroundBorder" };
         nameScope.Register("SwitchBackgroundBorder", switchBackgroundBorder);
-        switchBackgroundBorder.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
+        switchBackgroundBorder.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), BindingPriority.Template);
         switchBackgroundBorder.SetValue(InputElement.CursorProperty, new Cursor(StandardCursorType.Hand), BindingPriority.Template);
         BindResource(switchBackgroundBorder, Layoutable.WidthProperty, "ToggleSwitchDefaultWidth");
         BindResource(switchBackgroundBorder, Layoutable.HeightProperty, "ToggleSwitchDefaultHeight");
@@ -135,10 +135,10 @@ internal partial class MacOsTheme : Styles
         onContentPresenter.SetValue(Grid.ColumnProperty, 0, BindingPriority.Template);
         onContentPresenter.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
         onContentPresenter.SetValue(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Center, BindingPriority.Template);
-        onContentPresenter.Bind(ContentPresenter.FontSizeProperty, new TemplateBinding(TemplatedControl.FontSizeProperty));
-        onContentPresenter.Bind(ContentPresenter.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty));
-        onContentPresenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ToggleSwitch.OnContentProperty));
-        onContentPresenter.Bind(ContentPresenter.ContentTemplateProperty, new TemplateBinding(ToggleSwitch.OnContentTemplateProperty));
+        onContentPresenter.Bind(ContentPresenter.FontSizeProperty, new TemplateBinding(TemplatedControl.FontSizeProperty), BindingPriority.Template);
+        onContentPresenter.Bind(ContentPresenter.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty), BindingPriority.Template);
+        onContentPresenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ToggleSwitch.OnContentProperty), BindingPriority.Template);
+        onContentPresenter.Bind(ContentPresenter.ContentTemplateProperty, new TemplateBinding(ToggleSwitch.OnContentTemplateProperty), BindingPriority.Template);
 
         var offContentPresenter = new ContentPresenter { Name = "PART_OffContentPresenter" };
         contentGrid.Children.Add(offContentPresenter);
@@ -146,10 +146,10 @@ internal partial class MacOsTheme : Styles
         offContentPresenter.SetValue(Grid.ColumnProperty, 1, BindingPriority.Template);
         offContentPresenter.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
         offContentPresenter.SetValue(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Center, BindingPriority.Template);
-        offContentPresenter.Bind(ContentPresenter.FontSizeProperty, new TemplateBinding(TemplatedControl.FontSizeProperty));
-        offContentPresenter.Bind(ContentPresenter.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty));
-        offContentPresenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ToggleSwitch.OffContentProperty));
-        offContentPresenter.Bind(ContentPresenter.ContentTemplateProperty, new TemplateBinding(ToggleSwitch.OffContentTemplateProperty));
+        offContentPresenter.Bind(ContentPresenter.FontSizeProperty, new TemplateBinding(TemplatedControl.FontSizeProperty), BindingPriority.Template);
+        offContentPresenter.Bind(ContentPresenter.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty), BindingPriority.Template);
+        offContentPresenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ToggleSwitch.OffContentProperty), BindingPriority.Template);
+        offContentPresenter.Bind(ContentPresenter.ContentTemplateProperty, new TemplateBinding(ToggleSwitch.OffContentTemplateProperty), BindingPriority.Template);
 
         return switchBackgroundBorder;
     }

@@ -54,10 +54,10 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 spinner.SetValue(Visual.ClipToBoundsProperty, false, BindingPriority.Template);
                 // The spinner draws the field's background, border and corner radius. The text box
                 // keeps its own border, which the error style colours.
-                spinner.Bind(TemplatedControl.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
-                spinner.Bind(TemplatedControl.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty));
-                spinner.Bind(TemplatedControl.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty));
-                spinner.Bind(TemplatedControl.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty));
+                spinner.Bind(TemplatedControl.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), global::Avalonia.Data.BindingPriority.Template);
+                spinner.Bind(TemplatedControl.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty), global::Avalonia.Data.BindingPriority.Template);
+                spinner.Bind(TemplatedControl.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty), global::Avalonia.Data.BindingPriority.Template);
+                spinner.Bind(TemplatedControl.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty), global::Avalonia.Data.BindingPriority.Template);
                 // Keeps Tab focus on the text box rather than on the wrapper.
                 spinner.SetValue(InputElement.IsTabStopProperty, false, BindingPriority.Template);
                 spinner.SetValue(TemplatedControl.PaddingProperty, new Thickness(0, 0, 0, 0), BindingPriority.Template);
@@ -66,23 +66,23 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 spinner.SetValue(Layoutable.MinWidthProperty, 0d, BindingPriority.Template);
                 spinner.SetValue(ContentControl.HorizontalContentAlignmentProperty, HorizontalAlignment.Stretch, BindingPriority.Template);
                 spinner.SetValue(ContentControl.VerticalContentAlignmentProperty, VerticalAlignment.Stretch, BindingPriority.Template);
-                spinner.Bind(ButtonSpinner.AllowSpinProperty, new TemplateBinding(NumericUpDown.AllowSpinProperty));
-                spinner.Bind(ButtonSpinner.ShowButtonSpinnerProperty, new TemplateBinding(NumericUpDown.ShowButtonSpinnerProperty));
-                spinner.Bind(ButtonSpinner.ButtonSpinnerLocationProperty, new TemplateBinding(NumericUpDown.ButtonSpinnerLocationProperty));
+                spinner.Bind(ButtonSpinner.AllowSpinProperty, new TemplateBinding(NumericUpDown.AllowSpinProperty), global::Avalonia.Data.BindingPriority.Template);
+                spinner.Bind(ButtonSpinner.ShowButtonSpinnerProperty, new TemplateBinding(NumericUpDown.ShowButtonSpinnerProperty), global::Avalonia.Data.BindingPriority.Template);
+                spinner.Bind(ButtonSpinner.ButtonSpinnerLocationProperty, new TemplateBinding(NumericUpDown.ButtonSpinnerLocationProperty), global::Avalonia.Data.BindingPriority.Template);
 
                 var textBox = new TextBox();
                 spinner.Content = textBox;
                 textBox.Name = "PART_TextBox";
                 scope.Register("PART_TextBox", textBox);
                 textBox.SetValue(Visual.ClipToBoundsProperty, false, BindingPriority.Template);
-                textBox.Bind(TextBox.WatermarkProperty, new TemplateBinding(NumericUpDown.WatermarkProperty));
-                textBox.Bind(TextBox.IsReadOnlyProperty, new TemplateBinding(NumericUpDown.IsReadOnlyProperty));
-                textBox.Bind(InputElement.IsEnabledProperty, new TemplateBinding(InputElement.IsEnabledProperty));
+                textBox.Bind(TextBox.WatermarkProperty, new TemplateBinding(NumericUpDown.WatermarkProperty), global::Avalonia.Data.BindingPriority.Template);
+                textBox.Bind(TextBox.IsReadOnlyProperty, new TemplateBinding(NumericUpDown.IsReadOnlyProperty), global::Avalonia.Data.BindingPriority.Template);
+                textBox.Bind(InputElement.IsEnabledProperty, new TemplateBinding(InputElement.IsEnabledProperty), global::Avalonia.Data.BindingPriority.Template);
                 textBox.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
-                textBox.Bind(TextBox.VerticalContentAlignmentProperty, new TemplateBinding(NumericUpDown.VerticalContentAlignmentProperty));
-                textBox.Bind(TextBox.HorizontalContentAlignmentProperty, new TemplateBinding(NumericUpDown.HorizontalContentAlignmentProperty));
-                textBox.Bind(TextBox.TextProperty, new TemplateBinding(NumericUpDown.TextProperty));
-                textBox.Bind(TextBox.TextAlignmentProperty, new TemplateBinding(NumericUpDown.TextAlignmentProperty));
+                textBox.Bind(TextBox.VerticalContentAlignmentProperty, new TemplateBinding(NumericUpDown.VerticalContentAlignmentProperty), global::Avalonia.Data.BindingPriority.Template);
+                textBox.Bind(TextBox.HorizontalContentAlignmentProperty, new TemplateBinding(NumericUpDown.HorizontalContentAlignmentProperty), global::Avalonia.Data.BindingPriority.Template);
+                textBox.Bind(TextBox.TextProperty, new TemplateBinding(NumericUpDown.TextProperty), global::Avalonia.Data.BindingPriority.Template);
+                textBox.Bind(TextBox.TextAlignmentProperty, new TemplateBinding(NumericUpDown.TextAlignmentProperty), global::Avalonia.Data.BindingPriority.Template);
                 // Keeps entry to one line, so Enter does not insert a line break.
                 textBox.SetValue(TextBox.AcceptsReturnProperty, false, BindingPriority.Template);
                 textBox.SetValue(TextBox.TextWrappingProperty, TextWrapping.NoWrap, BindingPriority.Template);

@@ -104,7 +104,7 @@ partial class MacOsTheme : Styles
         var background = new Border { Name = "PART_Background" }.RegisterInNameScope(scope);
         // The item's padding goes inside the border, so the background spans the full item width
         // and only the content is inset.
-        background.Bind(Decorator.PaddingProperty, new TemplateBinding(TemplatedControl.PaddingProperty));
+        background.Bind(Decorator.PaddingProperty, new TemplateBinding(TemplatedControl.PaddingProperty), BindingPriority.Template);
 
         var panel = new StackPanel();
         background.Child = panel;
@@ -134,8 +134,8 @@ partial class MacOsTheme : Styles
 
         var text = new SearchHighlightTextBlock { Name = "PART_Text" }.RegisterInNameScope(scope);
         textPanel.Children.Add(text);
-        text.Bind(SearchHighlightTextBlock.TextProperty, new TemplateBinding(EditableComboBoxItem.ValueProperty));
-        text.Bind(SearchHighlightTextBlock.SearchProperty, new TemplateBinding(EditableComboBoxItem.FilterHighlightTextProperty));
+        text.Bind(SearchHighlightTextBlock.TextProperty, new TemplateBinding(EditableComboBoxItem.ValueProperty), BindingPriority.Template);
+        text.Bind(SearchHighlightTextBlock.SearchProperty, new TemplateBinding(EditableComboBoxItem.FilterHighlightTextProperty), BindingPriority.Template);
         text.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
 
         return background;

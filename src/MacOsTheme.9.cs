@@ -53,20 +53,20 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             // Name("PART_ContentPresenter") selector find it. Without this, the pressed foreground
             // would never apply.
             scope.Register("PART_ContentPresenter", presenter);
-            presenter.Bind(ContentPresenter.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
+            presenter.Bind(ContentPresenter.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), BindingPriority.Template);
             // The value is set at template priority rather than as a local value, so it ranks the
             // same as the template bindings around it.
             presenter.SetValue(ContentPresenter.FontWeightProperty, FontWeight.Bold, BindingPriority.Template);
             presenter.Bind(ContentPresenter.BorderBrushProperty, new DynamicResourceExtension("CalendarViewNavigationButtonBorderBrush"));
-            presenter.Bind(ContentPresenter.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty));
-            presenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty));
+            presenter.Bind(ContentPresenter.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty), BindingPriority.Template);
+            presenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty), BindingPriority.Template);
             // The button's Padding becomes the presenter's margin. Because of this, the
             // presenter's background does not cover the padding area.
-            presenter.Bind(Layoutable.MarginProperty, new TemplateBinding(TemplatedControl.PaddingProperty));
+            presenter.Bind(Layoutable.MarginProperty, new TemplateBinding(TemplatedControl.PaddingProperty), BindingPriority.Template);
             // Content always stretches horizontally, whatever the button's
             // HorizontalContentAlignment says.
             presenter.SetValue(ContentPresenter.HorizontalContentAlignmentProperty, HorizontalAlignment.Stretch, BindingPriority.Template);
-            presenter.Bind(ContentPresenter.VerticalContentAlignmentProperty, new TemplateBinding(ContentControl.VerticalContentAlignmentProperty));
+            presenter.Bind(ContentPresenter.VerticalContentAlignmentProperty, new TemplateBinding(ContentControl.VerticalContentAlignmentProperty), BindingPriority.Template);
             return presenter;
         }
 

@@ -53,6 +53,7 @@ internal partial class MacOsTheme : Styles
             Setters = { new Setter(TemplatedControl.TemplateProperty, new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlClosure_41.Build_23, sp) }) },
         });
         Register(typeof(ListBoxItem), XamlClosure_41.Build_24);
+        ((ControlTheme)Resources[typeof(ScrollViewer)]!).Add(new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<ScrollViewer>(BuildScrollViewerTemplate)));
         Register("TreeViewItemLeftMarginConverter", XamlClosure_41.Build_292);
         Register("FluentTreeViewExpandCollapseChevron", XamlClosure_41.Build_293);
         Register(typeof(TreeViewItem), XamlClosure_41.Build_295);

@@ -39,7 +39,13 @@ internal partial class MacOsTheme : Styles
             return ((MacOsTheme)((IRootObjectProvider)context).RootObject).BuildFocusableContentTemplate(null!, context.AvaloniaNameScope);
         }
 
-        public static object Build_12(IServiceProvider serviceProvider) => BuildCheckBoxTemplate(serviceProvider, CreateContext(serviceProvider).AvaloniaNameScope);
+        public static object Build_12(IServiceProvider serviceProvider)
+        {
+            var context = CreateContext(serviceProvider);
+            return BuildCheckBoxTemplate(context, context.AvaloniaNameScope);
+        }
+
+        public static object Build_64(IServiceProvider serviceProvider) => BuildComboBoxChevrons(CreateContext(serviceProvider));
 
         public static object Build_230(IServiceProvider serviceProvider) => BuildExpanderTemplate(CreateContext(serviceProvider).AvaloniaNameScope);
 

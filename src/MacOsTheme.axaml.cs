@@ -70,11 +70,11 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             controlBorder.SetValue(Layoutable.WidthProperty, 14d, BindingPriority.Template);
             controlBorder.SetValue(Layoutable.HeightProperty, 14d, BindingPriority.Template);
             // The box follows the content's vertical alignment so it lines up with the label.
-            controlBorder.Bind(Layoutable.VerticalAlignmentProperty, new TemplateBinding(ContentControl.VerticalContentAlignmentProperty));
-            controlBorder.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
-            controlBorder.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty));
-            controlBorder.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty));
-            controlBorder.Bind(Border.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty));
+            controlBorder.Bind(Layoutable.VerticalAlignmentProperty, new TemplateBinding(ContentControl.VerticalContentAlignmentProperty), BindingPriority.Template);
+            controlBorder.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), BindingPriority.Template);
+            controlBorder.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty), BindingPriority.Template);
+            controlBorder.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty), BindingPriority.Template);
+            controlBorder.Bind(Border.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty), BindingPriority.Template);
             // The shadow is a dynamic resource so it follows theme changes at runtime.
             controlBorder.Bind(Border.BoxShadowProperty,
                 new DynamicResourceExtension("ControlBackgroundRecessedShadow").ProvideValue(serviceProvider));
@@ -121,18 +121,18 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             grid.Children.Add(contentPresenter);
             nameScope.Register("PART_ContentPresenter", contentPresenter);
             contentPresenter.SetValue(Grid.ColumnProperty, 2, BindingPriority.Template);
-            contentPresenter.Bind(Layoutable.MarginProperty, new TemplateBinding(TemplatedControl.PaddingProperty));
-            contentPresenter.Bind(Layoutable.HorizontalAlignmentProperty, new TemplateBinding(ContentControl.HorizontalContentAlignmentProperty));
-            contentPresenter.Bind(Layoutable.VerticalAlignmentProperty, new TemplateBinding(ContentControl.VerticalContentAlignmentProperty));
-            contentPresenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty));
-            contentPresenter.Bind(ContentPresenter.ContentTemplateProperty, new TemplateBinding(ContentControl.ContentTemplateProperty));
+            contentPresenter.Bind(Layoutable.MarginProperty, new TemplateBinding(TemplatedControl.PaddingProperty), BindingPriority.Template);
+            contentPresenter.Bind(Layoutable.HorizontalAlignmentProperty, new TemplateBinding(ContentControl.HorizontalContentAlignmentProperty), BindingPriority.Template);
+            contentPresenter.Bind(Layoutable.VerticalAlignmentProperty, new TemplateBinding(ContentControl.VerticalContentAlignmentProperty), BindingPriority.Template);
+            contentPresenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty), BindingPriority.Template);
+            contentPresenter.Bind(ContentPresenter.ContentTemplateProperty, new TemplateBinding(ContentControl.ContentTemplateProperty), BindingPriority.Template);
             // The presenter collapses when Content is null, leaving just the box and the gap.
             contentPresenter.Bind(Visual.IsVisibleProperty,
-                new TemplateBinding(ContentControl.ContentProperty) { Converter = ObjectConverters.IsNotNull });
+                new TemplateBinding(ContentControl.ContentProperty) { Converter = ObjectConverters.IsNotNull }, BindingPriority.Template);
             // Access keys let an underscored letter in text content toggle the check box.
             contentPresenter.SetValue(ContentPresenter.RecognizesAccessKeyProperty, true, BindingPriority.Template);
             contentPresenter.SetValue(ContentPresenter.TextWrappingProperty, TextWrapping.Wrap, BindingPriority.Template);
-            contentPresenter.Bind(TextElement.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty));
+            contentPresenter.Bind(TextElement.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty), BindingPriority.Template);
 
             return reservedSpaceForFocus;
         }

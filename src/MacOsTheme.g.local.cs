@@ -43,16 +43,16 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 // control's logic.
                 textBox.Name = "PART_TextBox";
                 nameScope.Register("PART_TextBox", textBox);
-                textBox.Bind(TextBox.WatermarkProperty, new TemplateBinding(CalendarDatePicker.WatermarkProperty));
-                textBox.Bind(TextBox.UseFloatingWatermarkProperty, new TemplateBinding(CalendarDatePicker.UseFloatingWatermarkProperty));
+                textBox.Bind(TextBox.WatermarkProperty, new TemplateBinding(CalendarDatePicker.WatermarkProperty), BindingPriority.Template);
+                textBox.Bind(TextBox.UseFloatingWatermarkProperty, new TemplateBinding(CalendarDatePicker.UseFloatingWatermarkProperty), BindingPriority.Template);
                 // Width is forwarded so the text box fills an explicitly sized picker; the button
                 // and popup sit over it in the same panel.
-                textBox.Bind(Layoutable.WidthProperty, new TemplateBinding(Layoutable.WidthProperty));
-                textBox.Bind(TemplatedControl.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty));
-                textBox.Bind(TemplatedControl.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
-                textBox.Bind(TemplatedControl.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty));
-                textBox.Bind(TemplatedControl.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty));
-                textBox.Bind(TemplatedControl.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty));
+                textBox.Bind(Layoutable.WidthProperty, new TemplateBinding(Layoutable.WidthProperty), BindingPriority.Template);
+                textBox.Bind(TemplatedControl.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty), BindingPriority.Template);
+                textBox.Bind(TemplatedControl.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), BindingPriority.Template);
+                textBox.Bind(TemplatedControl.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty), BindingPriority.Template);
+                textBox.Bind(TemplatedControl.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty), BindingPriority.Template);
+                textBox.Bind(TemplatedControl.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty), BindingPriority.Template);
 
                 var innerRightSpacer = new Rectangle();
                 // The transparent 20-wide rectangle reserves space at the text box's inner right
@@ -100,7 +100,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 nameScope.Register("PART_Popup", popup);
                 // An empty TemplateBinding targets the templated control itself, so the popup is
                 // placed against the whole field rather than the button.
-                popup.Bind(Popup.PlacementTargetProperty, new TemplateBinding());
+                popup.Bind(Popup.PlacementTargetProperty, new TemplateBinding(), BindingPriority.Template);
                 popup.SetValue(Popup.PlacementProperty, PlacementMode.BottomEdgeAlignedLeft, BindingPriority.Template);
                 // Shifts the popup 10 units left, presumably to offset the popup border's margin
                 // resource so the visible edge lines up with the field.
@@ -125,8 +125,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 popupBorder.Child = calendar;
                 calendar.Name = "PART_Calendar";
                 nameScope.Register("PART_Calendar", calendar);
-                calendar.Bind(Calendar.FirstDayOfWeekProperty, new TemplateBinding(CalendarDatePicker.FirstDayOfWeekProperty));
-                calendar.Bind(Calendar.IsTodayHighlightedProperty, new TemplateBinding(CalendarDatePicker.IsTodayHighlightedProperty));
+                calendar.Bind(Calendar.FirstDayOfWeekProperty, new TemplateBinding(CalendarDatePicker.FirstDayOfWeekProperty), BindingPriority.Template);
+                calendar.Bind(Calendar.IsTodayHighlightedProperty, new TemplateBinding(CalendarDatePicker.IsTodayHighlightedProperty), BindingPriority.Template);
                 // SelectedDate uses a two-way binding to the templated parent rather than a
                 // TemplateBinding, so a date picked in the calendar is written back to the field;
                 // a one-way TemplateBinding would only push the field's value into the calendar.
@@ -137,9 +137,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 });
                 // Display date and its start and end limits flow one way from the field, so the
                 // calendar can't navigate outside the range the field allows.
-                calendar.Bind(Calendar.DisplayDateProperty, new TemplateBinding(CalendarDatePicker.DisplayDateProperty));
-                calendar.Bind(Calendar.DisplayDateStartProperty, new TemplateBinding(CalendarDatePicker.DisplayDateStartProperty));
-                calendar.Bind(Calendar.DisplayDateEndProperty, new TemplateBinding(CalendarDatePicker.DisplayDateEndProperty));
+                calendar.Bind(Calendar.DisplayDateProperty, new TemplateBinding(CalendarDatePicker.DisplayDateProperty), BindingPriority.Template);
+                calendar.Bind(Calendar.DisplayDateStartProperty, new TemplateBinding(CalendarDatePicker.DisplayDateStartProperty), BindingPriority.Template);
+                calendar.Bind(Calendar.DisplayDateEndProperty, new TemplateBinding(CalendarDatePicker.DisplayDateEndProperty), BindingPriority.Template);
 
                 return root;
             }
