@@ -75,11 +75,11 @@ internal partial class MacOsTheme : Styles
             Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlClosure_41.Build_281, serviceProvider)
         }));
 
-        // Disabled text uses the low-emphasis brush, and the inner border's background changes as
+        // Disabled text uses the low-emphasis brush, and the field border's background changes as
         // well, so a disabled box looks different even when it is empty.
         var disabledStyle = new Style(x => x.Nesting().Class(":disabled"));
         disabledStyle.Setters.Add(new Setter(TemplatedControl.ForegroundProperty, new DynamicResourceExtension("ForegroundLowBrush")));
-        var disabledInnerBorderStyle = new Style(x => x.Nesting().Template().OfType<Border>().Name("InnerBorderElement"));
+        var disabledInnerBorderStyle = new Style(x => x.Nesting().Template().OfType<Border>().Name("PART_BorderElement"));
         disabledInnerBorderStyle.Setters.Add(new Setter(Border.BackgroundProperty, new DynamicResourceExtension("TextBoxBackgroundDisabledHighBrush")));
         disabledStyle.Children.Add(disabledInnerBorderStyle);
         theme.Children.Add(disabledStyle);

@@ -19,12 +19,24 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
 internal partial class MacOsTheme : Styles
 {
     /// <summary>
-    /// Builds the toggle switch tree and returns the outer track border as its root.
+    /// Builds the toggle switch tree: the header content above the track border.
     /// </summary>
     internal static Control BuildToggleSwitchTemplate(ToggleSwitch toggleSwitch, INameScope nameScope)
     {
+        var root = new StackPanel();
+        var contentPresenter = new ContentPresenter { Name = "PART_ContentPresenter" };
+        root.Children.Add(contentPresenter);
+        nameScope.Register("PART_ContentPresenter", contentPresenter);
+        BindResource(contentPresenter, Layoutable.MarginProperty, "ToggleSwitchHeaderMargin");
+        contentPresenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty), BindingPriority.Template);
+        contentPresenter.Bind(ContentPresenter.ContentTemplateProperty, new TemplateBinding(ContentControl.ContentTemplateProperty), BindingPriority.Template);
+
         var switchBackgroundBorder = new Border { Name = "SwitchBackgroundBorder" };
+        root.Children.Add(switchBackgroundBorder);
         nameScope.Register("SwitchBackgroundBorder", switchBackgroundBorder);
+        // The focus adorner rings the track, not the header.
+        switchBackgroundBorder.SetValue(TemplatedControl.IsTemplateFocusTargetProperty, true, BindingPriority.Template);
+        switchBackgroundBorder.SetValue(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Left, BindingPriority.Template);
         switchBackgroundBorder.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), BindingPriority.Template);
         switchBackgroundBorder.SetValue(InputElement.CursorProperty, new Cursor(StandardCursorType.Hand), BindingPriority.Template);
         BindResource(switchBackgroundBorder, Layoutable.WidthProperty, "ToggleSwitchDefaultWidth");
@@ -151,7 +163,7 @@ internal partial class MacOsTheme : Styles
         offContentPresenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ToggleSwitch.OffContentProperty), BindingPriority.Template);
         offContentPresenter.Bind(ContentPresenter.ContentTemplateProperty, new TemplateBinding(ToggleSwitch.OffContentTemplateProperty), BindingPriority.Template);
 
-        return switchBackgroundBorder;
+        return root;
     }
 
     private static void BindResource(Control target, AvaloniaProperty property, string resourceKey)
