@@ -8,8 +8,8 @@ public class CharToMacOsPasswordCharConverter : IValueConverter
 {
     public object? Convert(object? value, Type targetType, object? parameter, CultureInfo culture)
     {
-        // Any non-null, non-zero char becomes a bullet; null, non-char values and '\0' yield null,
-        // leaving nothing to mask.
+        // Any non-null, non-zero char becomes a bullet; null, non-char values and '\0' yield '\0'
+        // (default(char)), which masks nothing.
         return value is char ch && ch != default(char) ? '●' : default;
     }
 
