@@ -11,6 +11,7 @@ public partial class MainWindow : Window
     public MainWindow()
     {
         AvaloniaXamlLoader.Load(this);
+        DataContext = this;
         this.FindControl<AutoCompleteBox>("Fruit")!.ItemsSource = new[] { "Apple", "Apricot", "Banana", "Cherry" };
         this.FindControl<EditableComboBox>("City")!.ItemsSource = new[] { "London", "Lisbon", "Paris" };
         this.FindControl<MultiComboBox>("Numbers")!.ItemsSource = new[] { "One", "Two", "Three", "Four" };
@@ -22,4 +23,7 @@ public partial class MainWindow : Window
             new Person("Dev", 41, false),
         };
     }
+
+    // The menu items' command: shows which item ran in the title.
+    public void Say(object? item) => Title = $"Menu: {item}";
 }

@@ -184,11 +184,11 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                     FilteredCornerRadius("RightCornerRadiusFilterConverter")));
 
                 // Each header docks on the side opposite its expand direction, so content opens
-                // away from it; ":left" docks right, ":down" docks top... rather, bottom, as set.
+                // away from it; ":left" docks right, ":down" docks top.
                 theme.Add(StyleOf(Part(Owner(":left"), typeof(ToggleButton), "ExpanderHeader"), DockPanel.DockProperty, Dock.Right));
-                theme.Add(StyleOf(Part(Owner(":up"), typeof(ToggleButton), "ExpanderHeader"), DockPanel.DockProperty, Dock.Top));
+                theme.Add(StyleOf(Part(Owner(":up"), typeof(ToggleButton), "ExpanderHeader"), DockPanel.DockProperty, Dock.Bottom));
                 theme.Add(StyleOf(Part(Owner(":right"), typeof(ToggleButton), "ExpanderHeader"), DockPanel.DockProperty, Dock.Left));
-                theme.Add(StyleOf(Part(Owner(":down"), typeof(ToggleButton), "ExpanderHeader"), DockPanel.DockProperty, Dock.Bottom));
+                theme.Add(StyleOf(Part(Owner(":down"), typeof(ToggleButton), "ExpanderHeader"), DockPanel.DockProperty, Dock.Top));
 
                 // Each direction takes its own toggle-button theme, resolved dynamically so it can
                 // be swapped through resources.

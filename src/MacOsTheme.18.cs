@@ -25,6 +25,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// </summary>
             public static object Build_246(global::System.IServiceProvider serviceProvider)
             {
+                serviceProvider = CreateContext(serviceProvider);
                 // StaticResource values are looked up once, when the template is built. Every
                 // DynamicResourceExtension below follows later resource changes, such as a theme
                 // switch.
@@ -121,12 +122,11 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 inputGestureText.SetValue(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Right, BindingPriority.Template);
                 inputGestureText.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
                 inputGestureText[!TextBlock.ForegroundProperty] = new DynamicResourceExtension("ForegroundMidLowBrush");
-                // The shortcut text is shown only when the converted gesture is neither null nor
-                // empty. A submenu entry usually has no gesture, so the chevron in column 3 stays
-                // uncovered.
+                // The shortcut text is shown only when the item has a gesture. A submenu entry
+                // usually has none, so the chevron in column 3 stays uncovered.
                 inputGestureText[!Visual.IsVisibleProperty] = new TemplateBinding(MenuItem.InputGestureProperty)
                 {
-                    Converter = StringConverters.IsNotNullOrEmpty
+                    Converter = ObjectConverters.IsNotNull
                 };
 
                 var chevronPath = new Path();

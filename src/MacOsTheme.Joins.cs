@@ -3,6 +3,7 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Markup.Xaml;
+using Avalonia.Markup.Xaml.XamlIl.Runtime;
 using Avalonia.Styling;
 
 namespace Daldevel.AvaloniaTheme.MacOS.Internal;
@@ -15,10 +16,22 @@ internal partial class MacOsTheme : Styles
 {
     private static Control BuildTemplate(Func<IServiceProvider, object> build, INameScope scope)
     {
-        var context = CreateContext(null);
+        var context = CreateContext(InControlTemplate.Instance);
         context.AvaloniaNameScope = scope;
         context.PushParent(Application.Current!);
         return (Control)build(context);
+    }
+
+    /// <summary>
+    /// Tells markup extensions that they run inside a control template, as a deferred template's
+    /// provider does, so their dynamic resources bind at template priority, beneath the styles.
+    /// </summary>
+    private sealed class InControlTemplate : IServiceProvider, IAvaloniaXamlIlControlTemplateProvider
+    {
+        public static readonly InControlTemplate Instance = new();
+
+        public object? GetService(Type serviceType) =>
+            serviceType == typeof(IAvaloniaXamlIlControlTemplateProvider) ? this : null;
     }
 
     private static Control BuildAutoCompleteBoxTemplate(AutoCompleteBox _, INameScope scope) => BuildTemplate(XamlClosure_41.Build_2, scope);

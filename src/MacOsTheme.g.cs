@@ -109,7 +109,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                                 },
                                 new global::Avalonia.Styling.Setter() {
                                     Property = global::Avalonia.Controls.Primitives.TemplatedControl.BorderThicknessProperty,
-                                    Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("BorderThickness")
+                                    Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("ControlBorderThickness")
                                 },
                                 new global::Avalonia.Styling.Setter() {
                                     Property = global::Avalonia.Controls.Primitives.TemplatedControl.CornerRadiusProperty,
