@@ -62,7 +62,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 nameScope?.Register("PlaceholderTextBlock", placeholder);
                 placeholder.SetValue(Grid.ColumnProperty, 0, BindingPriority.Template);
                 ApplyBinding(placeholder, Layoutable.MarginProperty, new TemplateBinding(TemplatedControl.PaddingProperty));
-                ApplyBinding(placeholder, TextBlock.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty));
+                ApplyBinding(placeholder, TextBlock.ForegroundProperty, new TemplateBinding(ComboBox.PlaceholderForegroundProperty));
                 ApplyBinding(placeholder, Layoutable.HorizontalAlignmentProperty, new TemplateBinding(ComboBox.HorizontalContentAlignmentProperty));
                 ApplyBinding(placeholder, Layoutable.VerticalAlignmentProperty, new TemplateBinding(ComboBox.VerticalContentAlignmentProperty));
                 // The placeholder shows only while SelectionBoxItem is null. Any selected item,

@@ -101,8 +101,9 @@ internal partial class MacOsTheme : Avalonia.Styling.Styles
             track.Thumb = thumb;
             thumb.SetValue(StyledElement.ThemeProperty, new StaticResourceExtension("ScrollBarThumbTheme").ProvideValue(serviceProvider), BindingPriority.Template);
             // Resource observables update width and minimum length whenever the theme resource
-            // changes.
-            thumb.Bind(Layoutable.WidthProperty, thumb.GetResourceObservable("ScrollBarThumbWidth"));
+            // changes. The width is bound at Template priority, so the expanded widths of the
+            // ScrollBar theme's styles replace it.
+            thumb.Bind(Layoutable.WidthProperty, thumb.GetResourceObservable("ScrollBarThumbWidth"), BindingPriority.Template);
             thumb.Bind(Layoutable.MinHeightProperty, thumb.GetResourceObservable("ScrollBarMinLength"));
             // Template priority lets theme styles override this resting 0.6 opacity, for example
             // on hover or drag.

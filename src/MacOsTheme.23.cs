@@ -79,11 +79,12 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 path.Stretch = Stretch.Uniform;
                 path.HorizontalAlignment = HorizontalAlignment.Center;
                 path.VerticalAlignment = VerticalAlignment.Center;
-                // The chevron rests at 90 degrees while the toggle is unchecked.
-                path.RenderTransform = new TransformGroup
+                // The chevron rests at 90 degrees while the toggle is unchecked. Set at Template
+                // priority, so the :checked style's setter can replace it.
+                path.SetValue(Visual.RenderTransformProperty, new TransformGroup
                 {
                     Children = { new RotateTransform(90.0) },
-                };
+                }, BindingPriority.Template);
                 ((ISupportInitialize)path).EndInit();
 
                 ((ISupportInitialize)border).EndInit();

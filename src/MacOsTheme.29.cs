@@ -167,8 +167,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 root.SetValue(Layoutable.MarginProperty, new StaticResourceExtension("InputControlsSpaceForFocusBorder").ProvideValue(context), BindingPriority.Template);
 
                 // The field looks like a text box, as the EditableComboBox theme gives it the text
-                // box background. The border brush and thickness are Template-priority bindings,
-                // so the :error and :disabled style triggers in Build_218 override them.
+                // box background, and is at least a text box high: the text box laid over it
+                // gives it no height. The border brush and thickness are Template-priority
+                // bindings, so the :error and :disabled style triggers in Build_218 override them.
                 var field = new Border {
                     Name = "Background",
                     [!Border.BackgroundProperty] = new TemplateBinding(TemplatedControl.BackgroundProperty),
@@ -178,6 +179,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 context.AvaloniaNameScope.Register("Background", field);
                 BindTemplateResource(context, field, Border.BorderBrushProperty, sp => new DynamicResourceExtension("TextBoxBorderBrush").ProvideValue(sp));
                 BindTemplateResource(context, field, Border.BorderThicknessProperty, sp => new DynamicResourceExtension("TextBoxBorderThickness").ProvideValue(sp));
+                BindTemplateResource(context, field, Layoutable.MinHeightProperty, sp => new DynamicResourceExtension("TextBoxMinDimensions").ProvideValue(sp));
 
                 // Inner-left content, selection box, inner-right content, glyph.
                 var grid = new Grid { ColumnDefinitions = new ColumnDefinitions("Auto,*,Auto,Auto") };
@@ -226,6 +228,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 context.AvaloniaNameScope.Register("DropDownGlyphBackground", glyphBackground);
                 glyphBackground.SetValue(Grid.ColumnProperty, 3, BindingPriority.Template);
                 BindTemplateResource(context, glyphBackground, Layoutable.WidthProperty, sp => new DynamicResourceExtension("DropdownButtonWidth").ProvideValue(sp));
+                BindTemplateResource(context, glyphBackground, Layoutable.HeightProperty, sp => new DynamicResourceExtension("DropdownButtonHeight").ProvideValue(sp));
                 BindTemplateResource(context, glyphBackground, Layoutable.MarginProperty, sp => new DynamicResourceExtension("DropdownButtonMargin").ProvideValue(sp));
                 BindTemplateResource(context, glyphBackground, Border.CornerRadiusProperty, sp => new DynamicResourceExtension("ControlCornerRadius").ProvideValue(sp));
 

@@ -84,16 +84,17 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 
         /// <summary>
         /// The result depends on two things. The window's active state picks between the accent
-        /// brush and the inactive accent brush. The ancestor ComboBox's IsEnabled picks between
-        /// either of those and ForegroundLowBrush.
+        /// brush and the inactive accent brush. The toggle's effective enabled state (false while
+        /// the combo box it serves is disabled) picks between either of those and
+        /// ForegroundLowBrush.
         /// </summary>
         private static object CreateChevronFill(IServiceProvider serviceProvider)
         {
-            Binding activeEnabled = new ReflectionBindingExtension("$parent[ComboBox].IsEnabled").ProvideValue(serviceProvider);
+            Binding activeEnabled = new ReflectionBindingExtension("$parent[ToggleButton].IsEffectivelyEnabled").ProvideValue(serviceProvider);
             object activeFill = new DynamicResourceTogglerExtension(activeEnabled, "ControlForegroundAccentHighBrush", "ForegroundLowBrush").ProvideValue(serviceProvider);
 
             // Each toggler is given its own binding instance rather than sharing the one above.
-            Binding inactiveEnabled = new ReflectionBindingExtension("$parent[ComboBox].IsEnabled").ProvideValue(serviceProvider);
+            Binding inactiveEnabled = new ReflectionBindingExtension("$parent[ToggleButton].IsEffectivelyEnabled").ProvideValue(serviceProvider);
             object inactiveFill = new DynamicResourceTogglerExtension(inactiveEnabled, "ControlForegroundAccentInactiveHighBrush", "ForegroundLowBrush").ProvideValue(serviceProvider);
 
             return new WindowActiveBindingTogglerExtension(activeFill, inactiveFill).ProvideValue(serviceProvider);

@@ -80,8 +80,10 @@ internal partial class MacOsTheme : Styles
         // the corner stays filled when only this bar shows.
         horizontalScrollBar.SetValue(Grid.ColumnSpanProperty, 2, BindingPriority.Template);
         horizontalScrollBar.SetValue(ScrollBar.OrientationProperty, Orientation.Horizontal, BindingPriority.Template);
-        horizontalScrollBar.Bind(TemplatedControl.BackgroundProperty, new DynamicResourceExtension("ScrollBarTrackBrush"));
-        horizontalScrollBar.Bind(TemplatedControl.BorderBrushProperty, new DynamicResourceExtension("ScrollBarTrackBorderBrush"));
+        // The track brushes here and on the vertical bar and the separator follow their resources
+        // at Template priority, so the theme's .MacOS_TransparentTrack styles can clear them.
+        horizontalScrollBar.Bind(TemplatedControl.BackgroundProperty, horizontalScrollBar.GetResourceObservable("ScrollBarTrackBrush"), BindingPriority.Template);
+        horizontalScrollBar.Bind(TemplatedControl.BorderBrushProperty, horizontalScrollBar.GetResourceObservable("ScrollBarTrackBorderBrush"), BindingPriority.Template);
         horizontalScrollBar.SetValue(TemplatedControl.BorderThicknessProperty, new Thickness(1, 1, 1, 1), BindingPriority.Template);
 
         var verticalScrollBar = new ScrollBar();
@@ -92,8 +94,8 @@ internal partial class MacOsTheme : Styles
         verticalScrollBar.SetValue(Grid.RowSpanProperty, 2, BindingPriority.Template);
         verticalScrollBar.SetValue(Grid.ColumnProperty, 1, BindingPriority.Template);
         verticalScrollBar.SetValue(ScrollBar.OrientationProperty, Orientation.Vertical, BindingPriority.Template);
-        verticalScrollBar.Bind(TemplatedControl.BackgroundProperty, new DynamicResourceExtension("ScrollBarTrackBrush"));
-        verticalScrollBar.Bind(TemplatedControl.BorderBrushProperty, new DynamicResourceExtension("ScrollBarTrackBorderBrush"));
+        verticalScrollBar.Bind(TemplatedControl.BackgroundProperty, verticalScrollBar.GetResourceObservable("ScrollBarTrackBrush"), BindingPriority.Template);
+        verticalScrollBar.Bind(TemplatedControl.BorderBrushProperty, verticalScrollBar.GetResourceObservable("ScrollBarTrackBorderBrush"), BindingPriority.Template);
         verticalScrollBar.SetValue(TemplatedControl.BorderThicknessProperty, new Thickness(1, 1, 1, 1), BindingPriority.Template);
 
         var scrollBarsSeparator = new Border();
@@ -102,8 +104,8 @@ internal partial class MacOsTheme : Styles
         scope.Register("PART_ScrollBarsSeparator", scrollBarsSeparator);
         scrollBarsSeparator.SetValue(Grid.RowProperty, 1, BindingPriority.Template);
         scrollBarsSeparator.SetValue(Grid.ColumnProperty, 1, BindingPriority.Template);
-        scrollBarsSeparator.Bind(Border.BackgroundProperty, new DynamicResourceExtension("ScrollBarTrackBrush"));
-        scrollBarsSeparator.Bind(Border.BorderBrushProperty, new DynamicResourceExtension("ScrollBarTrackBorderBrush"));
+        scrollBarsSeparator.Bind(Border.BackgroundProperty, scrollBarsSeparator.GetResourceObservable("ScrollBarTrackBrush"), BindingPriority.Template);
+        scrollBarsSeparator.Bind(Border.BorderBrushProperty, scrollBarsSeparator.GetResourceObservable("ScrollBarTrackBorderBrush"), BindingPriority.Template);
         // The corner piece starts fully transparent; only a later Opacity setter shows it, and the
         // transition below fades that change in.
         scrollBarsSeparator.SetValue(Visual.OpacityProperty, 0.0, BindingPriority.Template);
@@ -114,6 +116,7 @@ internal partial class MacOsTheme : Styles
                 Source = scrollViewer.FindResource("ScrollBarTrackBorderThickness"),
                 Converter = DevoConverters.ThicknessToSelectiveThicknessConverter,
                 ConverterParameter = scrollViewer.FindResource("ScrollBarSeparatorBorderFactors"),
+                Priority = BindingPriority.Template,
             });
         scrollBarsSeparator.SetValue(Animatable.TransitionsProperty, new Transitions
         {
