@@ -210,8 +210,7 @@ internal partial class MacOsTheme : Styles
             popup[!Popup.OverlayInputPassThroughElementProperty] = new Binding { Source = border };
             popup.SetValue(Popup.InheritsTransformProperty, true, BindingPriority.Template);
             // The popup's bottom edge is anchored to the field border, and it grows downward with
-            // no shift either way, so it leaves the field and its tags clear for the input passed
-            // through above.
+            // no horizontal shift.
             popup.SetValue(Popup.PlacementProperty, PlacementMode.AnchorAndGravity, BindingPriority.Template);
             popup.SetValue(Popup.PlacementAnchorProperty, PopupAnchor.Bottom, BindingPriority.Template);
             popup.SetValue(Popup.PlacementGravityProperty, PopupGravity.Bottom, BindingPriority.Template);
@@ -225,6 +224,22 @@ internal partial class MacOsTheme : Styles
                 {
                     new Binding("Bounds.Width") { RelativeSource = new RelativeSource(RelativeSourceMode.TemplatedParent) },
                     new Binding { Source = parent.FindResource("PopupSideMarginWidth") },
+                },
+            };
+            // The vertical offset is derived from SelectedIndex, item height, first-item distance,
+            // MaxDropDownHeight and trim height, passed in that order. The converter reads them by
+            // position, so reordering or inserting a binding changes the result. The resource
+            // values are captured once at build time.
+            popup[!Popup.VerticalOffsetProperty] = new MultiBinding
+            {
+                Converter = DalvimexMultiConverters.SelectedIndexToPopupOffsetConverter,
+                Bindings =
+                {
+                    new Binding("SelectedIndex") { RelativeSource = new RelativeSource(RelativeSourceMode.TemplatedParent) },
+                    new Binding { Source = parent.FindResource("ComboBoxItemHeight") },
+                    new Binding { Source = parent.FindResource("InitialFirstItemDistance") },
+                    new Binding("MaxDropDownHeight") { RelativeSource = new RelativeSource(RelativeSourceMode.TemplatedParent) },
+                    new Binding { Source = parent.FindResource("PopupTrimHeight") },
                 },
             };
 

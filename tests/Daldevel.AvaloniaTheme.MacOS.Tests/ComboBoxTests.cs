@@ -105,7 +105,6 @@ public class ComboBoxTests
         Assert.All(chevrons, c => Assert.NotSame(low, c.Fill));
         multi.SelectedIndex = 1;
         Assert.False(placeholder.IsVisible);
-        Assert.Equal(0, Part<Popup>(multi, "PART_Popup").VerticalOffset);
         multi.IsEnabled = false;
         Assert.All(chevrons, c => Assert.Same(low, c.Fill));
     }
