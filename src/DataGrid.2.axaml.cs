@@ -136,7 +136,7 @@ internal partial class MacOsTheme : Styles
         // so the corner would otherwise be an empty patch.
         scrollBarsSeparator.Bind(
             Visual.IsVisibleProperty,
-            new TemplateBinding(ScrollBar.AllowAutoHideProperty) { Converter = BoolConverters.Not }, BindingPriority.Template);
+            new TemplateBinding(ScrollViewer.AllowAutoHideProperty) { Converter = BoolConverters.Not }, BindingPriority.Template);
         // The corner's border thickness comes from the track thickness resource, scaled per side
         // by the ScrollBarSeparatorBorderFactors parameter. Both resources are read once here, so
         // later changes to them are not picked up, unlike the GetResourceObservable bindings.
@@ -165,7 +165,7 @@ internal partial class MacOsTheme : Styles
         // This 1px border is set locally, so it does not follow the ScrollBarTrackBorderThickness
         // resource used by the corner piece.
         verticalScrollBar.SetValue(TemplatedControl.BorderThicknessProperty, new Thickness(1), BindingPriority.Template);
-        verticalScrollBar.Bind(ScrollBar.AllowAutoHideProperty, new TemplateBinding(ScrollBar.AllowAutoHideProperty), BindingPriority.Template);
+        verticalScrollBar.Bind(ScrollBar.AllowAutoHideProperty, new TemplateBinding(ScrollViewer.AllowAutoHideProperty), BindingPriority.Template);
         // The vertical bar's width and the horizontal bar's height both come from ScrollBarSize,
         // which keeps the two bars the same thickness as the corner cell they meet at.
         verticalScrollBar.Bind(
@@ -201,7 +201,7 @@ internal partial class MacOsTheme : Styles
             horizontalScrollBar.GetResourceObservable("ScrollBarTrackBorderBrush"),
             BindingPriority.Template);
         horizontalScrollBar.SetValue(TemplatedControl.BorderThicknessProperty, new Thickness(1), BindingPriority.Template);
-        horizontalScrollBar.Bind(ScrollBar.AllowAutoHideProperty, new TemplateBinding(ScrollBar.AllowAutoHideProperty), BindingPriority.Template);
+        horizontalScrollBar.Bind(ScrollBar.AllowAutoHideProperty, new TemplateBinding(ScrollViewer.AllowAutoHideProperty), BindingPriority.Template);
         horizontalScrollBar.Bind(
             Layoutable.HeightProperty,
             horizontalScrollBar.GetResourceObservable("ScrollBarSize"),

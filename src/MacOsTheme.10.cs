@@ -78,7 +78,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 // An 8×8 triangle with its tip at (0,4), so it points left. The next arrow mirrors
                 // it with its tip at (8,4).
                 previousArrow.SetValue(Polygon.PointsProperty, new[] { new Point(0, 4), new Point(8, 0), new Point(8, 8) }, BindingPriority.Template);
-                previousArrow.Bind(Shape.FillProperty, previousArrow.GetResourceObservable("CalendarIconColor"), BindingPriority.Template);
+                previousArrow.Bind(Shape.FillProperty, previousArrow.GetResourceObservable("CalendarIconBrush"), BindingPriority.Template);
 
                 var nextButton = new Button();
                 headerGrid.Children.Add(nextButton);
@@ -93,7 +93,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var nextArrow = new Polygon();
                 nextButton.Content = nextArrow;
                 nextArrow.SetValue(Polygon.PointsProperty, new[] { new Point(0, 0), new Point(0, 8), new Point(8, 4) }, BindingPriority.Template);
-                nextArrow.Bind(Shape.FillProperty, nextArrow.GetResourceObservable("CalendarIconColor"), BindingPriority.Template);
+                nextArrow.Bind(Shape.FillProperty, nextArrow.GetResourceObservable("CalendarIconBrush"), BindingPriority.Template);
 
                 // The background layer, month grid and year grid all share row 1 and overlap.
                 // Children added later draw on top, so keep this add order to keep the year grid
