@@ -9,27 +9,13 @@ using Avalonia.Input;
 using Avalonia.Media;
 using Avalonia.Styling;
 using Avalonia.Threading;
-using Avalonia.VisualTree;
 using Xunit;
+using static Daldevel.AvaloniaTheme.MacOS.Tests.Themed;
 
 namespace Daldevel.AvaloniaTheme.MacOS.Tests;
 
 public class ButtonsTests
 {
-    private static T Part<T>(Control control, string name) where T : Control =>
-        control.GetVisualDescendants().OfType<T>().First(c => c.Name == name);
-
-    /// <summary>The value under key for the application's theme variant (Light or Dark set).</summary>
-    private static object? Resource(string key) =>
-        Application.Current!.TryFindResource(key, Application.Current.ActualThemeVariant, out var value) ? value : null;
-
-    private static Window Show(Control control)
-    {
-        var window = new Window { Content = control };
-        window.Show();
-        return window;
-    }
-
     private static void SetPseudoClass(Control control, string name, bool value) =>
         ((IPseudoClasses)control.Classes).Set(name, value);
 
@@ -39,7 +25,7 @@ public class ButtonsTests
     public void Button_accent_classes_set_their_backgrounds(string accentClass, string background, string pressedBackground)
     {
         var button = new Button { Content = "OK" };
-        var window = Show(button);
+        Show(button, out var window);
         // The accent follows the window's activation.
         window.Activate();
         Dispatcher.UIThread.RunJobs();
@@ -77,7 +63,7 @@ public class ButtonsTests
     public void RadioButton_shows_its_glyph_on_an_accent_fill_when_checked()
     {
         var radio = new RadioButton { Content = "One" };
-        var window = Show(radio);
+        Show(radio, out var window);
         window.Activate();
         Dispatcher.UIThread.RunJobs();
         var glyph = Part<Ellipse>(radio, "CheckGlyph");

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Linq;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Presenters;
@@ -10,29 +9,19 @@ using Avalonia.Headless.XUnit;
 using Avalonia.Interactivity;
 using Avalonia.Media;
 using Avalonia.Threading;
-using Avalonia.VisualTree;
 using Xunit;
+using static Daldevel.AvaloniaTheme.MacOS.Tests.Themed;
 using Calendar = Avalonia.Controls.Calendar;
 
 namespace Daldevel.AvaloniaTheme.MacOS.Tests;
 
 public class CalendarTests
 {
-    private static T Part<T>(Visual owner, string? name) where T : Control =>
-        owner.GetVisualDescendants().OfType<T>().First(c => c.Name == name);
-
-    private static Window Show(Control content)
-    {
-        var window = new Window { Content = content };
-        window.Show();
-        return window;
-    }
-
     [AvaloniaFact]
     public void Calendar_draws_its_arrows_and_its_buttons_navigate()
     {
         var calendar = new Calendar { DisplayDate = new DateTime(2026, 3, 5) };
-        var window = Show(calendar);
+        Show(calendar, out var window);
         var item = Part<CalendarItem>(calendar, "PART_CalendarItem");
         var previous = Part<Button>(item, "PART_PreviousButton");
         var arrow = (Polygon)previous.Content!;
@@ -79,7 +68,7 @@ public class CalendarTests
     public void Date_picker_button_opens_the_calendar_and_a_picked_day_fills_the_text_box()
     {
         var picker = new CalendarDatePicker();
-        var window = Show(picker);
+        Show(picker, out var window);
         var button = Part<Button>(picker, "PART_Button");
 
         Assert.Same(window.FindResource("DatePickerButton"), button.Theme);
@@ -99,7 +88,7 @@ public class CalendarTests
     public void Date_picker_icon_follows_the_picker_state(string state, string key)
     {
         var picker = new CalendarDatePicker { IsEnabled = state != "disabled" };
-        var window = Show(picker);
+        Show(picker, out var window);
 
         picker.IsDropDownOpen = state == "open";
 
@@ -110,7 +99,7 @@ public class CalendarTests
     public void Date_picker_parses_a_typed_date_and_shows_the_error_state_for_an_invalid_one()
     {
         var picker = new CalendarDatePicker();
-        var window = Show(picker);
+        Show(picker, out var window);
         var textBox = Part<TextBox>(picker, "PART_TextBox");
         picker.DateValidationError += (_, e) => DataValidationErrors.SetError(picker, e.Exception);
 

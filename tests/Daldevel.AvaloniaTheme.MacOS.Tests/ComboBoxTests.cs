@@ -10,26 +10,15 @@ using Avalonia.VisualTree;
 using Daldevel.AvaloniaControls.Controls;
 using Ursa.Controls;
 using Xunit;
+using static Daldevel.AvaloniaTheme.MacOS.Tests.Themed;
 
 namespace Daldevel.AvaloniaTheme.MacOS.Tests;
 
 public class ComboBoxTests
 {
-    private static T Show<T>(T control) where T : Control
-    {
-        new Window { Content = control }.Show();
-        return control;
-    }
-
-    private static T Part<T>(Visual root, string name) where T : Control =>
-        root.GetVisualDescendants().OfType<T>().First(c => c.Name == name);
-
     // What a click on a three-state box does: checked becomes indeterminate, anything else checked.
     private static void Click(CheckBox box) =>
         box.SetCurrentValue(ToggleButton.IsCheckedProperty, box.IsChecked == true ? null : true);
-
-    private static object? Resource(Control control, string key) =>
-        control.TryFindResource(key, control.ActualThemeVariant, out var value) ? value : null;
 
     [AvaloniaFact]
     public void ComboBox_shows_the_placeholder_in_the_placeholder_foreground_and_the_disabled_background()

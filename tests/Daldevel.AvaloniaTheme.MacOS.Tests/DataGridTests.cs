@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Linq;
-using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Shapes;
@@ -9,6 +8,7 @@ using Avalonia.Headless.XUnit;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using Xunit;
+using static Daldevel.AvaloniaTheme.MacOS.Tests.Themed;
 
 namespace Daldevel.AvaloniaTheme.MacOS.Tests;
 
@@ -18,9 +18,6 @@ public class DataGridTests
     {
         public string Name { get; set; } = "";
     }
-
-    private static T Part<T>(Visual owner, string name) where T : Control =>
-        owner.GetVisualDescendants().OfType<T>().First(c => c.Name == name);
 
     private static (Window Window, DataGrid Grid) ShowGrid(
         DataGridGridLinesVisibility gridLines = DataGridGridLinesVisibility.None, string? gridClass = null)
@@ -37,8 +34,6 @@ public class DataGridTests
         window.Show();
         return (window, grid);
     }
-
-    private static object? Resource(Window window, string key) => window.FindResource(window.ActualThemeVariant, key);
 
     private static DataGridRow[] Rows(DataGrid grid) =>
         grid.GetVisualDescendants().OfType<DataGridRow>().OrderBy(r => r.Index).ToArray();

@@ -13,23 +13,12 @@ using Avalonia.Media;
 using Avalonia.VisualTree;
 using Daldevel.AvaloniaTheme.MacOS.Converters;
 using Xunit;
+using static Daldevel.AvaloniaTheme.MacOS.Tests.Themed;
 
 namespace Daldevel.AvaloniaTheme.MacOS.Tests;
 
 public class ListsTests
 {
-    private static T Show<T>(T control) where T : Control
-    {
-        new Window { Content = control }.Show();
-        return control;
-    }
-
-    private static T Part<T>(Visual root, string name) where T : Control =>
-        root.GetVisualDescendants().OfType<T>().First(c => c.Name == name);
-
-    private static object? Resource(Control control, string key) =>
-        control.TryFindResource(key, control.ActualThemeVariant, out var value) ? value : null;
-
     // What <ItemsPanelTemplate><WrapPanel Orientation=".." /></ItemsPanelTemplate> compiles to.
     private static ItemsPanelTemplate WrapPanelTemplate(Orientation orientation) =>
         new() { Content = (System.Func<System.IServiceProvider?, object?>)(_ => new TemplateResult<Control>(new WrapPanel { Orientation = orientation }, new NameScope())) };

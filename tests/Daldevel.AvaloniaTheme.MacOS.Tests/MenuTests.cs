@@ -15,25 +15,12 @@ using Avalonia.Styling;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using Xunit;
+using static Daldevel.AvaloniaTheme.MacOS.Tests.Themed;
 
 namespace Daldevel.AvaloniaTheme.MacOS.Tests;
 
 public class MenuTests
 {
-    private static T Part<T>(TemplatedControl control, string name) where T : Control =>
-        control.GetVisualDescendants().OfType<T>().First(c => c.Name == name);
-
-    private static object? Resource(Control control, string key) =>
-        control.FindResource(control.ActualThemeVariant, key);
-
-    private static Window Show(Control content)
-    {
-        var window = new Window { Content = content };
-        window.Show();
-        Dispatcher.UIThread.RunJobs();
-        return window;
-    }
-
     private static MenuItem ItemWithIcon(string header) =>
         new() { Header = header, Icon = new PathIcon { Data = Geometry.Parse("M0,0 H30 V30 H0 Z") } };
 
@@ -43,6 +30,7 @@ public class MenuTests
         var item = new MenuItem { Header = "File" };
         var menu = new Menu { Items = { item } };
         Show(menu);
+        Dispatcher.UIThread.RunJobs();
 
         Assert.Equal(new Thickness(4, 0), menu.Padding);
         var highlight = Part<Border>(item, "MenuItemActiveBackground");
@@ -65,6 +53,7 @@ public class MenuTests
         if (menuClass != null)
             menu.Classes.Add(menuClass);
         Show(menu);
+        Dispatcher.UIThread.RunJobs();
 
         Assert.Equal(fontSize, item.FontSize);
         Assert.Equal(toolBar, Part<Border>(item, "ToolBarItemActiveBackground").IsVisible);
@@ -79,6 +68,7 @@ public class MenuTests
     {
         var item = ItemWithIcon("Square");
         Show(new Menu { Classes = { "MacOS_Theme_MenuLabelBelowIcon" }, Items = { item } });
+        Dispatcher.UIThread.RunJobs();
 
         // The :empty style overrides the margin that the template binds from a resource.
         Assert.Equal(new Thickness(-13, -4), Part<Border>(item, "ToolBarItemActiveBackground").Margin);
@@ -90,6 +80,7 @@ public class MenuTests
         var item = new MenuItem { Header = "New", InputGesture = new KeyGesture(Key.N, KeyModifiers.Control) };
         var plain = new MenuItem { Header = "Copy" };
         Show(new StackPanel { Children = { item, plain } });
+        Dispatcher.UIThread.RunJobs();
 
         var gesture = Part<TextBlock>(item, "PART_InputGestureText");
         Assert.True(gesture.IsVisible);
@@ -109,6 +100,7 @@ public class MenuTests
     {
         var item = new MenuItem { Header = "Wrap", ToggleType = toggleType };
         Show(item);
+        Dispatcher.UIThread.RunJobs();
         var presenter = Part<ContentControl>(item, "PART_ToggleIconPresenter");
         Assert.False(presenter.IsVisible);
 
@@ -127,6 +119,7 @@ public class MenuTests
         var disabled = new MenuItem { Header = "Off", IsEnabled = false, Items = { new MenuItem { Header = "Sub" } } };
         var separator = new MenuItem { Header = "-" };
         Show(new StackPanel { Children = { disabled, separator } });
+        Dispatcher.UIThread.RunJobs();
 
         Assert.Same(Resource(disabled, "ForegroundLowBrush"), disabled.Foreground);
         Assert.True(Part<Path>(disabled, "PART_ChevronPath").IsVisible);
@@ -141,7 +134,8 @@ public class MenuTests
         var recent = new MenuItem { Header = "Recent", Items = { leaf } };
         var file = new MenuItem { Header = "File", Items = { recent } };
         var menu = new Menu { Items = { file } };
-        var window = Show(menu);
+        Show(menu, out var window);
+        Dispatcher.UIThread.RunJobs();
 
         window.MouseDown(file.TranslatePoint(new Point(5, 5), window)!.Value, MouseButton.Left);
         window.MouseUp(file.TranslatePoint(new Point(5, 5), window)!.Value, MouseButton.Left);
@@ -170,6 +164,7 @@ public class MenuTests
         var menu = new ContextMenu { Items = { item } };
         var target = new Border { Width = 50, Height = 50, ContextMenu = menu };
         Show(target);
+        Dispatcher.UIThread.RunJobs();
 
         menu.Open(target);
         Dispatcher.UIThread.RunJobs();
@@ -186,7 +181,8 @@ public class MenuTests
     public void Menu_flyout_presenter_takes_this_theme(string? themeKey, Orientation orientation)
     {
         var button = new Button { Content = "Open" };
-        var window = Show(button);
+        Show(button, out var window);
+        Dispatcher.UIThread.RunJobs();
         var item = new MenuItem { Header = "Cut" };
         var flyout = new MenuFlyout { Items = { item, new MenuItem { Header = "Copy" } } };
         if (themeKey != null)

@@ -1,4 +1,3 @@
-using System.Linq;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Embedding;
@@ -10,23 +9,12 @@ using Avalonia.Layout;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using Xunit;
+using static Daldevel.AvaloniaTheme.MacOS.Tests.Themed;
 
 namespace Daldevel.AvaloniaTheme.MacOS.Tests;
 
 public class TabsExpanderTests
 {
-    private static T Part<T>(Visual control, string name) where T : Control =>
-        control.GetVisualDescendants().OfType<T>().First(c => c.Name == name);
-
-    private static object? Resource(Control control, string key) =>
-        control.FindResource(control.ActualThemeVariant, key);
-
-    private static void Show(Control content)
-    {
-        new Window { Content = content }.Show();
-        Dispatcher.UIThread.RunJobs();
-    }
-
     private static TabControl Tabs(Dock placement, out TabItem first, out TabItem second)
     {
         first = new TabItem { Header = "First", Content = "First tab" };
@@ -39,6 +27,7 @@ public class TabsExpanderTests
     {
         var tabs = Tabs(Dock.Top, out var first, out var second);
         Show(tabs);
+        Dispatcher.UIThread.RunJobs();
 
         Assert.NotNull(Part<Border>(tabs, "TabstripPanel"));
         var header = Part<ContentPresenter>(second, "PART_ContentPresenter");
@@ -62,6 +51,7 @@ public class TabsExpanderTests
     {
         var tabs = Tabs(placement, out var first, out _);
         Show(tabs);
+        Dispatcher.UIThread.RunJobs();
 
         Assert.NotNull(Part<Border>(tabs, "RootElement"));
         Assert.Equal(Resource(tabs, "ControlBorderThickness"), tabs.BorderThickness);
@@ -78,6 +68,7 @@ public class TabsExpanderTests
     {
         var expander = new Expander { Header = "Header", Content = "Content", ExpandDirection = direction, IsExpanded = true };
         Show(expander);
+        Dispatcher.UIThread.RunJobs();
 
         var header = Part<ToggleButton>(expander, "ExpanderHeader");
         Assert.Equal(dock, DockPanel.GetDock(header));
@@ -90,6 +81,7 @@ public class TabsExpanderTests
     {
         var expander = new Expander { Header = "Header", Content = "Content" };
         Show(expander);
+        Dispatcher.UIThread.RunJobs();
         var header = Part<ToggleButton>(expander, "ExpanderHeader");
         var content = Part<Border>(expander, "ExpanderContent");
         Assert.False(content.IsVisible);
@@ -110,6 +102,7 @@ public class TabsExpanderTests
     {
         var toggle = new ToggleButton { Content = "Toggle" };
         Show(toggle);
+        Dispatcher.UIThread.RunJobs();
 
         Assert.DoesNotContain(toggle.GetVisualDescendants(), v => v is Control { Name: "ExpandCollapseChevron" });
     }

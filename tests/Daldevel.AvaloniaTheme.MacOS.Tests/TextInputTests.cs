@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
@@ -16,25 +15,12 @@ using Avalonia.Media;
 using Avalonia.VisualTree;
 using Daldevel.AvaloniaTheme.MacOS.Converters;
 using Xunit;
+using static Daldevel.AvaloniaTheme.MacOS.Tests.Themed;
 
 namespace Daldevel.AvaloniaTheme.MacOS.Tests;
 
 public class TextInputTests
 {
-    private static T Part<T>(Control control, string name) where T : Control =>
-        control.GetVisualDescendants().OfType<T>().First(c => c.Name == name);
-
-    /// <summary>The value under key for the application's theme variant (Light or Dark set).</summary>
-    private static object? Resource(string key) =>
-        Application.Current!.TryFindResource(key, Application.Current.ActualThemeVariant, out var value) ? value : null;
-
-    private static Window Show(Control control)
-    {
-        var window = new Window { Content = control };
-        window.Show();
-        return window;
-    }
-
     /// <summary>An ItemsPanelTemplate as XAML makes it, building the given panel.</summary>
     private static ItemsPanelTemplate PanelTemplate(Func<Panel> panel) => new()
     {
@@ -87,7 +73,7 @@ public class TextInputTests
     public void AutoCompleteBox_typing_filters_and_opens_the_suggestions()
     {
         var box = new AutoCompleteBox { ItemsSource = new[] { "Apple", "Apricot", "Banana" } };
-        var window = Show(box);
+        Show(box, out var window);
 
         Part<TextBox>(box, "PART_TextBox").Focus();
         window.KeyTextInput("ap");
@@ -101,7 +87,7 @@ public class TextInputTests
     public void NumericUpDown_spinner_steps_the_value_and_greys_a_spent_arrow()
     {
         var upDown = new NumericUpDown { Value = 9, Minimum = 0, Maximum = 10 };
-        var window = Show(upDown);
+        Show(upDown, out var window);
         var increase = Part<RepeatButton>(Part<StackPanel>(upDown, "PART_SpinnerPanel"), "PART_IncreaseButton");
 
         increase.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
