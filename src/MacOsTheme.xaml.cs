@@ -76,9 +76,9 @@ internal partial class MacOsTheme : Styles
         scope.Register("PART_HorizontalScrollBar", horizontalScrollBar);
         horizontalScrollBar.SetValue(Grid.RowProperty, 1, BindingPriority.Template);
         horizontalScrollBar.SetValue(Grid.ColumnProperty, 0, BindingPriority.Template);
-        // Spanning both columns lets the horizontal bar run under the vertical bar's column, so
-        // the corner stays filled when only this bar shows.
-        horizontalScrollBar.SetValue(Grid.ColumnSpanProperty, 2, BindingPriority.Template);
+        // Kept to the first column: the vertical bar spans the corner, so with both bars showing
+        // this one ends where that one begins and its thumb is not covered.
+        horizontalScrollBar.SetValue(Grid.ColumnSpanProperty, 1, BindingPriority.Template);
         horizontalScrollBar.SetValue(ScrollBar.OrientationProperty, Orientation.Horizontal, BindingPriority.Template);
         // The track brushes here and on the vertical bar and the separator follow their resources
         // at Template priority, so the theme's .MacOS_TransparentTrack styles can clear them.

@@ -124,8 +124,8 @@ internal partial class MacOsTheme : Styles
         {
             LinearGradientBrush brush = new LinearGradientBrush
             {
-                StartPoint = new RelativePoint(0.0, 0.0, RelativeUnit.Absolute),
-                EndPoint = new RelativePoint(0.0, 1.0, RelativeUnit.Absolute)
+                StartPoint = new RelativePoint(0.0, 0.0, RelativeUnit.Relative),
+                EndPoint = new RelativePoint(0.0, 1.0, RelativeUnit.Relative)
             };
             // Offset 0.0 takes the top colour and 1.0 the bottom colour, which matches the start
             // and end points above.

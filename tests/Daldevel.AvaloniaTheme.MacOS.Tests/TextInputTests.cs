@@ -33,6 +33,8 @@ public class TextInputTests
         var textBox = new TextBox { Text = "Hello" };
         Show(textBox);
         var field = Part<Border>(textBox, "PART_BorderElement");
+        // The recessed border shades from top to bottom over the field's whole height.
+        Assert.Equal(field.Bounds.Height, ((LinearGradientBrush)field.BorderBrush!).EndPoint.ToPixels(field.Bounds.Size).Y);
 
         textBox.Focus();
         Assert.Same(Resource("FocusBorderBrush"), Part<Border>(textBox, "FocusBorderElement").BorderBrush);
