@@ -3,7 +3,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 {
     partial class MacOsTheme : global::Avalonia.Styling.Styles
     {
-        private partial class XamlClosure_41
+        private partial class XamlBuilders
         {
             /// <summary>
             /// Builds the ControlTheme for CheckBox: base setters, the template, then nested styles
@@ -35,7 +35,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 // The target property is set only for the duration of the ProvideValue call and
                 // reset to default right after. A later extension must not see a target left over
                 // from an earlier setter.
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 // Dynamic resource keys are looked up when the style is applied, not here.
                 // Swapping a theme dictionary therefore restyles existing checkboxes without
                 // rebuilding this theme.
@@ -52,7 +52,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj8 = obj3;
                 var obj9 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("CheckBoxBackgroundBrush"));
                 var index0 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var xamlIlValue0 = obj9.ProvideValue((global::System.IServiceProvider)index0);
                 targetContext.ProvideTargetProperty = default;
                 obj8.Value = xamlIlValue0;
@@ -66,7 +66,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj12 = obj3;
                 var obj13 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("ControlBorderBrush"));
                 var index1 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var xamlIlValue1 = obj13.ProvideValue((global::System.IServiceProvider)index1);
                 targetContext.ProvideTargetProperty = default;
                 obj12.Value = xamlIlValue1;
@@ -80,7 +80,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj16 = obj3;
                 var obj17 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("ControlBorderThickness"));
                 var index2 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var xamlIlValue2 = obj17.ProvideValue((global::System.IServiceProvider)index2);
                 targetContext.ProvideTargetProperty = default;
                 obj16.Value = xamlIlValue2;
@@ -112,7 +112,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj20 = obj3;
                 var obj21 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("CheckBoxCornerRadius"));
                 var index3 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var xamlIlValue3 = obj21.ProvideValue((global::System.IServiceProvider)index3);
                 targetContext.ProvideTargetProperty = default;
                 obj20.Value = xamlIlValue3;
@@ -126,7 +126,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj24 = obj3;
                 var obj25 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("ControlFontSize"));
                 var index4 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var xamlIlValue4 = obj25.ProvideValue((global::System.IServiceProvider)index4);
                 targetContext.ProvideTargetProperty = default;
                 obj24.Value = xamlIlValue4;
@@ -185,7 +185,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj37 = obj3;
                 var obj38 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("FocusBorderBrush"));
                 var index5 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var xamlIlValue5 = obj38.ProvideValue((global::System.IServiceProvider)index5);
                 targetContext.ProvideTargetProperty = default;
                 obj37.Value = xamlIlValue5;
@@ -215,7 +215,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 // instead of the accent fill.
                 var obj45 = new global::Daldevel.AvaloniaControls.MarkupExtensions.WindowActiveResourceTogglerExtension((object)("ControlBackgroundAccentRaisedBrush"), (object)("ControlBackgroundHighBrush"));
                 var index6 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var obj46 = obj45.ProvideValue((global::System.IServiceProvider)index6);
                 targetContext.ProvideTargetProperty = default;
                 obj44.Value = obj46;
@@ -235,7 +235,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj52 = obj3;
                 var obj53 = new global::Daldevel.AvaloniaControls.MarkupExtensions.WindowActiveResourceTogglerExtension((object)("ControlBorderAccentBrush"), (object)("ControlBorderBrush"));
                 var index7 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var obj54 = obj53.ProvideValue((global::System.IServiceProvider)index7);
                 targetContext.ProvideTargetProperty = default;
                 obj52.Value = obj54;
@@ -278,7 +278,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj61 = obj3;
                 var obj62 = new global::Daldevel.AvaloniaControls.MarkupExtensions.WindowActiveResourceTogglerExtension((object)("ControlBackgroundAccentRaisedBrush"), (object)("ControlBackgroundHighBrush"));
                 var index8 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var obj63 = obj62.ProvideValue((global::System.IServiceProvider)index8);
                 targetContext.ProvideTargetProperty = default;
                 obj61.Value = obj63;
@@ -298,7 +298,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj69 = obj3;
                 var obj70 = new global::Daldevel.AvaloniaControls.MarkupExtensions.WindowActiveResourceTogglerExtension((object)("ControlBorderAccentBrush"), (object)("ControlBorderBrush"));
                 var index9 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var obj71 = obj70.ProvideValue((global::System.IServiceProvider)index9);
                 targetContext.ProvideTargetProperty = default;
                 obj69.Value = obj71;
@@ -342,7 +342,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj80 = obj3;
                 var obj81 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("CheckBoxPressedBackgroundBrush"));
                 var index10 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var xamlIlValue6 = obj81.ProvideValue((global::System.IServiceProvider)index10);
                 targetContext.ProvideTargetProperty = default;
                 obj80.Value = xamlIlValue6;
@@ -366,7 +366,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj85 = obj3;
                 var obj86 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("CheckBoxPressedCheckedBackgroundBrush"));
                 var index11 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var xamlIlValue7 = obj86.ProvideValue((global::System.IServiceProvider)index11);
                 targetContext.ProvideTargetProperty = default;
                 obj85.Value = xamlIlValue7;
@@ -394,7 +394,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj91 = obj3;
                 var obj92 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("ControlBackgroundDisabledHighBrush"));
                 var index12 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var xamlIlValue8 = obj92.ProvideValue((global::System.IServiceProvider)index12);
                 targetContext.ProvideTargetProperty = default;
                 obj91.Value = xamlIlValue8;
@@ -413,7 +413,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj97 = obj3;
                 var obj98 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("ControlBorderDisabledBrush"));
                 var index13 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var xamlIlValue9 = obj98.ProvideValue((global::System.IServiceProvider)index13);
                 targetContext.ProvideTargetProperty = default;
                 obj97.Value = xamlIlValue9;
@@ -436,7 +436,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj103 = obj3;
                 var obj104 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("ForegroundLowBrush"));
                 var index14 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var xamlIlValue10 = obj104.ProvideValue((global::System.IServiceProvider)index14);
                 targetContext.ProvideTargetProperty = default;
                 obj103.Value = xamlIlValue10;
@@ -467,7 +467,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj113 = obj3;
                 var obj114 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("ControlBorderThickness"));
                 var index15 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var xamlIlValue11 = obj114.ProvideValue((global::System.IServiceProvider)index15);
                 targetContext.ProvideTargetProperty = default;
                 obj113.Value = xamlIlValue11;
@@ -482,7 +482,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj116 = obj3;
                 var obj117 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("ControlBackgroundRecessedShadow"));
                 var index16 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var xamlIlValue12 = obj117.ProvideValue((global::System.IServiceProvider)index16);
                 targetContext.ProvideTargetProperty = default;
                 obj116.Value = xamlIlValue12;
@@ -523,7 +523,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj125 = obj3;
                 var obj126 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("ControlBorderThickness"));
                 var index17 = targetContext;
-                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.ProvideTargetPropertyEmptyValue();
+                targetContext.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 var xamlIlValue13 = obj126.ProvideValue((global::System.IServiceProvider)index17);
                 targetContext.ProvideTargetProperty = default;
                 obj125.Value = xamlIlValue13;

@@ -161,13 +161,8 @@ namespace CompiledAvaloniaXaml
         public static IPropertyInfo SetterValueProperty() => s_setterValue ??= new ClrPropertyInfo(
             nameof(Setter.Value), o => ((Setter)o).Value, (o, v) => ((Setter)o).Value = v, typeof(object));
 
-        public static IPropertyInfo ProvideTargetPropertyEmptyValue() => SetterValueProperty();
-        public static IPropertyInfo GetProvideTargetProperty() => SetterValueProperty();
-        public static IPropertyInfo bq() => SetterValueProperty();
-        public static IPropertyInfo Node() => SetterValueProperty();
-
         /// <summary>ReflectionBindingExtension.RelativeSource: the target of a nested RelativeSource.</summary>
-        public static IPropertyInfo Property() => s_relativeSource ??= new ClrPropertyInfo(
+        public static IPropertyInfo RelativeSourceProperty() => s_relativeSource ??= new ClrPropertyInfo(
             nameof(ReflectionBindingExtension.RelativeSource), o => ((ReflectionBindingExtension)o).RelativeSource,
             (o, v) => ((ReflectionBindingExtension)o).RelativeSource = (RelativeSource?)v, typeof(RelativeSource));
     }
@@ -179,15 +174,15 @@ namespace CompiledAvaloniaXaml
     internal static class XamlDynamicSetters
     {
         /// <summary>Button.CommandParameter (the close button passes its ClosableTag).</summary>
-        public static void dg(Button target, BindingPriority priority, object? value) =>
+        public static void SetCommandParameter(Button target, BindingPriority priority, object? value) =>
             Set(target, Button.CommandParameterProperty, priority, value);
 
         /// <summary>ContentControl.Content (the close button's glyph).</summary>
-        public static void dh(ContentControl target, BindingPriority priority, object? value) =>
+        public static void SetContent(ContentControl target, BindingPriority priority, object? value) =>
             Set(target, ContentControl.ContentProperty, priority, value);
 
         /// <summary>ContentPresenter.Content.</summary>
-        public static void cu(ContentPresenter target, BindingPriority priority, object? value) =>
+        public static void SetContent(ContentPresenter target, BindingPriority priority, object? value) =>
             Set(target, ContentPresenter.ContentProperty, priority, value);
 
         private static void Set(AvaloniaObject target, StyledProperty<object?> property, BindingPriority priority, object? value)

@@ -23,7 +23,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
 
     internal partial class MacOsTheme : Styles
     {
-        private partial class XamlClosure_41
+        private partial class XamlBuilders
         {
             /// <summary>
             /// Builds the framed tab control template: an outer Border holding a DockPanel with a

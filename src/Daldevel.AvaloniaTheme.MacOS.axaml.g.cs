@@ -4,7 +4,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 
 	internal partial class MacOsTheme : global::Avalonia.Styling.Styles
 	{
-		private partial class XamlClosure_41
+		private partial class XamlBuilders
 		{
 			public static unsafe global::System.Object Build_9(global::System.IServiceProvider p1)
 			{

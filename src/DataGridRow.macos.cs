@@ -16,7 +16,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
     /// </summary>
     internal partial class MacOsTheme : global::Avalonia.Styling.Styles {
         
-        private partial class XamlClosure_41 {
+        private partial class XamlBuilders {
             
             /// <summary>
             /// Builds the DataGridRow template tree and returns its outer border; every named

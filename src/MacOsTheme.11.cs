@@ -21,7 +21,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 {
     internal partial class MacOsTheme : Avalonia.Styling.Styles
     {
-        private partial class XamlClosure_41
+        private partial class XamlBuilders
         {
             /// <summary>
             /// Resolves the shared close icon once, at build time, as a static resource, so
@@ -116,7 +116,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 context.PushParent(foregroundSetter);
                 foregroundSetter.Property = TemplatedControl.ForegroundProperty;
                 DynamicResourceExtension foregroundResource = new DynamicResourceExtension("ClosableTagForeground");
-                context.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.bq();
+                context.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 IBinding foregroundBinding = foregroundResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
                 foregroundSetter.Value = foregroundBinding;
@@ -127,7 +127,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 context.PushParent(backgroundSetter);
                 backgroundSetter.Property = TemplatedControl.BackgroundProperty;
                 DynamicResourceExtension backgroundResource = new DynamicResourceExtension("ClosableTagBackground");
-                context.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.bq();
+                context.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 IBinding backgroundBinding = backgroundResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
                 backgroundSetter.Value = backgroundBinding;
@@ -138,7 +138,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 context.PushParent(borderBrushSetter);
                 borderBrushSetter.Property = TemplatedControl.BorderBrushProperty;
                 DynamicResourceExtension borderBrushResource = new DynamicResourceExtension("ClosableTagBorder");
-                context.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.bq();
+                context.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 IBinding borderBrushBinding = borderBrushResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
                 borderBrushSetter.Value = borderBrushBinding;
@@ -241,14 +241,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 AvaloniaObjectExtensions.Bind(closeButton, Button.CommandProperty, new TemplateBinding(ClosableTag.CommandProperty).ProvideValue(), null);
                 // This binds a further button property to the templated parent through a
                 // TemplateBinding with no property given.
-                CompiledAvaloniaXaml.XamlDynamicSetters.dg(closeButton, BindingPriority.Template, new TemplateBinding().ProvideValue());
+                CompiledAvaloniaXaml.XamlDynamicSetters.SetCommandParameter(closeButton, BindingPriority.Template, new TemplateBinding().ProvideValue());
                 // The glyph is resolved once as a static resource when the template is built, not
                 // tracked for later changes.
                 StaticResourceExtension iconResource = new StaticResourceExtension("ClosableTagCloseIconGlyph");
                 context.ProvideTargetProperty = ContentControl.ContentProperty;
                 object icon = iconResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
-                CompiledAvaloniaXaml.XamlDynamicSetters.dh(closeButton, BindingPriority.Template, icon);
+                CompiledAvaloniaXaml.XamlDynamicSetters.SetContent(closeButton, BindingPriority.Template, icon);
                 context.PopParent();
                 ((ISupportInitialize)closeButton).EndInit();
 
@@ -256,7 +256,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 ((ISupportInitialize)presenter).BeginInit();
                 dockPanel.Children.Add(presenter);
                 AvaloniaObjectExtensions.Bind(presenter, Layoutable.VerticalAlignmentProperty, new TemplateBinding(ContentControl.VerticalContentAlignmentProperty).ProvideValue(), null);
-                CompiledAvaloniaXaml.XamlDynamicSetters.cu(presenter, BindingPriority.Template, new TemplateBinding(ContentControl.ContentProperty).ProvideValue());
+                CompiledAvaloniaXaml.XamlDynamicSetters.SetContent(presenter, BindingPriority.Template, new TemplateBinding(ContentControl.ContentProperty).ProvideValue());
                 AvaloniaObjectExtensions.Bind(presenter, ContentPresenter.ContentTemplateProperty, new TemplateBinding(ContentControl.ContentTemplateProperty).ProvideValue(), null);
                 // Font size is fixed at 12 and long content is trimmed with an ellipsis so a tag
                 // never grows wider than the space it is given.
@@ -302,7 +302,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 // The first key is used while the window is active and the second while it is
                 // inactive, so a checked-looking accent only shows in the focused window.
                 WindowActiveResourceTogglerExtension backgroundToggler = new WindowActiveResourceTogglerExtension("ControlBackgroundAccentRaisedBrush", "ControlBackgroundHighBrush");
-                context.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.bq();
+                context.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 object background = backgroundToggler.ProvideValue(context);
                 context.ProvideTargetProperty = null;
                 backgroundSetter.Value = background;
@@ -313,7 +313,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 context.PushParent(borderBrushSetter);
                 borderBrushSetter.Property = TemplatedControl.BorderBrushProperty;
                 WindowActiveResourceTogglerExtension borderBrushToggler = new WindowActiveResourceTogglerExtension("ControlBorderAccentBrush", "ControlBorderBrush");
-                context.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.bq();
+                context.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 object borderBrush = borderBrushToggler.ProvideValue(context);
                 context.ProvideTargetProperty = null;
                 borderBrushSetter.Value = borderBrush;
@@ -324,7 +324,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 context.PushParent(borderThicknessSetter);
                 borderThicknessSetter.Property = TemplatedControl.BorderThicknessProperty;
                 DynamicResourceExtension borderThicknessResource = new DynamicResourceExtension("ControlBorderThickness");
-                context.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.bq();
+                context.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 IBinding borderThicknessBinding = borderThicknessResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
                 borderThicknessSetter.Value = borderThicknessBinding;
@@ -338,7 +338,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 // does not follow later resource changes, unlike the dynamic border thickness
                 // above it.
                 StaticResourceExtension cornerRadiusResource = new StaticResourceExtension("SelectionCornerRadius");
-                context.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.bq();
+                context.ProvideTargetProperty = CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 object cornerRadius = cornerRadiusResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
                 cornerRadiusSetter.Value = cornerRadius;

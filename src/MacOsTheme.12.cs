@@ -24,7 +24,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
     
     internal partial class MacOsTheme : global::Avalonia.Styling.Styles {
         
-        private partial class XamlClosure_41 {
+        private partial class XamlBuilders {
             
             /// <summary>
             /// Builds the drop-down template tree and returns its root Panel. Named parts are

@@ -17,7 +17,7 @@ internal partial class MacOsTheme : Styles
     /// Each Build_ method creates one resource value on demand from the service provider, so a
     /// fresh object is returned per call and nothing is cached here.
     /// </summary>
-    private partial class XamlClosure_41
+    private partial class XamlBuilders
     {
         public static object Build_155(IServiceProvider serviceProvider)
         {

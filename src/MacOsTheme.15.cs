@@ -15,7 +15,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 {
 	internal partial class MacOsTheme : global::Avalonia.Styling.Styles 
 	{
-		private partial class XamlClosure_41
+		private partial class XamlBuilders
 		{
 			/// <summary>
 			/// Builds the visual tree for a top-level MenuItem template. The root is a Border that

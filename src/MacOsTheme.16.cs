@@ -17,7 +17,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 {
     internal partial class MacOsTheme : Styles
     {
-        private partial class XamlClosure_41
+        private partial class XamlBuilders
         {
             /// <summary>
             /// Builds a vertical menu separator: its height stretches to the row while its width

@@ -16,7 +16,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
     using Avalonia.Markup.Xaml.MarkupExtensions;
     internal partial class MacOsTheme : global::Avalonia.Styling.Styles
     {
-        private partial class XamlClosure_41
+        private partial class XamlBuilders
         {
             /// <summary>
             /// Builds the template tree for a menu item that has a submenu. The root Panel holds

@@ -18,7 +18,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
         /// Builds the autocomplete box template: a grid that holds the text field and a
         /// light-dismiss popup containing a bordered suggestion list.
         /// </summary>
-        private partial class XamlClosure_41
+        private partial class XamlBuilders
         {
             /// <summary>
             /// The PART_ names registered in the name scope are the template parts the owning

@@ -18,7 +18,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 {
     internal partial class MacOsTheme : global::Avalonia.Styling.Styles
     {
-        private partial class XamlClosure_41
+        private partial class XamlBuilders
         {
             public static object Build_253(global::System.IServiceProvider p)
             {

@@ -13,7 +13,7 @@ using global::Avalonia.Styling;
 
 internal partial class MacOsTheme : Styles
 {
-    private static partial class XamlClosure_41
+    private static partial class XamlBuilders
     {
         public static object Build_269(IServiceProvider serviceProvider)
         {

@@ -4,7 +4,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
 
 internal partial class MacOsTheme : global::Avalonia.Styling.Styles
 {
-    private partial class XamlClosure_41
+    private partial class XamlBuilders
     {
         /// <summary>
         /// Builds the text box template tree and returns its root. Every value is set at Template

@@ -14,7 +14,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 {
     partial class MacOsTheme : Avalonia.Styling.Styles
     {
-        private partial class XamlClosure_41
+        private partial class XamlBuilders
         {
             /// <summary>
             /// This builds the control theme for TreeViewItem: base setters first, then state

@@ -12,7 +12,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 {
     internal partial class MacOsTheme : Styles
     {
-        private partial class XamlClosure_41
+        private partial class XamlBuilders
         {
             /// <summary>
             /// Builds the ComboBox control theme: fixed setters, the template, then the
@@ -34,7 +34,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                     DynamicResourceExtension resource = new DynamicResourceExtension(resourceKey);
                     // The target property is set only for the ProvideValue call and cleared right
                     // after, so it never leaks into the next setter built from this context.
-                    context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.GetProvideTargetProperty();
+                    context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                     setter.Value = resource.ProvideValue(context);
                     context.ProvideTargetProperty = null;
                     context.PopParent();

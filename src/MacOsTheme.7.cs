@@ -20,7 +20,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 {
     partial class MacOsTheme : Avalonia.Styling.Styles
     {
-        private partial class XamlClosure_41
+        private partial class XamlBuilders
         {
             /// <summary>
             /// Builds the visual tree for one drop-down entry: a border holding a horizontal row

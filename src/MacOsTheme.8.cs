@@ -2,7 +2,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
     internal partial class MacOsTheme
         : global::Avalonia.Styling.Styles
     {
-        private partial class XamlClosure_41
+        private partial class XamlBuilders
         {
             /// <summary>
             /// This builds the control theme for RepeatButton and returns it to the caller. It

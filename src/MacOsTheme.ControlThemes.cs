@@ -21,49 +21,49 @@ internal partial class MacOsTheme : Styles
     private void RegisterControlThemes()
     {
         // Buttons and toggles
-        Register(typeof(Button), XamlClosure_41.Build_3);
-        Register(typeof(RepeatButton), XamlClosure_41.Build_43);
-        Register("PopUpToggleButton", XamlClosure_41.Build_63);
+        Register(typeof(Button), XamlBuilders.Build_3);
+        Register(typeof(RepeatButton), XamlBuilders.Build_43);
+        Register("PopUpToggleButton", XamlBuilders.Build_63);
         Register(typeof(RadioButton), _ => Resources["RadioButtonDefaultTheme"]!);
-        Register(typeof(CheckBox), XamlClosure_41.Build_11);
+        Register(typeof(CheckBox), XamlBuilders.Build_11);
         Register(typeof(ToggleSwitch), _ => BuildToggleSwitchTheme());
 
         // Text input
         Register("FluentTextBoxToggleButton", _ => BuildTextBoxToggleButtonTheme());
         Register(typeof(TextBox), BuildTextBoxTheme);
         Register(typeof(AutoCompleteBox), _ => CreateAutoCompleteBoxTheme());
-        Register(typeof(ButtonSpinner), XamlClosure_41.Build_45);
+        Register(typeof(ButtonSpinner), XamlBuilders.Build_45);
         Register(typeof(NumericUpDown), _ => NumericUpDownThemeBuilder.Build());
 
         // Combo boxes
-        Register(typeof(ComboBox), XamlClosure_41.Build_65);
+        Register(typeof(ComboBox), XamlBuilders.Build_65);
         Register(typeof(ComboBoxItem), _ => BuildComboBoxItemTheme());
         Register(typeof(EditableComboBox), _ => EditableComboBox.CreateBaseTheme());
         Register(typeof(EditableComboBox), _ => CreateEditableComboBoxTheme());
-        Register(typeof(EditableComboBox.InnerComboBox), XamlClosure_41.Build_218);
+        Register(typeof(EditableComboBox.InnerComboBox), XamlBuilders.Build_218);
         Register(typeof(EditableComboBoxItem), _ => BuildEditableComboBoxItemTheme());
-        Register(typeof(ClosableTag), XamlClosure_41.Build_60);
-        Register(typeof(MultiComboBox), XamlClosure_41.Build_26);
-        Register(typeof(MultiComboBoxItem), XamlClosure_41.Build_250);
+        Register(typeof(ClosableTag), XamlBuilders.Build_60);
+        Register(typeof(MultiComboBox), XamlBuilders.Build_26);
+        Register(typeof(MultiComboBoxItem), XamlBuilders.Build_250);
         Register(typeof(MultiComboBoxSelectAllItem), BuildMultiComboBoxSelectAllItemTheme);
 
         // Lists, trees, scrolling
         Register(typeof(ListBox), sp => new ControlTheme(typeof(ListBox))
         {
-            Setters = { new Setter(TemplatedControl.TemplateProperty, new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlClosure_41.Build_23, sp) }) },
+            Setters = { new Setter(TemplatedControl.TemplateProperty, new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlBuilders.Build_23, sp) }) },
         });
-        Register(typeof(ListBoxItem), XamlClosure_41.Build_24);
+        Register(typeof(ListBoxItem), XamlBuilders.Build_24);
         ((ControlTheme)Resources[typeof(ScrollViewer)]!).Add(new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<ScrollViewer>(BuildScrollViewerTemplate)));
-        Register("TreeViewItemLeftMarginConverter", XamlClosure_41.Build_292);
-        Register("FluentTreeViewExpandCollapseChevron", XamlClosure_41.Build_293);
-        Register(typeof(TreeViewItem), XamlClosure_41.Build_295);
-        Register("ScrollBarThumbTheme", XamlClosure_41.Build_254);
-        Register("ScrollBarPageButtonTheme", XamlClosure_41.Build_256);
+        Register("TreeViewItemLeftMarginConverter", XamlBuilders.Build_292);
+        Register("FluentTreeViewExpandCollapseChevron", XamlBuilders.Build_293);
+        Register(typeof(TreeViewItem), XamlBuilders.Build_295);
+        Register("ScrollBarThumbTheme", XamlBuilders.Build_254);
+        Register("ScrollBarPageButtonTheme", XamlBuilders.Build_256);
         Register(typeof(ScrollBar), _ => CreateScrollBarTheme());
 
         // Calendar and dates
         Register("FluentCalendarButton", _ => BuildCalendarNavigationButtonTheme());
-        Register(typeof(CalendarDayButton), XamlClosure_41.Build_9);
+        Register(typeof(CalendarDayButton), XamlBuilders.Build_9);
         Register(typeof(CalendarItem), _ => BuildCalendarItemTheme());
         Register(typeof(Calendar), _ => BuildCalendarTheme());
         Register(typeof(CalendarDatePicker), BuildCalendarDatePickerTheme);
@@ -83,15 +83,15 @@ internal partial class MacOsTheme : Styles
         Register("DaldevelMacOsMenuItemIconTheme", _ => CreateScaledContentControlTheme());
         Register("DaldevelMacOsTopLevelMenuItemIconTheme", _ => CreateSmallIconTheme());
         Register("DaldevelMacOsTopLevelMenuItem", _ => BuildMenuItemTheme());
-        Register(typeof(MenuItem), XamlClosure_41.Build_245);
-        Register(typeof(Menu), XamlClosure_41.Build_236);
-        Register(typeof(MenuFlyoutPresenter), XamlClosure_41.Build_238);
+        Register(typeof(MenuItem), XamlBuilders.Build_245);
+        Register(typeof(Menu), XamlBuilders.Build_236);
+        Register(typeof(MenuFlyoutPresenter), XamlBuilders.Build_238);
         Register("HorizontalMenuFlyoutPresenter", _ => CreateHorizontalMenuFlyoutPresenterTheme());
-        Register(typeof(ContextMenu), XamlClosure_41.Build_15);
+        Register(typeof(ContextMenu), XamlBuilders.Build_15);
 
         // Tabs, expander, window root
         Register(typeof(TabItem), BuildTabItemTheme);
-        Register(typeof(TabControl), XamlClosure_41.Build_261);
+        Register(typeof(TabControl), XamlBuilders.Build_261);
         Register("ExpanderToggleButtonTheme", _ => CreateExpanderToggleButtonTheme());
         Register("ExpanderToggleButtonUpTheme", _ => CreateExpanderUpToggleButtonTheme());
         Register("ExpanderToggleButtonDownTheme", _ => CreateExpanderDownToggleButtonTheme());
@@ -100,7 +100,7 @@ internal partial class MacOsTheme : Styles
         {
             Source = new Uri("avares://Daldevel.AvaloniaTheme.MacOS/resources/dark/ControlThemes/ToggleButton.axaml"),
         });
-        Register(typeof(Expander), XamlClosure_41.Build_229);
-        Register(typeof(EmbeddableControlRoot), XamlClosure_41.Build_17);
+        Register(typeof(Expander), XamlBuilders.Build_229);
+        Register(typeof(EmbeddableControlRoot), XamlBuilders.Build_17);
     }
 }

@@ -34,17 +34,17 @@ internal partial class MacOsTheme : Styles
             serviceType == typeof(IAvaloniaXamlIlControlTemplateProvider) ? this : null;
     }
 
-    private static Control BuildAutoCompleteBoxTemplate(AutoCompleteBox _, INameScope scope) => BuildTemplate(XamlClosure_41.Build_2, scope);
+    private static Control BuildAutoCompleteBoxTemplate(AutoCompleteBox _, INameScope scope) => BuildTemplate(XamlBuilders.Build_2, scope);
 
-    private static Control BuildCalendarDatePickerTemplate(CalendarDatePicker _, INameScope scope) => BuildTemplate(XamlClosure_41.Build_50, scope);
+    private static Control BuildCalendarDatePickerTemplate(CalendarDatePicker _, INameScope scope) => BuildTemplate(XamlBuilders.Build_50, scope);
 
-    private static Control BuildMenuItemTemplate(MenuItem _, INameScope scope) => BuildTemplate(XamlClosure_41.Build_234, scope);
+    private static Control BuildMenuItemTemplate(MenuItem _, INameScope scope) => BuildTemplate(XamlBuilders.Build_234, scope);
 
-    private static Control BuildMenuItemSeparatorTemplate(MenuItem _, INameScope scope) => BuildTemplate(XamlClosure_41.Build_235, scope);
+    private static Control BuildMenuItemSeparatorTemplate(MenuItem _, INameScope scope) => BuildTemplate(XamlBuilders.Build_235, scope);
 
     private static Control BuildVerticalScrollBarTemplate(ScrollBar _, INameScope scope) => BuildTemplate(VerticalScrollBarTemplate.Build, scope);
 
-    private partial class XamlClosure_41
+    private partial class XamlBuilders
     {
         public static object Build_4(IServiceProvider serviceProvider)
         {

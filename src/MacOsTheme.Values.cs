@@ -81,23 +81,23 @@ internal partial class MacOsTheme : Styles
         Register("AccentButtonBackground", ThemeResourceBuilders.BuildAccentButtonBackgroundBrush);
 
         // ClosableTag: the close glyph is the DefaultCloseIcon above.
-        Register("ClosableTagCloseIconGlyph", XamlClosure_41.Build_56);
-        Register("ClosableTagBorder", XamlClosure_41.Build_57);
-        Register("ClosableTagBackground", XamlClosure_41.Build_58);
-        Register("ClosableTagForeground", XamlClosure_41.Build_59);
+        Register("ClosableTagCloseIconGlyph", XamlBuilders.Build_56);
+        Register("ClosableTagBorder", XamlBuilders.Build_57);
+        Register("ClosableTagBackground", XamlBuilders.Build_58);
+        Register("ClosableTagForeground", XamlBuilders.Build_59);
 
         // DataGrid values, in the order of Build_187-197.
-        Register("DataGridRowGroupHeaderIconClosedPath", XamlClosure_41.Build_187);
-        Register("DataGridRowGroupHeaderIconOpenedPath", XamlClosure_41.Build_188);
-        Register("DataGridRowBackgroundBrush", XamlClosure_41.Build_189);
-        Register("DataGridRowSelectedBackgroundOpacity", XamlClosure_41.Build_190);
-        Register("DataGridRowSelectedHoveredBackgroundOpacity", XamlClosure_41.Build_191);
-        Register("DataGridRowSelectedUnfocusedBackgroundOpacity", XamlClosure_41.Build_192);
-        Register("DataGridRowSelectedHoveredUnfocusedBackgroundOpacity", XamlClosure_41.Build_193);
-        Register("DataGridCellBackgroundBrush", XamlClosure_41.Build_194);
-        Register("DataGridCurrencyVisualPrimaryBrush", XamlClosure_41.Build_195);
-        Register("DataGridFillerColumnGridLinesBrush", XamlClosure_41.Build_196);
-        Register("DataGridCellTextBlockTheme", XamlClosure_41.Build_197);
+        Register("DataGridRowGroupHeaderIconClosedPath", XamlBuilders.Build_187);
+        Register("DataGridRowGroupHeaderIconOpenedPath", XamlBuilders.Build_188);
+        Register("DataGridRowBackgroundBrush", XamlBuilders.Build_189);
+        Register("DataGridRowSelectedBackgroundOpacity", XamlBuilders.Build_190);
+        Register("DataGridRowSelectedHoveredBackgroundOpacity", XamlBuilders.Build_191);
+        Register("DataGridRowSelectedUnfocusedBackgroundOpacity", XamlBuilders.Build_192);
+        Register("DataGridRowSelectedHoveredUnfocusedBackgroundOpacity", XamlBuilders.Build_193);
+        Register("DataGridCellBackgroundBrush", XamlBuilders.Build_194);
+        Register("DataGridCurrencyVisualPrimaryBrush", XamlBuilders.Build_195);
+        Register("DataGridFillerColumnGridLinesBrush", XamlBuilders.Build_196);
+        Register("DataGridCellTextBlockTheme", XamlBuilders.Build_197);
 
         Register("KeyGestureConverter", _ => CreatePlatformKeyGestureConverter());
 
@@ -122,44 +122,44 @@ internal partial class MacOsTheme : Styles
             Register(dark, key, _ => darkSet[darkIndex]()!);
         }
 
-        Pair("ButtonDefaultPointeroverBackground", XamlClosure_41.Build_155, 2);
-        Pair("TabStripVerticalBackgroundBrush", XamlClosure_41.Build_156, 3);
-        Pair("CheckBoxPressedBackgroundBrush", XamlClosure_41.Build_157, 4);
-        Pair("ControlBackgroundActiveHighBrush", XamlClosure_41.Build_158, 5);
-        Pair("DataGridDisabledVisualElementBackground", XamlClosure_41.Build_159, 6);
-        Pair("ControlBackgroundDisabledHighBrush", XamlClosure_41.Build_160, 7);
-        Pair("ScrollBarThumbBrush", XamlClosure_41.Build_161, 8);
-        Pair("ControlBorderDisabledBrush", XamlClosure_41.Build_162, 9);
-        Pair("CheckBoxBackgroundBrush", XamlClosure_41.Build_163, 10);
-        Pair("ThemeForegroundBrush", XamlClosure_41.Build_164, 11);
-        Pair("CalendarSelectedBackgroundColor", XamlClosure_41.Build_165, 12);
-        Pair("LayoutBackgroundMidBrush", XamlClosure_41.Build_166, 13);
-        Pair("SelectionInInactiveWindow", XamlClosure_41.Build_167, 14);
-        Pair("TextBoxBackgroundDisabledHighBrush", XamlClosure_41.Build_168, 15);
-        Pair("DataGridItemBackgroundAlternating", XamlClosure_41.Build_169, 16);
+        Pair("ButtonDefaultPointeroverBackground", XamlBuilders.Build_155, 2);
+        Pair("TabStripVerticalBackgroundBrush", XamlBuilders.Build_156, 3);
+        Pair("CheckBoxPressedBackgroundBrush", XamlBuilders.Build_157, 4);
+        Pair("ControlBackgroundActiveHighBrush", XamlBuilders.Build_158, 5);
+        Pair("DataGridDisabledVisualElementBackground", XamlBuilders.Build_159, 6);
+        Pair("ControlBackgroundDisabledHighBrush", XamlBuilders.Build_160, 7);
+        Pair("ScrollBarThumbBrush", XamlBuilders.Build_161, 8);
+        Pair("ControlBorderDisabledBrush", XamlBuilders.Build_162, 9);
+        Pair("CheckBoxBackgroundBrush", XamlBuilders.Build_163, 10);
+        Pair("ThemeForegroundBrush", XamlBuilders.Build_164, 11);
+        Pair("CalendarSelectedBackgroundColor", XamlBuilders.Build_165, 12);
+        Pair("LayoutBackgroundMidBrush", XamlBuilders.Build_166, 13);
+        Pair("SelectionInInactiveWindow", XamlBuilders.Build_167, 14);
+        Pair("TextBoxBackgroundDisabledHighBrush", XamlBuilders.Build_168, 15);
+        Pair("DataGridItemBackgroundAlternating", XamlBuilders.Build_169, 16);
         // Build_170 and dark entry 17 (4-5% foreground) have no key that reads them, nor have dark
         // entries 0, 1 and 35.
-        Pair("ControlBorderRaisedTopColor", XamlClosure_41.Build_171, 18);
-        Pair("ControlBorderRaisedBottomColor", XamlClosure_41.Build_172, 19);
-        Pair("ControlBorderRecessedTopColor", XamlClosure_41.Build_173, 20);
-        Pair("ControlBorderRecessedBottomColor", XamlClosure_41.Build_174, 21);
-        Pair("AccentButtonTopColor", XamlClosure_41.Build_175, 22);
-        Pair("AccentButtonBottomColor", XamlClosure_41.Build_176, 23);
-        Pair("TabItemSelectedPressedBrush", XamlClosure_41.Build_177, 24);
-        Pair("ControlBackgroundAccentRecessedTopColor", XamlClosure_41.Build_178, 25);
-        Pair("ControlBackgroundAccentRecessedBottomColor", XamlClosure_41.Build_179, 26);
-        Pair("ControlBorderAccentColor", XamlClosure_41.Build_180, 27);
-        Pair("TextBoxBottomBorderBrush", XamlClosure_41.Build_181, 28);
-        Pair("TextBoxInnerForeground", XamlClosure_41.Build_182, 29);
-        Pair("MenuItemForegroundBrush", XamlClosure_41.Build_183, 30);
-        Pair("ControlBackgroundMidBrush", XamlClosure_41.Build_184, 31);
-        Pair("ScrollBarDisabledThumbBrush", XamlClosure_41.Build_185, 32);
-        Pair("CheckBoxPressedCheckedBackgroundBrush", XamlClosure_41.Build_186, 33);
+        Pair("ControlBorderRaisedTopColor", XamlBuilders.Build_171, 18);
+        Pair("ControlBorderRaisedBottomColor", XamlBuilders.Build_172, 19);
+        Pair("ControlBorderRecessedTopColor", XamlBuilders.Build_173, 20);
+        Pair("ControlBorderRecessedBottomColor", XamlBuilders.Build_174, 21);
+        Pair("AccentButtonTopColor", XamlBuilders.Build_175, 22);
+        Pair("AccentButtonBottomColor", XamlBuilders.Build_176, 23);
+        Pair("TabItemSelectedPressedBrush", XamlBuilders.Build_177, 24);
+        Pair("ControlBackgroundAccentRecessedTopColor", XamlBuilders.Build_178, 25);
+        Pair("ControlBackgroundAccentRecessedBottomColor", XamlBuilders.Build_179, 26);
+        Pair("ControlBorderAccentColor", XamlBuilders.Build_180, 27);
+        Pair("TextBoxBottomBorderBrush", XamlBuilders.Build_181, 28);
+        Pair("TextBoxInnerForeground", XamlBuilders.Build_182, 29);
+        Pair("MenuItemForegroundBrush", XamlBuilders.Build_183, 30);
+        Pair("ControlBackgroundMidBrush", XamlBuilders.Build_184, 31);
+        Pair("ScrollBarDisabledThumbBrush", XamlBuilders.Build_185, 32);
+        Pair("CheckBoxPressedCheckedBackgroundBrush", XamlBuilders.Build_186, 33);
 
         // TabItem borders: the light pair from MacOsTheme.g.cs, the dark one from DeferredValues.
-        Register(light, "TabItemOuterBorderThickness", XamlClosure_41.Build_264);
-        Register(light, "TabItemOuterBorderBrush", XamlClosure_41.Build_265);
-        Register(light, "TabItemInnerBorderBrush", XamlClosure_41.Build_267);
+        Register(light, "TabItemOuterBorderThickness", XamlBuilders.Build_264);
+        Register(light, "TabItemOuterBorderBrush", XamlBuilders.Build_265);
+        Register(light, "TabItemInnerBorderBrush", XamlBuilders.Build_267);
         Register(dark, "TabItemOuterBorderThickness", DeferredValues.BuildDarkTabItemOuterBorderThickness);
         Register(dark, "TabItemOuterBorderBrush", DeferredValues.BuildTransparentBrush);
         Register(dark, "TabItemInnerBorderBrush", DeferredValues.BuildControlBorderRaisedBrush);

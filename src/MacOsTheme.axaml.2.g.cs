@@ -19,7 +19,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
     /// </summary>
     internal partial class MacOsTheme : Avalonia.Styling.Styles {
 
-        private partial class XamlClosure_41
+        private partial class XamlBuilders
         {
             public static unsafe object Build_245(global::System.IServiceProvider serviceProvider)
             {

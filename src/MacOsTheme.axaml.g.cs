@@ -4,7 +4,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
     
     
     internal partial class MacOsTheme : global::Avalonia.Styling.Styles {
-        private partial class XamlClosure_41 {
+        private partial class XamlBuilders {
             
             public static unsafe object Build_218(global::System.IServiceProvider @as) {
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context = CreateContext(@as);
@@ -29,14 +29,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension relativeSourceExtension = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.FindAncestor);
                 relativeSourceExtension.AncestorType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox);
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context2 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Property();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.RelativeSourceProperty();
                 global::Avalonia.Data.RelativeSource value = relativeSourceExtension.ProvideValue(@context2);
                 @context.ProvideTargetProperty = null;
                 node4.RelativeSource = value;
                 node3.Mode = global::Avalonia.Data.BindingMode.OneWay;
                 @context.PopParent();
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context3 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 global::Avalonia.Data.Binding value2 = reflectionBindingExtension.ProvideValue(@context3);
                 @context.ProvideTargetProperty = null;
                 obj3.Value = value2;
@@ -56,14 +56,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension relativeSourceExtension2 = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.FindAncestor);
                 relativeSourceExtension2.AncestorType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox);
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context4 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Property();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.RelativeSourceProperty();
                 global::Avalonia.Data.RelativeSource value3 = relativeSourceExtension2.ProvideValue(@context4);
                 @context.ProvideTargetProperty = null;
                 node6.RelativeSource = value3;
                 node5.Mode = global::Avalonia.Data.BindingMode.OneWay;
                 @context.PopParent();
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context5 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 global::Avalonia.Data.Binding value4 = reflectionBindingExtension2.ProvideValue(@context5);
                 @context.ProvideTargetProperty = null;
                 obj5.Value = value4;
@@ -83,14 +83,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension relativeSourceExtension3 = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.FindAncestor);
                 relativeSourceExtension3.AncestorType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox);
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context6 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Property();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.RelativeSourceProperty();
                 global::Avalonia.Data.RelativeSource value5 = relativeSourceExtension3.ProvideValue(@context6);
                 @context.ProvideTargetProperty = null;
                 node8.RelativeSource = value5;
                 node7.Mode = global::Avalonia.Data.BindingMode.OneWay;
                 @context.PopParent();
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context7 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 global::Avalonia.Data.Binding value6 = reflectionBindingExtension3.ProvideValue(@context7);
                 @context.ProvideTargetProperty = null;
                 obj4.Value = value6;
@@ -110,14 +110,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension relativeSourceExtension4 = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.FindAncestor);
                 relativeSourceExtension4.AncestorType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox);
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context8 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Property();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.RelativeSourceProperty();
                 global::Avalonia.Data.RelativeSource value7 = relativeSourceExtension4.ProvideValue(@context8);
                 @context.ProvideTargetProperty = null;
                 node10.RelativeSource = value7;
                 node9.Mode = global::Avalonia.Data.BindingMode.OneWay;
                 @context.PopParent();
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context9 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 global::Avalonia.Data.Binding value8 = reflectionBindingExtension4.ProvideValue(@context9);
                 @context.ProvideTargetProperty = null;
                 setter5.Value = value8;
@@ -137,14 +137,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension relativeSourceExtension5 = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.FindAncestor);
                 relativeSourceExtension5.AncestorType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox);
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context10 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Property();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.RelativeSourceProperty();
                 global::Avalonia.Data.RelativeSource value9 = relativeSourceExtension5.ProvideValue(@context10);
                 @context.ProvideTargetProperty = null;
                 node12.RelativeSource = value9;
                 node11.Mode = global::Avalonia.Data.BindingMode.OneWay;
                 @context.PopParent();
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context11 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 global::Avalonia.Data.Binding value10 = reflectionBindingExtension5.ProvideValue(@context11);
                 @context.ProvideTargetProperty = null;
                 minHeightSetter.Value = value10;
@@ -164,14 +164,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension relativeSourceExtension6 = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.FindAncestor);
                 relativeSourceExtension6.AncestorType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox);
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context12 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Property();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.RelativeSourceProperty();
                 global::Avalonia.Data.RelativeSource value11 = relativeSourceExtension6.ProvideValue(@context12);
                 @context.ProvideTargetProperty = null;
                 node14.RelativeSource = value11;
                 node13.Mode = global::Avalonia.Data.BindingMode.OneWay;
                 @context.PopParent();
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context13 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 global::Avalonia.Data.Binding value12 = reflectionBindingExtension6.ProvideValue(@context13);
                 @context.ProvideTargetProperty = null;
                 setter8.Value = value12;
@@ -191,14 +191,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension relativeSourceExtension7 = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.FindAncestor);
                 relativeSourceExtension7.AncestorType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox);
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context14 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Property();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.RelativeSourceProperty();
                 global::Avalonia.Data.RelativeSource value13 = relativeSourceExtension7.ProvideValue(@context14);
                 @context.ProvideTargetProperty = null;
                 node16.RelativeSource = value13;
                 node15.Mode = global::Avalonia.Data.BindingMode.OneWay;
                 @context.PopParent();
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context15 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 global::Avalonia.Data.Binding value14 = reflectionBindingExtension7.ProvideValue(@context15);
                 @context.ProvideTargetProperty = null;
                 obj9.Value = value14;
@@ -218,7 +218,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Styling.Setter setter11 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("ComboBoxPlaceHolderForeground");
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context16 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 global::Avalonia.Data.IBinding value15 = dynamicResourceExtension.ProvideValue(@context16);
                 @context.ProvideTargetProperty = null;
                 setter11.Value = value15;
@@ -253,7 +253,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Styling.Setter obj15 = node;
                 global::Daldevel.AvaloniaControls.MarkupExtensions.WindowActiveResourceTogglerExtension windowActiveResourceTogglerExtension = new global::Daldevel.AvaloniaControls.MarkupExtensions.WindowActiveResourceTogglerExtension("ControlBackgroundAccentRaisedBrush", "ControlBackgroundHighBrush");
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context17 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 object value16 = windowActiveResourceTogglerExtension.ProvideValue(@context17);
                 @context.ProvideTargetProperty = null;
                 obj15.Value = value16;
@@ -267,7 +267,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Styling.Setter setter15 = node;
                 global::Daldevel.AvaloniaControls.MarkupExtensions.WindowActiveResourceTogglerExtension windowActiveResourceTogglerExtension2 = new global::Daldevel.AvaloniaControls.MarkupExtensions.WindowActiveResourceTogglerExtension("ControlBorderAccentBrush", "ControlBorderBrush");
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context18 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 object value17 = windowActiveResourceTogglerExtension2.ProvideValue(@context18);
                 @context.ProvideTargetProperty = null;
                 setter15.Value = value17;
@@ -280,7 +280,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Styling.Setter setter17 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension2 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("ControlBorderThickness");
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context19 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 global::Avalonia.Data.IBinding value18 = dynamicResourceExtension2.ProvideValue(@context19);
                 @context.ProvideTargetProperty = null;
                 setter17.Value = value18;
@@ -301,7 +301,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Styling.Setter obj20 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension3 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("SystemControlErrorTextForegroundBrush");
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context20 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 global::Avalonia.Data.IBinding value19 = dynamicResourceExtension3.ProvideValue(@context20);
                 @context.ProvideTargetProperty = null;
                 obj20.Value = value19;
@@ -328,7 +328,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Styling.Setter obj25 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension4 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("FocusBorderBrush");
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context21 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 global::Avalonia.Data.IBinding value20 = dynamicResourceExtension4.ProvideValue(@context21);
                 @context.ProvideTargetProperty = null;
                 obj25.Value = value20;
@@ -342,7 +342,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Styling.Setter setter21 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.StaticResourceExtension staticResourceExtension = new global::Avalonia.Markup.Xaml.MarkupExtensions.StaticResourceExtension("FocusBorderThickness");
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context22 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 object value21 = staticResourceExtension.ProvideValue(@context22);
                 @context.ProvideTargetProperty = null;
                 setter21.Value = value21;
@@ -372,7 +372,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Styling.Setter obj31 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension5 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("FocusBorderBrush");
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context23 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 global::Avalonia.Data.IBinding value22 = dynamicResourceExtension5.ProvideValue(@context23);
                 @context.ProvideTargetProperty = null;
                 obj31.Value = value22;
@@ -386,7 +386,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Styling.Setter setter24 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.StaticResourceExtension staticResourceExtension2 = new global::Avalonia.Markup.Xaml.MarkupExtensions.StaticResourceExtension("FocusBorderThickness");
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context24 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 object value23 = staticResourceExtension2.ProvideValue(@context24);
                 @context.ProvideTargetProperty = null;
                 setter24.Value = value23;
@@ -437,7 +437,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Styling.Setter obj42 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension6 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("ComboBoxBackgroundDisabled");
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context25 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 global::Avalonia.Data.IBinding value24 = dynamicResourceExtension6.ProvideValue(@context25);
                 @context.ProvideTargetProperty = null;
                 obj42.Value = value24;
@@ -450,7 +450,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Styling.Setter obj43 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension7 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("ComboBoxBorderBrushDisabled");
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context26 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 global::Avalonia.Data.IBinding value25 = dynamicResourceExtension7.ProvideValue(@context26);
                 @context.ProvideTargetProperty = null;
                 obj43.Value = value25;
@@ -471,7 +471,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Styling.Setter obj46 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension8 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("ComboBoxDropDownGlyphForegroundDisabled");
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context27 = @context;
-                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.Node();
+                @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
                 global::Avalonia.Data.IBinding value26 = dynamicResourceExtension8.ProvideValue(@context27);
                 @context.ProvideTargetProperty = null;
                 obj46.Value = value26;

@@ -15,7 +15,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 {
     internal partial class MacOsTheme : Avalonia.Styling.Styles
     {
-        private partial class XamlClosure_41
+        private partial class XamlBuilders
         {
             public static unsafe object Build_261(global::System.IServiceProvider serviceProvider)
             {

@@ -14,7 +14,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
 
     internal partial class MacOsTheme : Avalonia.Styling.Styles {
 
-        private partial class XamlClosure_41 {
+        private partial class XamlBuilders {
 
             public static object Build_50(IServiceProvider serviceProvider) {
                 var context = CreateContext(serviceProvider);
