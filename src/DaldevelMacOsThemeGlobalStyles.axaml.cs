@@ -4,7 +4,7 @@ using Avalonia.Styling;
 namespace Daldevel.AvaloniaTheme.MacOS.Internal;
 
 /// <summary>
-/// The global (non-ControlTheme) styles of MacOsTheme.2.axaml, added after the base theme.
+/// The global (non-ControlTheme) styles of DaldevelMacOsThemeGlobalStyles.axaml, added after the base theme.
 /// </summary>
 internal class DaldevelMacOsThemeGlobalStyles : Styles
 {

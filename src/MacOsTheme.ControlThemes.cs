@@ -98,7 +98,7 @@ internal partial class MacOsTheme : Styles
         Register("ExpanderToggleButtonLeftTheme", _ => CreateExpanderLeftToggleButtonTheme());
         Resources.MergedDictionaries.Add(new ResourceInclude(CreateThemeContext())
         {
-            Source = new Uri("avares://Daldevel.AvaloniaTheme.MacOS/resources/dark/ControlThemes/ToggleButton.axaml"),
+            Source = new Uri("avares://Daldevel.AvaloniaTheme.MacOS/Controls/ExpanderToggleButtonRight.axaml"),
         });
         Register(typeof(Expander), XamlBuilders.Build_229);
         Register(typeof(EmbeddableControlRoot), XamlBuilders.Build_17);

@@ -22,7 +22,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             Resources.ThemeDictionaries[ThemeVariant.Dark] = new macOS.Color.Dark();
             Resources.MergedDictionaries.Add(new ResourceInclude((Uri?)null)
             {
-                Source = new Uri("avares://Daldevel.AvaloniaTheme.MacOS/Source/Themes/r3.14/Daldevel.AvaloniaTheme.MacOS/Controls/ToggleSwitch.axaml"),
+                Source = new Uri("avares://Daldevel.AvaloniaTheme.MacOS/Controls/ToggleSwitch.axaml"),
             });
             // Values first: the control themes built after them read them.
             RegisterValues();
