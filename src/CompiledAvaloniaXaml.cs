@@ -17,7 +17,7 @@ using Avalonia.Styling;
 namespace CompiledAvaloniaXaml
 {
     /// <summary>
-    /// The service context the Build_N methods pass to markup extensions and template factories.
+    /// The service context the XamlBuilders methods pass to markup extensions and template factories.
     /// It keeps the stack of objects under construction and answers the XAML services itself;
     /// everything else goes to the provider it wraps.
     /// </summary>
@@ -36,7 +36,7 @@ namespace CompiledAvaloniaXaml
             /// <summary>The theme that builds with this context; when unset, the wrapped provider's root.</summary>
             public object? RootObject;
 
-            /// <summary>The root of the tree a Build_N method returns (a template's root control).</summary>
+            /// <summary>The root of the tree a XamlBuilders method returns (a template's root control).</summary>
             public object? IntermediateRoot;
 
             /// <summary>
@@ -200,7 +200,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
     internal partial class MacOsTheme
     {
         /// <summary>
-        /// The context every Build_N method starts from. The provider it wraps (null when the
+        /// The context every XamlBuilders method starts from. The provider it wraps (null when the
         /// builder runs from AddDeferred) supplies the template's name scope and the outer parents.
         /// </summary>
         private static CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> CreateContext(IServiceProvider? sp) =>

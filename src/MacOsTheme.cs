@@ -30,7 +30,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
         }
 
         /// <summary>
-        /// Registers a Build_N root or a C# theme builder under its key. It is built at once, with
+        /// Registers a XamlBuilders method or a C# theme builder under its key. It is built at once, with
         /// a XAML context rooted at this theme, so a lookup of its own key made while building it
         /// (a BasedOn) still finds the theme it replaces.
         /// </summary>
