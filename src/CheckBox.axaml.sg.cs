@@ -11,7 +11,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// are added after the base setters, so when a pseudo-class matches, its setters take
             /// precedence over the base values for the same property.
             /// </summary>
-            public static unsafe object Build_11(global::System.IServiceProvider param)
+            public static unsafe object BuildCheckBoxTheme(global::System.IServiceProvider param)
             {
                 // One context serves every setter and nested style below. Every PushParent has a
                 // matching PopParent, so the parent stack is back to the theme alone when the
@@ -152,11 +152,11 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var obj28 = obj3;
                 var obj29 = new global::Avalonia.Markup.Xaml.Templates.ControlTemplate();
                 targetContext.PushParent(obj29);
-                // The template body is built by Build_12, which is called lazily for each CheckBox
+                // The template body is built by BuildCheckBoxTemplateContent, which is called lazily for each CheckBox
                 // instance. The names targeted below (ControlBorder, FocusBorderElement,
                 // CheckMark, IndeterminateMark, PART_ContentPresenter) must exist in that
                 // template, or those nested styles match nothing.
-                obj29.Content = global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<global::Avalonia.Controls.Control>((global::System.IntPtr) (delegate* <global::System.IServiceProvider, object>)&Build_12, (global::System.IServiceProvider)targetContext);
+                obj29.Content = global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<global::Avalonia.Controls.Control>((global::System.IntPtr) (delegate* <global::System.IServiceProvider, object>)&BuildCheckBoxTemplateContent, (global::System.IServiceProvider)targetContext);
                 targetContext.PopParent();
                 obj28.Value = obj29;
                 targetContext.PopParent();
@@ -544,7 +544,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 targetContext.PopParent();
                 obj0.Add((global::Avalonia.Styling.IStyle)obj87);
                 targetContext.PopParent();
-                // The built theme is returned with all nested styles already attached. Build_12
+                // The built theme is returned with all nested styles already attached. BuildCheckBoxTemplateContent
                 // runs later, when a CheckBox applies the template.
                 return obj;
             }

@@ -274,11 +274,11 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                     theme.Add(setter);
                 }
 
-                // The template content is deferred through Build_18 and shares this builder's
-                // context.
+                // The template content is deferred through BuildEmbeddableControlRootTemplateContent
+                // and shares this builder's context.
                 theme.Add(new Setter(TemplatedControl.TemplateProperty, new ControlTemplate
                 {
-                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(Build_18, context),
+                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(BuildEmbeddableControlRootTemplateContent, context),
                 }));
                 context.PopParent();
                 return theme;

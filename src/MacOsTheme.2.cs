@@ -24,7 +24,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// The PART_ names registered in the name scope are the template parts the owning
             /// control looks up, so renaming any of them breaks that lookup.
             /// </summary>
-            public static object Build_2(IServiceProvider serviceProvider)
+            public static object BuildAutoCompleteBoxTemplateContent(IServiceProvider serviceProvider)
             {
                 var context = CreateContext(serviceProvider);
 

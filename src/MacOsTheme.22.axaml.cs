@@ -72,7 +72,7 @@ internal partial class MacOsTheme : Styles
         theme.Setters.Add(new Setter(ScrollViewer.AllowAutoHideProperty, false));
         theme.Setters.Add(new Setter(TemplatedControl.TemplateProperty, new ControlTemplate
         {
-            Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlBuilders.Build_281, serviceProvider)
+            Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlBuilders.BuildTextBoxTemplateContent, serviceProvider)
         }));
 
         // Disabled text uses the low-emphasis brush, and the field border's background changes as

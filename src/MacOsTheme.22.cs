@@ -11,7 +11,7 @@ internal partial class MacOsTheme : global::Avalonia.Styling.Styles
         /// priority, and every named element is registered in the template name scope. Bindings by
         /// element name and lookups by the control resolve through that scope.
         /// </summary>
-        public static object Build_281(global::System.IServiceProvider serviceProvider)
+        public static object BuildTextBoxTemplateContent(global::System.IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var templatePriority = global::Avalonia.Data.BindingPriority.Template;

@@ -25,7 +25,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
             /// background border holding the visual layer manager, which hosts the content. The
             /// layer manager is what gives popups, adorners and overlays a layer to draw in.
             /// </summary>
-            public static object Build_18(IServiceProvider serviceProvider) {
+            public static object BuildEmbeddableControlRootTemplateContent(IServiceProvider serviceProvider) {
                 var context = CreateContext(serviceProvider);
 
                 var root = new Panel();
@@ -65,11 +65,11 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
 
             /// <summary>
             /// Builds the ButtonSpinner template: a border drawing the field, with a dock panel
-            /// inside. The spinner panel docks right (the :left style in Build_45 docks it left)
-            /// and the content presenter fills the rest. The names are the ones Build_45's
+            /// inside. The spinner panel docks right (the :left style in BuildButtonSpinnerTheme docks it left)
+            /// and the content presenter fills the rest. The names are the ones BuildButtonSpinnerTheme's
             /// selectors and ButtonSpinner itself look for.
             /// </summary>
-            public static object Build_46(IServiceProvider serviceProvider) {
+            public static object BuildButtonSpinnerTemplateContent(IServiceProvider serviceProvider) {
                 var context = CreateContext(serviceProvider);
 
                 // The spinner draws the field's background, border and corners; NumericUpDown
@@ -99,7 +99,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
 
                 // The buttons take the RepeatButton theme by type. ButtonSpinner finds them by
                 // these names and disables each one when spinning that way is not allowed; the
-                // :disabled styles in Build_45 then grey the arrow.
+                // :disabled styles in BuildButtonSpinnerTheme then grey the arrow.
                 var increaseButton = CreateSpinButton("PART_IncreaseButton", flipped: false);
                 spinnerPanel.Children.Add(increaseButton);
                 context.AvaloniaNameScope.Register("PART_IncreaseButton", increaseButton);
@@ -134,7 +134,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                     button.SetValue(InputElement.FocusableProperty, false, BindingPriority.Template);
 
                     // The fill follows the spinner's Foreground at Template priority, so the
-                    // :disabled style triggers in Build_45 can override it.
+                    // :disabled style triggers in BuildButtonSpinnerTheme can override it.
                     var arrow = new Path {
                         [!Shape.FillProperty] = new TemplateBinding(TemplatedControl.ForegroundProperty),
                     };
@@ -156,7 +156,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
             /// the field from the parts "Background" and "DropDownGlyphBackground" and from the
             /// inner contents, so those must keep their names and stay in the visual tree.
             /// </summary>
-            public static object Build_219(IServiceProvider serviceProvider) {
+            public static object BuildInnerComboBoxTemplateContent(IServiceProvider serviceProvider) {
                 var context = CreateContext(serviceProvider);
 
                 // The root reserves room around the field for the focus outline, which draws

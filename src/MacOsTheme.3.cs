@@ -19,7 +19,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// Builds the Button control theme: base setters, a template, then nested styles for
             /// focus, pressed, disabled, accent and accentPrecise.
             /// </summary>
-            public static unsafe object Build_3(IServiceProvider serviceProvider)
+            public static unsafe object BuildButtonTheme(IServiceProvider serviceProvider)
             {
                 // Resolves through a dynamic resource, so a theme or resource change updates
                 // buttons that are already shown.
@@ -53,12 +53,12 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 // cutting them off.
                 theme.Setters.Add(new Setter(Visual.ClipToBoundsProperty, false));
 
-                // The template content is built by Build_4 each time a button applies the
+                // The template content is built by BuildButtonTemplateContent each time a button applies the
                 // template, not once here.
                 var template = new ControlTemplate
                 {
                     Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>(
-                        (nint)(delegate*<IServiceProvider, object>)&Build_4, serviceProvider)
+                        (nint)(delegate*<IServiceProvider, object>)&BuildButtonTemplateContent, serviceProvider)
                 };
                 theme.Setters.Add(new Setter(TemplatedControl.TemplateProperty, template));
 

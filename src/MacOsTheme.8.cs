@@ -8,7 +8,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
             /// This builds the control theme for RepeatButton and returns it to the caller. It
             /// supplies the minimum size, the template and the pressed-state colour.
             /// </summary>
-            public static unsafe object Build_43(global::System.IServiceProvider xamlIlSp)
+            public static unsafe object BuildRepeatButtonTheme(global::System.IServiceProvider xamlIlSp)
             {
                 var xamlIlContext = CreateContext(xamlIlSp);
                 var xamlIlRefDictOwner0 = new global::Avalonia.Styling.ControlTheme() {
@@ -24,10 +24,11 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                     }, new global::Avalonia.Styling.Setter {
                         Property = global::Avalonia.Controls.Primitives.TemplatedControl.TemplateProperty,
                         Value = new global::Avalonia.Markup.Xaml.Templates.ControlTemplate {
-                            // The template content is built on demand by Build_44 each time the
-                            // template is applied, so every RepeatButton gets its own presenter.
+                            // The template content is built on demand by BuildRepeatButtonTemplateContent
+                            // each time the template is applied, so every RepeatButton gets its own
+                            // presenter.
                             Content = global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<global::Avalonia.Controls.Control>(
-                                (nint)(delegate*<global::System.IServiceProvider, object>)&Build_44,
+                                (nint)(delegate*<global::System.IServiceProvider, object>)&BuildRepeatButtonTemplateContent,
                                 xamlIlContext)
                         }
                     }},
@@ -37,7 +38,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                         // brush shows only during a press and the button's own Background returns
                         // on release. The selector matches only a ContentPresenter named
                         // PART_ContentPresenter inside the template, so it depends on the name
-                        // registered in Build_44.
+                        // registered in BuildRepeatButtonTemplateContent.
                         Selector = global::Avalonia.Styling.Selectors.Name(
                             global::Avalonia.Styling.Selectors.OfType(
                                 global::Avalonia.Styling.Selectors.Template(
@@ -62,12 +63,12 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
             /// <summary>
             /// This builds the single ContentPresenter that forms the whole RepeatButton template.
             /// </summary>
-            public static object Build_44(global::System.IServiceProvider xamlIlSp)
+            public static object BuildRepeatButtonTemplateContent(global::System.IServiceProvider xamlIlSp)
             {
                 var xamlIlContext = CreateContext(xamlIlSp);
                 var child = new global::Avalonia.Controls.Presenters.ContentPresenter();
                 ((global::System.ComponentModel.ISupportInitialize)child).BeginInit();
-                // This name must stay identical to the one in the :pressed selector of Build_43.
+                // This name must stay identical to the one in the :pressed selector of BuildRepeatButtonTheme.
                 // If it is renamed, pressing the button no longer changes its colour.
                 child.Name = "PART_ContentPresenter";
                 // The name is also registered in the template's name scope, so lookups by name
@@ -97,7 +98,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
             /// padding, centering, focus, template, the disabled arrow colour and the left-hand
             /// placement of the buttons.
             /// </summary>
-            public static unsafe object Build_45(global::System.IServiceProvider xamlIlSp)
+            public static unsafe object BuildButtonSpinnerTheme(global::System.IServiceProvider xamlIlSp)
             {
                 var xamlIlContext = CreateContext(xamlIlSp);
                 var xamlIlRefDictOwner0 = new global::Avalonia.Styling.ControlTheme() {
@@ -125,10 +126,10 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                     }, new global::Avalonia.Styling.Setter {
                         Property = global::Avalonia.Controls.Primitives.TemplatedControl.TemplateProperty,
                         Value = new global::Avalonia.Markup.Xaml.Templates.ControlTemplate {
-                            // The spinner template is likewise built on demand by Build_46 for
-                            // each ButtonSpinner.
+                            // The spinner template is likewise built on demand by
+                            // BuildButtonSpinnerTemplateContent for each ButtonSpinner.
                             Content = global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<global::Avalonia.Controls.Control>(
-                                (nint)(delegate*<global::System.IServiceProvider, object>)&Build_46,
+                                (nint)(delegate*<global::System.IServiceProvider, object>)&BuildButtonSpinnerTemplateContent,
                                 xamlIlContext)
                         }
                     }},

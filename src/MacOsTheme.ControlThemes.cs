@@ -21,18 +21,18 @@ internal partial class MacOsTheme : Styles
     private void RegisterControlThemes()
     {
         // Buttons and toggles
-        Register(typeof(Button), XamlBuilders.Build_3);
-        Register(typeof(RepeatButton), XamlBuilders.Build_43);
+        Register(typeof(Button), XamlBuilders.BuildButtonTheme);
+        Register(typeof(RepeatButton), XamlBuilders.BuildRepeatButtonTheme);
         Register("PopUpToggleButton", XamlBuilders.Build_63);
         Register(typeof(RadioButton), _ => Resources["RadioButtonDefaultTheme"]!);
-        Register(typeof(CheckBox), XamlBuilders.Build_11);
+        Register(typeof(CheckBox), XamlBuilders.BuildCheckBoxTheme);
         Register(typeof(ToggleSwitch), _ => BuildToggleSwitchTheme());
 
         // Text input
         Register("FluentTextBoxToggleButton", _ => BuildTextBoxToggleButtonTheme());
         Register(typeof(TextBox), BuildTextBoxTheme);
         Register(typeof(AutoCompleteBox), _ => CreateAutoCompleteBoxTheme());
-        Register(typeof(ButtonSpinner), XamlBuilders.Build_45);
+        Register(typeof(ButtonSpinner), XamlBuilders.BuildButtonSpinnerTheme);
         Register(typeof(NumericUpDown), _ => NumericUpDownThemeBuilder.Build());
 
         // Combo boxes

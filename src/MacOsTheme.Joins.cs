@@ -34,7 +34,7 @@ internal partial class MacOsTheme : Styles
             serviceType == typeof(IAvaloniaXamlIlControlTemplateProvider) ? this : null;
     }
 
-    private static Control BuildAutoCompleteBoxTemplate(AutoCompleteBox _, INameScope scope) => BuildTemplate(XamlBuilders.Build_2, scope);
+    private static Control BuildAutoCompleteBoxTemplate(AutoCompleteBox _, INameScope scope) => BuildTemplate(XamlBuilders.BuildAutoCompleteBoxTemplateContent, scope);
 
     private static Control BuildCalendarDatePickerTemplate(CalendarDatePicker _, INameScope scope) => BuildTemplate(XamlBuilders.Build_50, scope);
 
@@ -46,13 +46,13 @@ internal partial class MacOsTheme : Styles
 
     private partial class XamlBuilders
     {
-        public static object Build_4(IServiceProvider serviceProvider)
+        public static object BuildButtonTemplateContent(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return ((MacOsTheme)((IRootObjectProvider)context).RootObject).BuildFocusableContentTemplate(null!, context.AvaloniaNameScope);
         }
 
-        public static object Build_12(IServiceProvider serviceProvider)
+        public static object BuildCheckBoxTemplateContent(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return BuildCheckBoxTemplate(context, context.AvaloniaNameScope);

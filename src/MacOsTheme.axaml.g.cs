@@ -234,7 +234,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Markup.Xaml.Templates.ControlTemplate controlTemplate = new global::Avalonia.Markup.Xaml.Templates.ControlTemplate();
                 global::Avalonia.Markup.Xaml.Templates.ControlTemplate node17 = controlTemplate;
                 @context.PushParent(node17);
-                node17.Content = global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<global::Avalonia.Controls.Control>((nint)(delegate*<global::System.IServiceProvider, object>)&Build_219, @context);
+                node17.Content = global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<global::Avalonia.Controls.Control>((nint)(delegate*<global::System.IServiceProvider, object>)&BuildInnerComboBoxTemplateContent, @context);
                 @context.PopParent();
                 obj12.Value = controlTemplate;
                 @context.PopParent();
