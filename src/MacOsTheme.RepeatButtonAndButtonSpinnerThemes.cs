@@ -8,10 +8,10 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
             /// This builds the control theme for RepeatButton and returns it to the caller. It
             /// supplies the minimum size, the template and the pressed-state colour.
             /// </summary>
-            public static unsafe object BuildRepeatButtonTheme(global::System.IServiceProvider xamlIlSp)
+            public static unsafe object BuildRepeatButtonTheme(global::System.IServiceProvider serviceProvider)
             {
-                var xamlIlContext = CreateContext(xamlIlSp);
-                var xamlIlRefDictOwner0 = new global::Avalonia.Styling.ControlTheme() {
+                var xamlIlContext = CreateContext(serviceProvider);
+                var theme = new global::Avalonia.Styling.ControlTheme() {
                     TargetType = typeof(global::Avalonia.Controls.RepeatButton),
                     Setters = {new global::Avalonia.Styling.Setter {
                         // The minimum size is 14 by 10 device-independent pixels. This keeps a
@@ -57,15 +57,15 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                         }}
                     }}
                 };
-                return xamlIlRefDictOwner0;
+                return theme;
             }
 
             /// <summary>
             /// This builds the single ContentPresenter that forms the whole RepeatButton template.
             /// </summary>
-            public static object BuildRepeatButtonTemplateContent(global::System.IServiceProvider xamlIlSp)
+            public static object BuildRepeatButtonTemplateContent(global::System.IServiceProvider serviceProvider)
             {
-                var xamlIlContext = CreateContext(xamlIlSp);
+                var xamlIlContext = CreateContext(serviceProvider);
                 var child = new global::Avalonia.Controls.Presenters.ContentPresenter();
                 ((global::System.ComponentModel.ISupportInitialize)child).BeginInit();
                 // This name must stay identical to the one in the :pressed selector of BuildRepeatButtonTheme.
@@ -98,10 +98,10 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
             /// padding, centering, focus, template, the disabled arrow colour and the left-hand
             /// placement of the buttons.
             /// </summary>
-            public static unsafe object BuildButtonSpinnerTheme(global::System.IServiceProvider xamlIlSp)
+            public static unsafe object BuildButtonSpinnerTheme(global::System.IServiceProvider serviceProvider)
             {
-                var xamlIlContext = CreateContext(xamlIlSp);
-                var xamlIlRefDictOwner0 = new global::Avalonia.Styling.ControlTheme() {
+                var xamlIlContext = CreateContext(serviceProvider);
+                var theme = new global::Avalonia.Styling.ControlTheme() {
                     TargetType = typeof(global::Avalonia.Controls.ButtonSpinner),
                     Setters = {new global::Avalonia.Styling.Setter {
                         // The foreground comes from the ForegroundColor resource. Because it is
@@ -228,7 +228,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                         }}
                     }}
                 };
-                return xamlIlRefDictOwner0;
+                return theme;
             }
         }
     }

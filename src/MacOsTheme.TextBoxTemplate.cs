@@ -66,7 +66,7 @@ internal partial class MacOsTheme : global::Avalonia.Styling.Styles
             {
                 Name = "PrefixContent",
                 [!global::Avalonia.Controls.Presenters.ContentPresenter.ContentProperty] = new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.InnerLeftContentProperty).ProvideValue(),
-                [!global::Avalonia.Visual.IsVisibleProperty] = new global::Avalonia.Data.Binding { Path = "Content", Converter = global::Avalonia.Data.Converters.StringConverters.IsNotNullOrEmpty, RelativeSource = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.Self).ProvideValue((global::System.IServiceProvider)null) },
+                [!global::Avalonia.Visual.IsVisibleProperty] = new global::Avalonia.Data.Binding { Path = "Content", Converter = global::Avalonia.Data.Converters.StringConverters.IsNotNullOrEmpty, RelativeSource = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.Self).ProvideValue(null) },
             };
             grid.Children.Add(prefixContent);
             context.AvaloniaNameScope.Register("PrefixContent", prefixContent);
@@ -137,7 +137,7 @@ internal partial class MacOsTheme : global::Avalonia.Styling.Styles
                     Bindings =
                     {
                         new global::Avalonia.Markup.Xaml.MarkupExtensions.ReflectionBindingExtension { ElementName = "PART_TextPresenter", Path = "PreeditText", Converter = global::Avalonia.Data.Converters.StringConverters.IsNullOrEmpty }.ProvideValue(context),
-                        new global::Avalonia.Data.Binding { Path = "Text", Converter = global::Avalonia.Data.Converters.StringConverters.IsNullOrEmpty, RelativeSource = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.TemplatedParent).ProvideValue((global::System.IServiceProvider)null) },
+                        new global::Avalonia.Data.Binding { Path = "Text", Converter = global::Avalonia.Data.Converters.StringConverters.IsNullOrEmpty, RelativeSource = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.TemplatedParent).ProvideValue(null) },
                     },
                     Converter = global::Avalonia.Data.Converters.BoolConverters.And,
                 },
@@ -166,7 +166,7 @@ internal partial class MacOsTheme : global::Avalonia.Styling.Styles
                 [!global::Avalonia.Controls.Presenters.TextPresenter.SelectionForegroundBrushProperty] = new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.SelectionForegroundBrushProperty).ProvideValue(),
                 [!global::Avalonia.Controls.Presenters.TextPresenter.CaretBrushProperty] = new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.CaretBrushProperty).ProvideValue(),
                 [!global::Avalonia.Layout.Layoutable.HorizontalAlignmentProperty] = new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.HorizontalContentAlignmentProperty).ProvideValue(),
-                [!global::Avalonia.Controls.Presenters.TextPresenter.PasswordCharProperty] = new global::Avalonia.Data.Binding { Path = "PasswordChar", Converter = (global::Avalonia.Data.Converters.IValueConverter)global::Daldevel.AvaloniaTheme.MacOS.Converters.MacOSConverters.CharToMacOsPasswordCharConverter, RelativeSource = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.TemplatedParent).ProvideValue((global::System.IServiceProvider)null) },
+                [!global::Avalonia.Controls.Presenters.TextPresenter.PasswordCharProperty] = new global::Avalonia.Data.Binding { Path = "PasswordChar", Converter = global::Daldevel.AvaloniaTheme.MacOS.Converters.MacOSConverters.CharToMacOsPasswordCharConverter, RelativeSource = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.TemplatedParent).ProvideValue(null) },
             };
             presenterPanel.Children.Add(textPresenter);
             context.AvaloniaNameScope.Register("PART_TextPresenter", textPresenter);
@@ -176,7 +176,7 @@ internal partial class MacOsTheme : global::Avalonia.Styling.Styles
             {
                 Name = "SuffixContent",
                 [!global::Avalonia.Controls.Presenters.ContentPresenter.ContentProperty] = new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.InnerRightContentProperty).ProvideValue(),
-                [!global::Avalonia.Visual.IsVisibleProperty] = new global::Avalonia.Data.Binding { Path = "Content", Converter = global::Avalonia.Data.Converters.StringConverters.IsNotNullOrEmpty, RelativeSource = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.Self).ProvideValue((global::System.IServiceProvider)null) },
+                [!global::Avalonia.Visual.IsVisibleProperty] = new global::Avalonia.Data.Binding { Path = "Content", Converter = global::Avalonia.Data.Converters.StringConverters.IsNotNullOrEmpty, RelativeSource = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.Self).ProvideValue(null) },
             };
             grid.Children.Add(suffixContent);
             context.AvaloniaNameScope.Register("SuffixContent", suffixContent);
