@@ -28,7 +28,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// replacing the DefaultCloseIcon resource later does not update consumers that already
             /// received it.
             /// </summary>
-            public static object Build_56(IServiceProvider serviceProvider)
+            public static object BuildClosableTagCloseIconGlyph(IServiceProvider serviceProvider)
             {
                 CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> context = CreateContext(serviceProvider);
                 return new StaticResourceExtension()
@@ -41,7 +41,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// Builds a brush whose Color stays bound to the InputBorderColor resource, so the
             /// brush follows theme variant changes without being recreated.
             /// </summary>
-            public static object Build_57(IServiceProvider serviceProvider)
+            public static object BuildClosableTagBorderBrush(IServiceProvider serviceProvider)
             {
                 CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> context = CreateContext(serviceProvider);
                 SolidColorBrush brush = new SolidColorBrush();
@@ -61,9 +61,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             }
 
             /// <summary>
-            /// Same pattern as Build_57, bound to ClosableTagBackgroundColor.
+            /// Same pattern as BuildClosableTagBorderBrush, bound to ClosableTagBackgroundColor.
             /// </summary>
-            public static object Build_58(IServiceProvider serviceProvider)
+            public static object BuildClosableTagBackgroundBrush(IServiceProvider serviceProvider)
             {
                 CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> context = CreateContext(serviceProvider);
                 SolidColorBrush brush = new SolidColorBrush();
@@ -78,9 +78,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             }
 
             /// <summary>
-            /// Same pattern as Build_57, bound to TextForegroundColor.
+            /// Same pattern as BuildClosableTagBorderBrush, bound to TextForegroundColor.
             /// </summary>
-            public static object Build_59(IServiceProvider serviceProvider)
+            public static object BuildClosableTagForegroundBrush(IServiceProvider serviceProvider)
             {
                 CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> context = CreateContext(serviceProvider);
                 SolidColorBrush brush = new SolidColorBrush();
@@ -98,7 +98,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// Control theme for ClosableTag: colours come from dynamic resources so they follow
             /// theme changes, and the template is built lazily for each control instance.
             /// </summary>
-            public static unsafe object Build_60(IServiceProvider serviceProvider)
+            public static unsafe object BuildClosableTagTheme(IServiceProvider serviceProvider)
             {
                 CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> context = CreateContext(serviceProvider);
                 ControlTheme theme = new ControlTheme();
@@ -163,7 +163,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                     Value = VerticalAlignment.Center
                 });
 
-                // The template content is a deferred factory pointing at Build_61, so a fresh
+                // The template content is a deferred factory pointing at BuildClosableTagTemplate, so a fresh
                 // visual tree is created for every templated control instead of one shared
                 // instance.
                 Setter templateSetter = new Setter();
@@ -172,7 +172,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 ControlTemplate template = new ControlTemplate();
                 context.PushParent(template);
                 template.TargetType = typeof(ClosableTag);
-                template.Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)(&Build_61), context);
+                template.Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)(&BuildClosableTagTemplate), context);
                 context.PopParent();
                 templateSetter.Value = template;
                 context.PopParent();
@@ -185,7 +185,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// Template tree for ClosableTag: a Border holding a DockPanel with the close button
             /// docked right and the content filling the rest.
             /// </summary>
-            public static object Build_61(IServiceProvider serviceProvider)
+            public static object BuildClosableTagTemplate(IServiceProvider serviceProvider)
             {
                 CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> context = CreateContext(serviceProvider);
                 context.IntermediateRoot = new Border();
@@ -276,7 +276,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// Returns the theme registered under the ClosableTag type key; that resource must
             /// already be defined above this lookup, because static resources resolve only once.
             /// </summary>
-            public static object Build_62(IServiceProvider serviceProvider)
+            public static object BuildClosableTagThemeReference(IServiceProvider serviceProvider)
             {
                 CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> context = CreateContext(serviceProvider);
                 return new StaticResourceExtension()
@@ -289,7 +289,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// Control theme for ToggleButton whose background and border switch between accent and
             /// neutral brushes depending on whether the window is active.
             /// </summary>
-            public static unsafe object Build_63(IServiceProvider serviceProvider)
+            public static unsafe object BuildPopUpToggleButtonTheme(IServiceProvider serviceProvider)
             {
                 CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> context = CreateContext(serviceProvider);
                 ControlTheme theme = new ControlTheme();
@@ -351,7 +351,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 ControlTemplate template = new ControlTemplate();
                 context.PushParent(template);
                 // This template has no TargetType set, unlike the ClosableTag template.
-                template.Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)(&Build_64), context);
+                template.Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)(&BuildPopUpToggleButtonTemplate), context);
                 context.PopParent();
                 templateSetter.Value = template;
                 context.PopParent();
@@ -360,7 +360,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 // While disabled, the template part named PART_Border gets a fully transparent
                 // background and border, so the button fades to its content only.
                 Style disabledStyle = new Style() { Selector = Selectors.Class(Selectors.Nesting(null), ":disabled") };
-                // The selector reaches into the template, so the template built by Build_64 must
+                // The selector reaches into the template, so the template built by BuildPopUpToggleButtonTemplate must
                 // contain a Border named PART_Border or this style has no effect.
                 Style borderStyle = new Style() { Selector = Selectors.Name(Selectors.OfType(Selectors.Template(Selectors.Nesting(null)), typeof(Border)), "PART_Border") };
                 borderStyle.Add(new Setter

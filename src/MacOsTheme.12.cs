@@ -31,7 +31,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
             /// registered only when the service provider supplies a name scope, so lookups by name
             /// fail silently without one.
             /// </summary>
-            public static object Build_66(IServiceProvider serviceProvider) {
+            public static object BuildComboBoxTemplate(IServiceProvider serviceProvider) {
                 var nameScope = serviceProvider.GetService(typeof(INameScope)) as INameScope;
 
                 // The root reserves room around the box so the focus outline, which sits outside

@@ -25,7 +25,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
     {
         private partial class XamlBuilders
         {
-            public static object Build_247(System.IServiceProvider @as)
+            public static object BuildSeparatorMenuItemTemplate(System.IServiceProvider @as)
             {
                 // A separator needs no properties from this theme. Its look comes entirely from
                 // whatever theme applies to Separator.
@@ -37,7 +37,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                 return obj;
             }
 
-            public static object Build_248(System.IServiceProvider @as)
+            public static object BuildMenuItemCheckMark(System.IServiceProvider @as)
             {
                 CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> @tmp = CreateContext(@as);
                 @tmp.IntermediateRoot = new Avalonia.Controls.Shapes.Path();
@@ -91,7 +91,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                 return obj;
             }
 
-            public static object Build_249(System.IServiceProvider @as)
+            public static object BuildMenuItemRadioDot(System.IServiceProvider @as)
             {
                 CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> @tmp = CreateContext(@as);
                 @tmp.IntermediateRoot = new Avalonia.Controls.Shapes.Ellipse();
@@ -124,7 +124,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
             /// styles follow in the order hover, focus, disabled, and that order decides which wins
             /// when states overlap.
             /// </summary>
-            public static unsafe object Build_250(System.IServiceProvider @as)
+            public static unsafe object BuildMultiComboBoxItemTheme(System.IServiceProvider @as)
             {
                 CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> @tmp = CreateContext(@as);
                 ControlTheme theme = new ControlTheme();
@@ -247,7 +247,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                 style2 = style7;
                 @tmp.PushParent(style2);
                 // The hover background is set on the templated Border named "RootPanel", not on
-                // the item itself. The template built by Build_251 must keep a Border with that
+                // the item itself. The template built by BuildMultiComboBoxItemTemplate must keep a Border with that
                 // name, or hover and focus show no background.
                 style2.Selector = Avalonia.Styling.Selectors.Name(Avalonia.Styling.Selectors.OfType(Avalonia.Styling.Selectors.Template(Avalonia.Styling.Selectors.Nesting(null)), typeof(Border)), "RootPanel");
                 Style style8 = style2;

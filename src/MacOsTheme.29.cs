@@ -150,7 +150,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
 
             /// <summary>
             /// Builds the EditableComboBox.InnerComboBox template after the ComboBox template
-            /// (Build_66): the field border "Background" holding the inner-left content, the
+            /// (BuildComboBoxTemplate): the field border "Background" holding the inner-left content, the
             /// selection box, the inner-right content and the drop-down glyph; the focus outline
             /// over it; and the popup with the list. The EditableComboBox lays its text box over
             /// the field from the parts "Background" and "DropDownGlyphBackground" and from the
@@ -169,7 +169,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 // The field looks like a text box, as the EditableComboBox theme gives it the text
                 // box background, and is at least a text box high: the text box laid over it
                 // gives it no height. The border brush and thickness are Template-priority
-                // bindings, so the :error and :disabled style triggers in Build_218 override them.
+                // bindings, so the :error and :disabled style triggers in BuildInnerComboBoxTheme override them.
                 var field = new Border {
                     Name = "Background",
                     [!Border.BackgroundProperty] = new TemplateBinding(TemplatedControl.BackgroundProperty),
@@ -185,7 +185,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 var grid = new Grid { ColumnDefinitions = new ColumnDefinitions("Auto,*,Auto,Auto") };
                 field.Child = grid;
 
-                // The inner contents are the EditableComboBox's own (Build_218 binds them through).
+                // The inner contents are the EditableComboBox's own (BuildInnerComboBoxTheme binds them through).
                 // Each collapses while empty, so its inset takes no room.
                 var innerLeft = new ContentPresenter {
                     [!ContentPresenter.ContentProperty] = new TemplateBinding(EditableComboBox.InnerComboBox.InnerLeftContentProperty),
@@ -220,7 +220,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 innerRight.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
                 BindTemplateResource(context, innerRight, ContentPresenter.ForegroundProperty, sp => new DynamicResourceExtension("TextBoxInnerForeground").ProvideValue(sp));
 
-                // The glyph's background, border brush and thickness come only from Build_218's
+                // The glyph's background, border brush and thickness come only from BuildInnerComboBoxTheme's
                 // styles (a plain style setter loses to a Template-priority value, so none is set
                 // here). A click on it reaches the combo box, which opens the list.
                 var glyphBackground = new Border { Name = "DropDownGlyphBackground" };
@@ -235,7 +235,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 // A down chevron: the shared up-pointing ChevronPath mirrored. Its colour pairs
                 // with the glyph background as the PopUpToggleButton's chevrons pair with theirs:
                 // accent while the window is active, the inactive accent otherwise. The :disabled
-                // style trigger in Build_218 overrides it.
+                // style trigger in BuildInnerComboBoxTheme overrides it.
                 var glyph = new PathIcon { Name = "DropDownGlyph" };
                 glyphBackground.Child = glyph;
                 context.AvaloniaNameScope.Register("DropDownGlyph", glyph);
@@ -248,8 +248,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 BindTemplateResource(context, glyph, TemplatedControl.ForegroundProperty,
                     sp => new WindowActiveResourceTogglerExtension("ControlForegroundAccentHighBrush", "ControlForegroundAccentInactiveHighBrush").ProvideValue(sp));
 
-                // Added after the field so it draws over it; Build_218 colours it while the combo
-                // or the text box above it has focus. The radius is fixed at 7, as in Build_66.
+                // Added after the field so it draws over it; BuildInnerComboBoxTheme colours it while the combo
+                // or the text box above it has focus. The radius is fixed at 7, as in BuildComboBoxTemplate.
                 var focusBorder = new Border { Name = "FocusBorderElement" };
                 root.Children.Add(focusBorder);
                 context.AvaloniaNameScope.Register("FocusBorderElement", focusBorder);
@@ -283,7 +283,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 BindTemplateResource(context, popupBorder, Decorator.PaddingProperty, sp => new DynamicResourceExtension("PopupPadding").ProvideValue(sp));
                 BindTemplateResource(context, popupBorder, Border.BoxShadowProperty, sp => new DynamicResourceExtension("PopupShadow").ProvideValue(sp));
 
-                // Scroll bar visibility follows the ScrollViewer attached values Build_218 sets on
+                // Scroll bar visibility follows the ScrollViewer attached values BuildInnerComboBoxTheme sets on
                 // the combo box itself.
                 var scrollViewer = new ScrollViewer {
                     [!ScrollViewer.HorizontalScrollBarVisibilityProperty] = new TemplateBinding(ScrollViewer.HorizontalScrollBarVisibilityProperty),

@@ -19,7 +19,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// :focus-visible and :disabled nested styles, each inside a push/pop of the context
             /// parent.
             /// </summary>
-            public static unsafe object Build_65(IServiceProvider servicesProvider)
+            public static unsafe object BuildComboBoxTheme(IServiceProvider servicesProvider)
             {
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> context = CreateContext(servicesProvider);
 
@@ -109,9 +109,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 templateSetter.Property = TemplatedControl.TemplateProperty;
                 ControlTemplate template = new ControlTemplate();
                 context.PushParent(template);
-                // The template content is built lazily by Build_66 for each control instance, not
+                // The template content is built lazily by BuildComboBoxTemplate for each control instance, not
                 // once here.
-                template.Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((nint)(delegate*<IServiceProvider, object>)&Build_66, context);
+                template.Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((nint)(delegate*<IServiceProvider, object>)&BuildComboBoxTemplate, context);
                 context.PopParent();
                 templateSetter.Value = template;
                 context.PopParent();

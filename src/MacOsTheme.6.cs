@@ -103,10 +103,10 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 templateSetter.Property = TemplatedControl.TemplateProperty;
                 var template = new ControlTemplate();
                 context.PushParent(template);
-                // The template content is created lazily through a function pointer to Build_25,
+                // The template content is created lazily through a function pointer to BuildListBoxItemTemplate,
                 // once for each templated item rather than once when the theme is built.
                 template.Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>(
-                    (nint)(delegate*<IServiceProvider, object>)&Build_25, context);
+                    (nint)(delegate*<IServiceProvider, object>)&BuildListBoxItemTemplate, context);
                 context.PopParent();
                 templateSetter.Value = template;
                 context.PopParent();

@@ -28,7 +28,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// name scope when one is supplied; with no scope the parts are built but stay
             /// unregistered.
             /// </summary>
-            public static object Build_25(IServiceProvider serviceProvider)
+            public static object BuildListBoxItemTemplate(IServiceProvider serviceProvider)
             {
                 var nameScope = serviceProvider.GetService(typeof(INameScope)) as INameScope;
 
@@ -99,9 +99,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 
             /// <summary>
             /// Control theme for MultiComboBox: default setters, a deferred template built by
-            /// Build_27, then state styles for empty selection, keyboard focus and disabled.
+            /// MultiComboBoxTemplate.Build, then state styles for empty selection, keyboard focus and disabled.
             /// </summary>
-            public static object Build_26(IServiceProvider serviceProvider)
+            public static object BuildMultiComboBoxTheme(IServiceProvider serviceProvider)
             {
                 var theme = new ControlTheme { TargetType = typeof(MultiComboBox) };
 

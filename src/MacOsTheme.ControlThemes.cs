@@ -23,7 +23,7 @@ internal partial class MacOsTheme : Styles
         // Buttons and toggles
         Register(typeof(Button), XamlBuilders.Build_3);
         Register(typeof(RepeatButton), XamlBuilders.Build_43);
-        Register("PopUpToggleButton", XamlBuilders.Build_63);
+        Register("PopUpToggleButton", XamlBuilders.BuildPopUpToggleButtonTheme);
         Register(typeof(RadioButton), _ => Resources["RadioButtonDefaultTheme"]!);
         Register(typeof(CheckBox), XamlBuilders.Build_11);
         Register(typeof(ToggleSwitch), _ => BuildToggleSwitchTheme());
@@ -36,15 +36,15 @@ internal partial class MacOsTheme : Styles
         Register(typeof(NumericUpDown), _ => NumericUpDownThemeBuilder.Build());
 
         // Combo boxes
-        Register(typeof(ComboBox), XamlBuilders.Build_65);
+        Register(typeof(ComboBox), XamlBuilders.BuildComboBoxTheme);
         Register(typeof(ComboBoxItem), _ => BuildComboBoxItemTheme());
         Register(typeof(EditableComboBox), _ => EditableComboBox.CreateBaseTheme());
         Register(typeof(EditableComboBox), _ => CreateEditableComboBoxTheme());
-        Register(typeof(EditableComboBox.InnerComboBox), XamlBuilders.Build_218);
+        Register(typeof(EditableComboBox.InnerComboBox), XamlBuilders.BuildInnerComboBoxTheme);
         Register(typeof(EditableComboBoxItem), _ => BuildEditableComboBoxItemTheme());
-        Register(typeof(ClosableTag), XamlBuilders.Build_60);
-        Register(typeof(MultiComboBox), XamlBuilders.Build_26);
-        Register(typeof(MultiComboBoxItem), XamlBuilders.Build_250);
+        Register(typeof(ClosableTag), XamlBuilders.BuildClosableTagTheme);
+        Register(typeof(MultiComboBox), XamlBuilders.BuildMultiComboBoxTheme);
+        Register(typeof(MultiComboBoxItem), XamlBuilders.BuildMultiComboBoxItemTheme);
         Register(typeof(MultiComboBoxSelectAllItem), BuildMultiComboBoxSelectAllItemTheme);
 
         // Lists, trees, scrolling

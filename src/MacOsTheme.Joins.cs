@@ -58,7 +58,7 @@ internal partial class MacOsTheme : Styles
             return BuildCheckBoxTemplate(context, context.AvaloniaNameScope);
         }
 
-        public static object Build_64(IServiceProvider serviceProvider) => BuildComboBoxChevrons(CreateContext(serviceProvider));
+        public static object BuildPopUpToggleButtonTemplate(IServiceProvider serviceProvider) => BuildComboBoxChevrons(CreateContext(serviceProvider));
 
         public static object Build_230(IServiceProvider serviceProvider) => BuildExpanderTemplate(CreateContext(serviceProvider).AvaloniaNameScope);
 

@@ -81,10 +81,10 @@ internal partial class MacOsTheme : Styles
         Register("AccentButtonBackground", ThemeResourceBuilders.BuildAccentButtonBackgroundBrush);
 
         // ClosableTag: the close glyph is the DefaultCloseIcon above.
-        Register("ClosableTagCloseIconGlyph", XamlBuilders.Build_56);
-        Register("ClosableTagBorder", XamlBuilders.Build_57);
-        Register("ClosableTagBackground", XamlBuilders.Build_58);
-        Register("ClosableTagForeground", XamlBuilders.Build_59);
+        Register("ClosableTagCloseIconGlyph", XamlBuilders.BuildClosableTagCloseIconGlyph);
+        Register("ClosableTagBorder", XamlBuilders.BuildClosableTagBorderBrush);
+        Register("ClosableTagBackground", XamlBuilders.BuildClosableTagBackgroundBrush);
+        Register("ClosableTagForeground", XamlBuilders.BuildClosableTagForegroundBrush);
 
         // DataGrid values, in the order of Build_187-197.
         Register("DataGridRowGroupHeaderIconClosedPath", XamlBuilders.Build_187);

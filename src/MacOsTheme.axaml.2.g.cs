@@ -121,7 +121,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 };
                 separator.Add(new Setter(TemplatedControl.TemplateProperty, new ControlTemplate
                 {
-                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)&Build_247, context)
+                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)&BuildSeparatorMenuItemTemplate, context)
                 }));
                 theme.Add(separator);
 
@@ -139,7 +139,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 checkedToggle.Add(new Setter(Visual.IsVisibleProperty, true));
                 checkedToggle.Add(new Setter(ContentControl.ContentProperty, new Template
                 {
-                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)&Build_248, context)
+                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)&BuildMenuItemCheckMark, context)
                 }));
                 theme.Add(checkedToggle);
 
@@ -150,7 +150,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 checkedRadio.Add(new Setter(Visual.IsVisibleProperty, true));
                 checkedRadio.Add(new Setter(ContentControl.ContentProperty, new Template
                 {
-                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)&Build_249, context)
+                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)&BuildMenuItemRadioDot, context)
                 }));
                 theme.Add(checkedRadio);
 

@@ -6,7 +6,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
     internal partial class MacOsTheme : global::Avalonia.Styling.Styles {
         private partial class XamlBuilders {
             
-            public static unsafe object Build_218(global::System.IServiceProvider @as) {
+            public static unsafe object BuildInnerComboBoxTheme(global::System.IServiceProvider @as) {
                 global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context = CreateContext(@as);
                 global::Avalonia.Styling.ControlTheme @__that = new global::Avalonia.Styling.ControlTheme();
                 global::Avalonia.Styling.ControlTheme @__parent = @__that;
