@@ -13,9 +13,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.PushParent(@__parent);
                 @__parent.TargetType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox.InnerComboBox);
                 global::Avalonia.Styling.ControlTheme obj = @__parent;
-                ((global::Avalonia.Styling.StyleBase)@__parent).Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.Control.FocusAdornerProperty, Value = null});
-                ((global::Avalonia.Styling.StyleBase)obj).Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.ComboBox.MaxDropDownHeightProperty, Value = 504.0});
-                global::Avalonia.Styling.ControlTheme obj6 = obj;
+                @__parent.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.Control.FocusAdornerProperty, Value = null});
+                obj.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.ComboBox.MaxDropDownHeightProperty, Value = 504.0});
                 global::Avalonia.Styling.Setter setter = new global::Avalonia.Styling.Setter();
                 global::Avalonia.Styling.Setter node = setter;
                 @context.PushParent(node);
@@ -41,8 +40,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 obj3.Value = value2;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj6).Add((global::Avalonia.Styling.SetterBase)setter);
-                global::Avalonia.Styling.ControlTheme obj2 = obj;
+                obj.Add(setter);
                 global::Avalonia.Styling.Setter setter2 = new global::Avalonia.Styling.Setter();
                 node = setter2;
                 @context.PushParent(node);
@@ -68,8 +66,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 obj5.Value = value4;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj2).Add((global::Avalonia.Styling.SetterBase)setter2);
-                global::Avalonia.Styling.ControlTheme cornerRadiusTheme = obj;
+                obj.Add(setter2);
                 global::Avalonia.Styling.Setter setter3 = new global::Avalonia.Styling.Setter();
                 node = setter3;
                 @context.PushParent(node);
@@ -95,8 +92,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 obj4.Value = value6;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)cornerRadiusTheme).Add((global::Avalonia.Styling.SetterBase)setter3);
-                global::Avalonia.Styling.ControlTheme paddingTheme = obj;
+                obj.Add(setter3);
                 global::Avalonia.Styling.Setter setter4 = new global::Avalonia.Styling.Setter();
                 node = setter4;
                 @context.PushParent(node);
@@ -122,8 +118,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 setter5.Value = value8;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)paddingTheme).Add((global::Avalonia.Styling.SetterBase)setter4);
-                global::Avalonia.Styling.ControlTheme minHeightTheme = obj;
+                obj.Add(setter4);
                 global::Avalonia.Styling.Setter setter6 = new global::Avalonia.Styling.Setter();
                 node = setter6;
                 @context.PushParent(node);
@@ -149,8 +144,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 minHeightSetter.Value = value10;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)minHeightTheme).Add((global::Avalonia.Styling.SetterBase)setter6);
-                global::Avalonia.Styling.ControlTheme obj7 = obj;
+                obj.Add(setter6);
                 global::Avalonia.Styling.Setter setter7 = new global::Avalonia.Styling.Setter();
                 node = setter7;
                 @context.PushParent(node);
@@ -176,8 +170,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 setter8.Value = value12;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj7).Add((global::Avalonia.Styling.SetterBase)setter7);
-                global::Avalonia.Styling.ControlTheme obj8 = obj;
+                obj.Add(setter7);
                 global::Avalonia.Styling.Setter setter9 = new global::Avalonia.Styling.Setter();
                 node = setter9;
                 @context.PushParent(node);
@@ -203,14 +196,13 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 obj9.Value = value14;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj8).Add((global::Avalonia.Styling.SetterBase)setter9);
-                ((global::Avalonia.Styling.StyleBase)obj).Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.ScrollViewer.HorizontalScrollBarVisibilityProperty, Value = global::Avalonia.Controls.Primitives.ScrollBarVisibility.Auto});
-                ((global::Avalonia.Styling.StyleBase)obj).Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.ScrollViewer.VerticalScrollBarVisibilityProperty, Value = global::Avalonia.Controls.Primitives.ScrollBarVisibility.Auto});
-                ((global::Avalonia.Styling.StyleBase)obj).Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.ComboBox.HorizontalContentAlignmentProperty, Value = global::Avalonia.Layout.HorizontalAlignment.Stretch});
-                ((global::Avalonia.Styling.StyleBase)obj).Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.ComboBox.VerticalContentAlignmentProperty, Value = global::Avalonia.Layout.VerticalAlignment.Center});
-                ((global::Avalonia.Styling.StyleBase)obj).Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter{Property = global::Avalonia.Layout.Layoutable.HorizontalAlignmentProperty, Value = global::Avalonia.Layout.HorizontalAlignment.Stretch});
-                ((global::Avalonia.Styling.StyleBase)obj).Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter{Property = global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty, Value = global::Avalonia.Layout.VerticalAlignment.Stretch});
-                global::Avalonia.Styling.ControlTheme obj10 = obj;
+                obj.Add(setter9);
+                obj.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.ScrollViewer.HorizontalScrollBarVisibilityProperty, Value = global::Avalonia.Controls.Primitives.ScrollBarVisibility.Auto});
+                obj.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.ScrollViewer.VerticalScrollBarVisibilityProperty, Value = global::Avalonia.Controls.Primitives.ScrollBarVisibility.Auto});
+                obj.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.ComboBox.HorizontalContentAlignmentProperty, Value = global::Avalonia.Layout.HorizontalAlignment.Stretch});
+                obj.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.ComboBox.VerticalContentAlignmentProperty, Value = global::Avalonia.Layout.VerticalAlignment.Center});
+                obj.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Layout.Layoutable.HorizontalAlignmentProperty, Value = global::Avalonia.Layout.HorizontalAlignment.Stretch});
+                obj.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty, Value = global::Avalonia.Layout.VerticalAlignment.Stretch});
                 global::Avalonia.Styling.Setter setter10 = new global::Avalonia.Styling.Setter();
                 node = setter10;
                 @context.PushParent(node);
@@ -223,9 +215,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 setter11.Value = value15;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj10).Add((global::Avalonia.Styling.SetterBase)setter10);
-                ((global::Avalonia.Styling.StyleBase)obj).Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter{Property = global::Avalonia.Visual.ClipToBoundsProperty, Value = false});
-                global::Avalonia.Styling.ControlTheme obj11 = obj;
+                obj.Add(setter10);
+                obj.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Visual.ClipToBoundsProperty, Value = false});
                 global::Avalonia.Styling.Setter setter12 = new global::Avalonia.Styling.Setter();
                 node = setter12;
                 @context.PushParent(node);
@@ -238,8 +229,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.PopParent();
                 obj12.Value = controlTemplate;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj11).Add((global::Avalonia.Styling.SetterBase)setter12);
-                global::Avalonia.Styling.ControlTheme obj13 = obj;
+                obj.Add(setter12);
                 global::Avalonia.Styling.Style style = new global::Avalonia.Styling.Style();
                 global::Avalonia.Styling.Style node18 = style;
                 @context.PushParent(node18);
@@ -258,7 +248,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 obj15.Value = value16;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj14).Add((global::Avalonia.Styling.SetterBase)setter13);
+                obj14.Add(setter13);
                 global::Avalonia.Styling.Style obj16 = obj17;
                 global::Avalonia.Styling.Setter setter14 = new global::Avalonia.Styling.Setter();
                 node = setter14;
@@ -272,7 +262,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 setter15.Value = value17;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj16).Add((global::Avalonia.Styling.SetterBase)setter14);
+                obj16.Add(setter14);
                 global::Avalonia.Styling.Setter setter16 = new global::Avalonia.Styling.Setter();
                 node = setter16;
                 @context.PushParent(node);
@@ -285,10 +275,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 setter17.Value = value18;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj17).Add((global::Avalonia.Styling.SetterBase)setter16);
+                obj17.Add(setter16);
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj13).Add((global::Avalonia.Styling.IStyle)style);
-                global::Avalonia.Styling.ControlTheme obj18 = obj;
+                obj.Add(style);
                 global::Avalonia.Styling.Style style2 = new global::Avalonia.Styling.Style();
                 node18 = style2;
                 @context.PushParent(node18);
@@ -306,10 +295,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 obj20.Value = value19;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj19).Add((global::Avalonia.Styling.SetterBase)setter18);
+                obj19.Add(setter18);
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj18).Add((global::Avalonia.Styling.IStyle)style2);
-                global::Avalonia.Styling.ControlTheme obj21 = obj;
+                obj.Add(style2);
                 global::Avalonia.Styling.Style style3 = new global::Avalonia.Styling.Style();
                 node18 = style3;
                 @context.PushParent(node18);
@@ -333,7 +321,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 obj25.Value = value20;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj24).Add((global::Avalonia.Styling.SetterBase)setter19);
+                obj24.Add(setter19);
                 global::Avalonia.Styling.Style obj26 = obj23;
                 global::Avalonia.Styling.Setter setter20 = new global::Avalonia.Styling.Setter();
                 node = setter20;
@@ -347,13 +335,12 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 setter21.Value = value21;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj26).Add((global::Avalonia.Styling.SetterBase)setter20);
-                ((global::Avalonia.Styling.StyleBase)obj23).Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.Border.CornerRadiusProperty, Value = new global::Avalonia.CornerRadius(7.0, 7.0, 7.0, 7.0)});
+                obj26.Add(setter20);
+                obj23.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.Border.CornerRadiusProperty, Value = new global::Avalonia.CornerRadius(7.0, 7.0, 7.0, 7.0)});
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj22).Add((global::Avalonia.Styling.IStyle)style4);
+                obj22.Add(style4);
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj21).Add((global::Avalonia.Styling.IStyle)style3);
-                global::Avalonia.Styling.ControlTheme obj27 = obj;
+                obj.Add(style3);
                 global::Avalonia.Styling.Style style5 = new global::Avalonia.Styling.Style();
                 node18 = style5;
                 @context.PushParent(node18);
@@ -377,7 +364,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 obj31.Value = value22;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj30).Add((global::Avalonia.Styling.SetterBase)setter22);
+                obj30.Add(setter22);
                 global::Avalonia.Styling.Style obj32 = obj29;
                 global::Avalonia.Styling.Setter setter23 = new global::Avalonia.Styling.Setter();
                 node = setter23;
@@ -391,20 +378,18 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 setter24.Value = value23;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj32).Add((global::Avalonia.Styling.SetterBase)setter23);
-                ((global::Avalonia.Styling.StyleBase)obj29).Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.Border.CornerRadiusProperty, Value = new global::Avalonia.CornerRadius(7.0, 7.0, 7.0, 7.0)});
+                obj32.Add(setter23);
+                obj29.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.Border.CornerRadiusProperty, Value = new global::Avalonia.CornerRadius(7.0, 7.0, 7.0, 7.0)});
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj28).Add((global::Avalonia.Styling.IStyle)style6);
+                obj28.Add(style6);
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj27).Add((global::Avalonia.Styling.IStyle)style5);
-                global::Avalonia.Styling.ControlTheme obj33 = obj;
+                obj.Add(style5);
                 global::Avalonia.Styling.Style style7 = new global::Avalonia.Styling.Style
                 {
                     Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Name(global::Avalonia.Styling.Selectors.OfType(global::Avalonia.Styling.Selectors.Template(global::Avalonia.Styling.Selectors.Nesting(null)), typeof(global::Avalonia.Controls.Border)), "DropDownGlyphBackground"), ":pointerover")
                 };
-                ((global::Avalonia.Styling.StyleBase)style7).Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter{Property = global::Avalonia.Visual.OpacityProperty, Value = 0.95});
-                ((global::Avalonia.Styling.StyleBase)obj33).Add((global::Avalonia.Styling.IStyle)style7);
-                global::Avalonia.Styling.ControlTheme obj34 = obj;
+                style7.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Visual.OpacityProperty, Value = 0.95});
+                obj.Add(style7);
                 global::Avalonia.Styling.Style style8 = new global::Avalonia.Styling.Style
                 {
                     Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Nesting(null), ":dropdownopen")
@@ -414,10 +399,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 {
                     Selector = global::Avalonia.Styling.Selectors.Name(global::Avalonia.Styling.Selectors.OfType(global::Avalonia.Styling.Selectors.Template(global::Avalonia.Styling.Selectors.Nesting(null)), typeof(global::Avalonia.Controls.Border)), "DropDownGlyphBackground")
                 };
-                ((global::Avalonia.Styling.StyleBase)obj36).Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter{Property = global::Avalonia.Visual.OpacityProperty, Value = 0.9});
-                ((global::Avalonia.Styling.StyleBase)obj35).Add((global::Avalonia.Styling.IStyle)obj36);
-                ((global::Avalonia.Styling.StyleBase)obj34).Add((global::Avalonia.Styling.IStyle)style8);
-                global::Avalonia.Styling.ControlTheme obj37 = obj;
+                obj36.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Visual.OpacityProperty, Value = 0.9});
+                obj35.Add(obj36);
+                obj.Add(style8);
                 global::Avalonia.Styling.Style style9 = new global::Avalonia.Styling.Style();
                 node18 = style9;
                 @context.PushParent(node18);
@@ -442,7 +426,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 obj42.Value = value24;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj41).Add((global::Avalonia.Styling.SetterBase)setter25);
+                obj41.Add(setter25);
                 global::Avalonia.Styling.Setter setter26 = new global::Avalonia.Styling.Setter();
                 node = setter26;
                 @context.PushParent(node);
@@ -455,9 +439,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 obj43.Value = value25;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj40).Add((global::Avalonia.Styling.SetterBase)setter26);
+                obj40.Add(setter26);
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj39).Add((global::Avalonia.Styling.IStyle)style10);
+                obj39.Add(style10);
                 global::Avalonia.Styling.Style obj44 = obj38;
                 global::Avalonia.Styling.Style style11 = new global::Avalonia.Styling.Style();
                 node18 = style11;
@@ -476,19 +460,19 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.ProvideTargetProperty = null;
                 obj46.Value = value26;
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj45).Add((global::Avalonia.Styling.SetterBase)setter27);
+                obj45.Add(setter27);
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj44).Add((global::Avalonia.Styling.IStyle)style11);
+                obj44.Add(style11);
                 global::Avalonia.Styling.Style style12 = new global::Avalonia.Styling.Style
                 {
                     Selector = global::Avalonia.Styling.Selectors.Name(global::Avalonia.Styling.Selectors.OfType(global::Avalonia.Styling.Selectors.Template(global::Avalonia.Styling.Selectors.Nesting(null)), typeof(global::Avalonia.Controls.Border)), "DropDownGlyphBackground")
                 };
                 global::Avalonia.Styling.Style style13 = style12;
-                ((global::Avalonia.Styling.StyleBase)style13).Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.Border.BackgroundProperty, Value = new global::Avalonia.Media.Immutable.ImmutableSolidColorBrush(16777215u)});
-                ((global::Avalonia.Styling.StyleBase)style13).Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.Border.BorderBrushProperty, Value = new global::Avalonia.Media.Immutable.ImmutableSolidColorBrush(16777215u)});
-                ((global::Avalonia.Styling.StyleBase)obj38).Add((global::Avalonia.Styling.IStyle)style12);
+                style13.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.Border.BackgroundProperty, Value = new global::Avalonia.Media.Immutable.ImmutableSolidColorBrush(16777215u)});
+                style13.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.Border.BorderBrushProperty, Value = new global::Avalonia.Media.Immutable.ImmutableSolidColorBrush(16777215u)});
+                obj38.Add(style12);
                 @context.PopParent();
-                ((global::Avalonia.Styling.StyleBase)obj37).Add((global::Avalonia.Styling.IStyle)style9);
+                obj.Add(style9);
                 @context.PopParent();
                 return @__that;
             }
