@@ -74,7 +74,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             // A Y scale of -1 mirrors the lower chevron so it points the other way. This is a
             // render transform, so layout still reserves the unflipped bounds.
             flip.SetValue(ScaleTransform.ScaleYProperty, -1d, BindingPriority.Template);
-            lowerChevron.SetValue(Visual.RenderTransformProperty, (ITransform)flip, BindingPriority.Template);
+            lowerChevron.SetValue(Visual.RenderTransformProperty, flip, BindingPriority.Template);
             lowerChevron.EndInit();
 
             stackPanel.EndInit();

@@ -57,35 +57,33 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                 // every selector or lookup that uses it.
                 @tmp.AvaloniaNameScope.Register("ToggleCheckMark", obj3);
                 Avalonia.Controls.Shapes.Path path = path3;
-                AvaloniaProperty brush = (AvaloniaProperty)Avalonia.Controls.Shapes.Shape.FillProperty;
+                AvaloniaProperty brush = Avalonia.Controls.Shapes.Shape.FillProperty;
                 // "$parent[MenuItem]" walks up the visual tree to the nearest MenuItem ancestor.
                 // The check mark therefore follows the menu item's text colour, including state
                 // changes. With no MenuItem above it, the binding finds no source and the path
                 // draws with no fill.
                 ReflectionBindingExtension reflectionBindingExtension = new ReflectionBindingExtension("$parent[MenuItem].Foreground");
-                CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> pTop = @tmp;
                 // The target property is set only for the duration of ProvideValue, so the
                 // extension knows which property it is producing a value for. It is cleared
                 // straight after so the next extension does not see a stale target.
                 @tmp.ProvideTargetProperty = Avalonia.Controls.Shapes.Shape.FillProperty;
-                Binding value = reflectionBindingExtension.ProvideValue(pTop);
+                Binding value = reflectionBindingExtension.ProvideValue(@tmp);
                 @tmp.ProvideTargetProperty = null;
-                Avalonia.AvaloniaObjectExtensions.Bind((AvaloniaObject)path, (AvaloniaProperty)brush, (IBinding)value);
-                ((Avalonia.AvaloniaObject)path3).SetValue<double>(Avalonia.Layout.Layoutable.WidthProperty, 10.0, BindingPriority.Template);
-                ((Avalonia.AvaloniaObject)path3).SetValue<double>(Avalonia.Layout.Layoutable.HeightProperty, 10.0, BindingPriority.Template);
-                ((Avalonia.AvaloniaObject)path3).SetValue<HorizontalAlignment>(Avalonia.Layout.Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Center, BindingPriority.Template);
-                ((Avalonia.AvaloniaObject)path3).SetValue<VerticalAlignment>(Avalonia.Layout.Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
-                ((Avalonia.AvaloniaObject)path3).SetValue<Stretch>(Avalonia.Controls.Shapes.Shape.StretchProperty, Stretch.Fill, BindingPriority.Template);
-                AvaloniaProperty data = (AvaloniaProperty)Avalonia.Controls.Shapes.Path.DataProperty;
+                Avalonia.AvaloniaObjectExtensions.Bind(path, brush, value);
+                path3.SetValue<double>(Avalonia.Layout.Layoutable.WidthProperty, 10.0, BindingPriority.Template);
+                path3.SetValue<double>(Avalonia.Layout.Layoutable.HeightProperty, 10.0, BindingPriority.Template);
+                path3.SetValue<HorizontalAlignment>(Avalonia.Layout.Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Center, BindingPriority.Template);
+                path3.SetValue<VerticalAlignment>(Avalonia.Layout.Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
+                path3.SetValue<Stretch>(Avalonia.Controls.Shapes.Shape.StretchProperty, Stretch.Fill, BindingPriority.Template);
+                AvaloniaProperty data = Avalonia.Controls.Shapes.Path.DataProperty;
                 // The geometry comes from the "CheckMarkPath" resource as a dynamic reference. A
                 // theme or variant change therefore swaps the shape without rebuilding the
                 // control. If the key cannot be resolved, nothing is drawn.
                 DynamicResourceExtension dynamicResourceExtension = new DynamicResourceExtension("CheckMarkPath");
-                CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> pTop2 = @tmp;
                 @tmp.ProvideTargetProperty = Avalonia.Controls.Shapes.Path.DataProperty;
-                IBinding value2 = dynamicResourceExtension.ProvideValue(pTop2);
+                IBinding value2 = dynamicResourceExtension.ProvideValue(@tmp);
                 @tmp.ProvideTargetProperty = null;
-                Avalonia.AvaloniaObjectExtensions.Bind((AvaloniaObject)path, data, value2);
+                Avalonia.AvaloniaObjectExtensions.Bind(path, data, value2);
                 @tmp.PopParent();
                 ((System.ComponentModel.ISupportInitialize)obj2).EndInit();
                 return obj;
@@ -104,16 +102,15 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                 Avalonia.Controls.Shapes.Ellipse ellipse2 = @_rootItem;
                 AvaloniaProperty brush = Avalonia.Controls.Shapes.Ellipse.FillProperty;
                 ReflectionBindingExtension reflectionBindingExtension = new ReflectionBindingExtension("$parent[MenuItem].Foreground");
-                CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> pTop = @tmp;
                 @tmp.ProvideTargetProperty = Avalonia.Controls.Shapes.Ellipse.FillProperty;
-                Binding value = reflectionBindingExtension.ProvideValue(pTop);
+                Binding value = reflectionBindingExtension.ProvideValue(@tmp);
                 @tmp.ProvideTargetProperty = null;
                 // The dot's fill follows the nearest MenuItem's foreground, like the check mark.
                 // There is no fixed colour to fall back on when no MenuItem ancestor exists.
-                Avalonia.AvaloniaObjectExtensions.Bind((AvaloniaObject)ellipse2, brush, (IBinding)value);
-                ((Avalonia.AvaloniaObject)ellipse).SetValue<Thickness>(Avalonia.Layout.Layoutable.MarginProperty, new Thickness(4.0, 4.0, 4.0, 4.0), BindingPriority.Template);
-                ((Avalonia.AvaloniaObject)ellipse).SetValue<double>(Avalonia.Layout.Layoutable.WidthProperty, 8.0, BindingPriority.Template);
-                ((Avalonia.AvaloniaObject)ellipse).SetValue<double>(Avalonia.Layout.Layoutable.HeightProperty, 8.0, BindingPriority.Template);
+                Avalonia.AvaloniaObjectExtensions.Bind(ellipse2, brush, value);
+                ellipse.SetValue<Thickness>(Avalonia.Layout.Layoutable.MarginProperty, new Thickness(4.0, 4.0, 4.0, 4.0), BindingPriority.Template);
+                ellipse.SetValue<double>(Avalonia.Layout.Layoutable.WidthProperty, 8.0, BindingPriority.Template);
+                ellipse.SetValue<double>(Avalonia.Layout.Layoutable.HeightProperty, 8.0, BindingPriority.Template);
                 @tmp.PopParent();
                 ((System.ComponentModel.ISupportInitialize)obj2).EndInit();
                 return obj;

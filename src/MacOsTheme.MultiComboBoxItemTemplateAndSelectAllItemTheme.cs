@@ -34,7 +34,7 @@ internal partial class MacOsTheme : Styles
         // The colour is ARGB with a zero alpha byte, so the background is transparent. Because the
         // brush is non-null, the whole padded area still takes pointer hits. It is set at Template
         // priority so the hover and focus setters on RootPanel can replace it.
-        rootPanel.SetValue(Border.BackgroundProperty, (IBrush)new ImmutableSolidColorBrush(16777215u), BindingPriority.Template);
+        rootPanel.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(16777215u), BindingPriority.Template);
 
         var checkBox = new CheckBox();
         rootPanel.Child = checkBox;
