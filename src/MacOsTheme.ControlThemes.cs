@@ -23,7 +23,7 @@ internal partial class MacOsTheme : Styles
         // Buttons and toggles
         Register(typeof(Button), XamlBuilders.BuildButtonTheme);
         Register(typeof(RepeatButton), XamlBuilders.BuildRepeatButtonTheme);
-        Register("PopUpToggleButton", XamlBuilders.Build_63);
+        Register("PopUpToggleButton", XamlBuilders.BuildPopUpToggleButtonTheme);
         Register(typeof(RadioButton), _ => Resources["RadioButtonDefaultTheme"]!);
         Register(typeof(CheckBox), XamlBuilders.BuildCheckBoxTheme);
         Register(typeof(ToggleSwitch), _ => BuildToggleSwitchTheme());
@@ -36,34 +36,34 @@ internal partial class MacOsTheme : Styles
         Register(typeof(NumericUpDown), _ => NumericUpDownThemeBuilder.Build());
 
         // Combo boxes
-        Register(typeof(ComboBox), XamlBuilders.Build_65);
+        Register(typeof(ComboBox), XamlBuilders.BuildComboBoxTheme);
         Register(typeof(ComboBoxItem), _ => BuildComboBoxItemTheme());
         Register(typeof(EditableComboBox), _ => EditableComboBox.CreateBaseTheme());
         Register(typeof(EditableComboBox), _ => CreateEditableComboBoxTheme());
-        Register(typeof(EditableComboBox.InnerComboBox), XamlBuilders.Build_218);
+        Register(typeof(EditableComboBox.InnerComboBox), XamlBuilders.BuildInnerComboBoxTheme);
         Register(typeof(EditableComboBoxItem), _ => BuildEditableComboBoxItemTheme());
-        Register(typeof(ClosableTag), XamlBuilders.Build_60);
-        Register(typeof(MultiComboBox), XamlBuilders.Build_26);
-        Register(typeof(MultiComboBoxItem), XamlBuilders.Build_250);
+        Register(typeof(ClosableTag), XamlBuilders.BuildClosableTagTheme);
+        Register(typeof(MultiComboBox), XamlBuilders.BuildMultiComboBoxTheme);
+        Register(typeof(MultiComboBoxItem), XamlBuilders.BuildMultiComboBoxItemTheme);
         Register(typeof(MultiComboBoxSelectAllItem), BuildMultiComboBoxSelectAllItemTheme);
 
         // Lists, trees, scrolling
         Register(typeof(ListBox), sp => new ControlTheme(typeof(ListBox))
         {
-            Setters = { new Setter(TemplatedControl.TemplateProperty, new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlBuilders.Build_23, sp) }) },
+            Setters = { new Setter(TemplatedControl.TemplateProperty, new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlBuilders.BuildListBoxTemplate, sp) }) },
         });
-        Register(typeof(ListBoxItem), XamlBuilders.Build_24);
+        Register(typeof(ListBoxItem), XamlBuilders.BuildListBoxItemTheme);
         ((ControlTheme)Resources[typeof(ScrollViewer)]!).Add(new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<ScrollViewer>(BuildScrollViewerTemplate)));
-        Register("TreeViewItemLeftMarginConverter", XamlBuilders.Build_292);
-        Register("FluentTreeViewExpandCollapseChevron", XamlBuilders.Build_293);
-        Register(typeof(TreeViewItem), XamlBuilders.Build_295);
-        Register("ScrollBarThumbTheme", XamlBuilders.Build_254);
-        Register("ScrollBarPageButtonTheme", XamlBuilders.Build_256);
+        Register("TreeViewItemLeftMarginConverter", XamlBuilders.BuildTreeViewItemLeftMarginConverter);
+        Register("FluentTreeViewExpandCollapseChevron", XamlBuilders.BuildTreeViewExpandCollapseChevronTheme);
+        Register(typeof(TreeViewItem), XamlBuilders.BuildTreeViewItemTheme);
+        Register("ScrollBarThumbTheme", XamlBuilders.BuildScrollBarThumbTheme);
+        Register("ScrollBarPageButtonTheme", XamlBuilders.BuildScrollBarPageButtonTheme);
         Register(typeof(ScrollBar), _ => CreateScrollBarTheme());
 
         // Calendar and dates
         Register("FluentCalendarButton", _ => BuildCalendarNavigationButtonTheme());
-        Register(typeof(CalendarDayButton), XamlBuilders.Build_9);
+        Register(typeof(CalendarDayButton), XamlBuilders.BuildCalendarDayButtonTheme);
         Register(typeof(CalendarItem), _ => BuildCalendarItemTheme());
         Register(typeof(Calendar), _ => BuildCalendarTheme());
         Register(typeof(CalendarDatePicker), BuildCalendarDatePickerTheme);
@@ -83,15 +83,15 @@ internal partial class MacOsTheme : Styles
         Register("DaldevelMacOsMenuItemIconTheme", _ => CreateScaledContentControlTheme());
         Register("DaldevelMacOsTopLevelMenuItemIconTheme", _ => CreateSmallIconTheme());
         Register("DaldevelMacOsTopLevelMenuItem", _ => BuildMenuItemTheme());
-        Register(typeof(MenuItem), XamlBuilders.Build_245);
-        Register(typeof(Menu), XamlBuilders.Build_236);
-        Register(typeof(MenuFlyoutPresenter), XamlBuilders.Build_238);
+        Register(typeof(MenuItem), XamlBuilders.BuildDefaultMenuItemTheme);
+        Register(typeof(Menu), XamlBuilders.BuildMenuTheme);
+        Register(typeof(MenuFlyoutPresenter), XamlBuilders.BuildMenuFlyoutPresenterTheme);
         Register("HorizontalMenuFlyoutPresenter", _ => CreateHorizontalMenuFlyoutPresenterTheme());
-        Register(typeof(ContextMenu), XamlBuilders.Build_15);
+        Register(typeof(ContextMenu), XamlBuilders.BuildContextMenuTheme);
 
         // Tabs, expander, window root
         Register(typeof(TabItem), BuildTabItemTheme);
-        Register(typeof(TabControl), XamlBuilders.Build_261);
+        Register(typeof(TabControl), XamlBuilders.BuildTabControlTheme);
         Register("ExpanderToggleButtonTheme", _ => CreateExpanderToggleButtonTheme());
         Register("ExpanderToggleButtonUpTheme", _ => CreateExpanderUpToggleButtonTheme());
         Register("ExpanderToggleButtonDownTheme", _ => CreateExpanderDownToggleButtonTheme());
@@ -100,7 +100,7 @@ internal partial class MacOsTheme : Styles
         {
             Source = new Uri("avares://Daldevel.AvaloniaTheme.MacOS/Controls/ExpanderToggleButtonRight.axaml"),
         });
-        Register(typeof(Expander), XamlBuilders.Build_229);
-        Register(typeof(EmbeddableControlRoot), XamlBuilders.Build_17);
+        Register(typeof(Expander), XamlBuilders.BuildExpanderTheme);
+        Register(typeof(EmbeddableControlRoot), XamlBuilders.BuildEmbeddableControlRootTheme);
     }
 }

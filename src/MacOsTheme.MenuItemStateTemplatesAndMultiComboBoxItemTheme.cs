@@ -25,7 +25,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
     {
         private partial class XamlBuilders
         {
-            public static object Build_247(System.IServiceProvider @as)
+            public static object BuildSeparatorMenuItemTemplate(System.IServiceProvider @as)
             {
                 // A separator needs no properties from this theme. Its look comes entirely from
                 // whatever theme applies to Separator.
@@ -37,7 +37,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                 return obj;
             }
 
-            public static object Build_248(System.IServiceProvider @as)
+            public static object BuildMenuItemCheckMark(System.IServiceProvider @as)
             {
                 CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> @tmp = CreateContext(@as);
                 @tmp.IntermediateRoot = new Avalonia.Controls.Shapes.Path();
@@ -57,41 +57,39 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                 // every selector or lookup that uses it.
                 @tmp.AvaloniaNameScope.Register("ToggleCheckMark", obj3);
                 Avalonia.Controls.Shapes.Path path = path3;
-                AvaloniaProperty brush = (AvaloniaProperty)Avalonia.Controls.Shapes.Shape.FillProperty;
+                AvaloniaProperty brush = Avalonia.Controls.Shapes.Shape.FillProperty;
                 // "$parent[MenuItem]" walks up the visual tree to the nearest MenuItem ancestor.
                 // The check mark therefore follows the menu item's text colour, including state
                 // changes. With no MenuItem above it, the binding finds no source and the path
                 // draws with no fill.
                 ReflectionBindingExtension reflectionBindingExtension = new ReflectionBindingExtension("$parent[MenuItem].Foreground");
-                CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> pTop = @tmp;
                 // The target property is set only for the duration of ProvideValue, so the
                 // extension knows which property it is producing a value for. It is cleared
                 // straight after so the next extension does not see a stale target.
                 @tmp.ProvideTargetProperty = Avalonia.Controls.Shapes.Shape.FillProperty;
-                Binding value = reflectionBindingExtension.ProvideValue(pTop);
+                Binding value = reflectionBindingExtension.ProvideValue(@tmp);
                 @tmp.ProvideTargetProperty = null;
-                Avalonia.AvaloniaObjectExtensions.Bind((AvaloniaObject)path, (AvaloniaProperty)brush, (IBinding)value);
-                ((Avalonia.AvaloniaObject)path3).SetValue<double>(Avalonia.Layout.Layoutable.WidthProperty, 10.0, BindingPriority.Template);
-                ((Avalonia.AvaloniaObject)path3).SetValue<double>(Avalonia.Layout.Layoutable.HeightProperty, 10.0, BindingPriority.Template);
-                ((Avalonia.AvaloniaObject)path3).SetValue<HorizontalAlignment>(Avalonia.Layout.Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Center, BindingPriority.Template);
-                ((Avalonia.AvaloniaObject)path3).SetValue<VerticalAlignment>(Avalonia.Layout.Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
-                ((Avalonia.AvaloniaObject)path3).SetValue<Stretch>(Avalonia.Controls.Shapes.Shape.StretchProperty, Stretch.Fill, BindingPriority.Template);
-                AvaloniaProperty data = (AvaloniaProperty)Avalonia.Controls.Shapes.Path.DataProperty;
+                Avalonia.AvaloniaObjectExtensions.Bind(path, brush, value);
+                path3.SetValue<double>(Avalonia.Layout.Layoutable.WidthProperty, 10.0, BindingPriority.Template);
+                path3.SetValue<double>(Avalonia.Layout.Layoutable.HeightProperty, 10.0, BindingPriority.Template);
+                path3.SetValue<HorizontalAlignment>(Avalonia.Layout.Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Center, BindingPriority.Template);
+                path3.SetValue<VerticalAlignment>(Avalonia.Layout.Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
+                path3.SetValue<Stretch>(Avalonia.Controls.Shapes.Shape.StretchProperty, Stretch.Fill, BindingPriority.Template);
+                AvaloniaProperty data = Avalonia.Controls.Shapes.Path.DataProperty;
                 // The geometry comes from the "CheckMarkPath" resource as a dynamic reference. A
                 // theme or variant change therefore swaps the shape without rebuilding the
                 // control. If the key cannot be resolved, nothing is drawn.
                 DynamicResourceExtension dynamicResourceExtension = new DynamicResourceExtension("CheckMarkPath");
-                CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> pTop2 = @tmp;
                 @tmp.ProvideTargetProperty = Avalonia.Controls.Shapes.Path.DataProperty;
-                IBinding value2 = dynamicResourceExtension.ProvideValue(pTop2);
+                IBinding value2 = dynamicResourceExtension.ProvideValue(@tmp);
                 @tmp.ProvideTargetProperty = null;
-                Avalonia.AvaloniaObjectExtensions.Bind((AvaloniaObject)path, data, value2);
+                Avalonia.AvaloniaObjectExtensions.Bind(path, data, value2);
                 @tmp.PopParent();
                 ((System.ComponentModel.ISupportInitialize)obj2).EndInit();
                 return obj;
             }
 
-            public static object Build_249(System.IServiceProvider @as)
+            public static object BuildMenuItemRadioDot(System.IServiceProvider @as)
             {
                 CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> @tmp = CreateContext(@as);
                 @tmp.IntermediateRoot = new Avalonia.Controls.Shapes.Ellipse();
@@ -104,16 +102,15 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                 Avalonia.Controls.Shapes.Ellipse ellipse2 = @_rootItem;
                 AvaloniaProperty brush = Avalonia.Controls.Shapes.Ellipse.FillProperty;
                 ReflectionBindingExtension reflectionBindingExtension = new ReflectionBindingExtension("$parent[MenuItem].Foreground");
-                CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> pTop = @tmp;
                 @tmp.ProvideTargetProperty = Avalonia.Controls.Shapes.Ellipse.FillProperty;
-                Binding value = reflectionBindingExtension.ProvideValue(pTop);
+                Binding value = reflectionBindingExtension.ProvideValue(@tmp);
                 @tmp.ProvideTargetProperty = null;
                 // The dot's fill follows the nearest MenuItem's foreground, like the check mark.
                 // There is no fixed colour to fall back on when no MenuItem ancestor exists.
-                Avalonia.AvaloniaObjectExtensions.Bind((AvaloniaObject)ellipse2, brush, (IBinding)value);
-                ((Avalonia.AvaloniaObject)ellipse).SetValue<Thickness>(Avalonia.Layout.Layoutable.MarginProperty, new Thickness(4.0, 4.0, 4.0, 4.0), BindingPriority.Template);
-                ((Avalonia.AvaloniaObject)ellipse).SetValue<double>(Avalonia.Layout.Layoutable.WidthProperty, 8.0, BindingPriority.Template);
-                ((Avalonia.AvaloniaObject)ellipse).SetValue<double>(Avalonia.Layout.Layoutable.HeightProperty, 8.0, BindingPriority.Template);
+                Avalonia.AvaloniaObjectExtensions.Bind(ellipse2, brush, value);
+                ellipse.SetValue<Thickness>(Avalonia.Layout.Layoutable.MarginProperty, new Thickness(4.0, 4.0, 4.0, 4.0), BindingPriority.Template);
+                ellipse.SetValue<double>(Avalonia.Layout.Layoutable.WidthProperty, 8.0, BindingPriority.Template);
+                ellipse.SetValue<double>(Avalonia.Layout.Layoutable.HeightProperty, 8.0, BindingPriority.Template);
                 @tmp.PopParent();
                 ((System.ComponentModel.ISupportInitialize)obj2).EndInit();
                 return obj;
@@ -124,7 +121,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
             /// styles follow in the order hover, focus, disabled, and that order decides which wins
             /// when states overlap.
             /// </summary>
-            public static unsafe object Build_250(System.IServiceProvider @as)
+            public static unsafe object BuildMultiComboBoxItemTheme(System.IServiceProvider @as)
             {
                 CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> @tmp = CreateContext(@as);
                 ControlTheme theme = new ControlTheme();
@@ -247,7 +244,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                 style2 = style7;
                 @tmp.PushParent(style2);
                 // The hover background is set on the templated Border named "RootPanel", not on
-                // the item itself. The template built by Build_251 must keep a Border with that
+                // the item itself. The template built by BuildMultiComboBoxItemTemplate must keep a Border with that
                 // name, or hover and focus show no background.
                 style2.Selector = Avalonia.Styling.Selectors.Name(Avalonia.Styling.Selectors.OfType(Avalonia.Styling.Selectors.Template(Avalonia.Styling.Selectors.Nesting(null)), typeof(Border)), "RootPanel");
                 Style style8 = style2;
