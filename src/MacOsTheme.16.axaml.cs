@@ -78,7 +78,7 @@ internal partial class MacOsTheme : Styles
                 new Setter(TemplatedControl.CornerRadiusProperty, new DynamicResourceExtension("ControlCornerRadius")),
                 new Setter(TemplatedControl.FontSizeProperty, new DynamicResourceExtension("ControlFontSize")),
                 new Setter(TemplatedControl.ForegroundProperty, new DynamicResourceExtension("ForegroundHighBrush")),
-                new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate((_, scope) => BuildTemplate(XamlBuilders.Build_253, scope)))
+                new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate((_, scope) => BuildTemplate(XamlBuilders.BuildMultiComboBoxSelectAllItemTemplate, scope)))
             },
             Children =
             {

@@ -20,7 +20,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
     {
         private partial class XamlBuilders
         {
-            public static object Build_253(global::System.IServiceProvider p)
+            public static object BuildMultiComboBoxSelectAllItemTemplate(global::System.IServiceProvider p)
             {
                 var nameScope = p?.GetService(typeof(INameScope)) as INameScope;
                 Border temp = new Border();
@@ -60,7 +60,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 return temp;
             }
 
-            public static object Build_254(global::System.IServiceProvider p)
+            public static object BuildScrollBarThumbTheme(global::System.IServiceProvider p)
             {
                 var temp = new ControlTheme
                 {
@@ -76,7 +76,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 temp.Add(new Setter
                 {
                     Property = TemplatedControl.TemplateProperty,
-                    Value = new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(Build_255, p) }
+                    Value = new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(BuildScrollBarThumbTemplate, p) }
                 });
                 temp.Add(new Setter
                 {
@@ -113,7 +113,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 return temp;
             }
 
-            public static object Build_255(global::System.IServiceProvider p)
+            public static object BuildScrollBarThumbTemplate(global::System.IServiceProvider p)
             {
                 Border temp2 = new Border();
                 ((ISupportInitialize)temp2).BeginInit();
@@ -125,7 +125,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 return temp2;
             }
 
-            public static object Build_256(global::System.IServiceProvider p)
+            public static object BuildScrollBarPageButtonTheme(global::System.IServiceProvider p)
             {
                 // Page buttons keep their full stretched area for clicks and repeat, but Opacity 0
                 // and a transparent fill hide them.
@@ -153,12 +153,12 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 theme.Add(new Setter
                 {
                     Property = TemplatedControl.TemplateProperty,
-                    Value = new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(Build_257, p) }
+                    Value = new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(BuildScrollBarPageButtonTemplate, p) }
                 });
                 return theme;
             }
 
-            public static object Build_257(global::System.IServiceProvider p)
+            public static object BuildScrollBarPageButtonTemplate(global::System.IServiceProvider p)
             {
                 Border temp2 = new Border();
                 ((ISupportInitialize)temp2).BeginInit();

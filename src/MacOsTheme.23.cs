@@ -19,7 +19,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
     {
         private partial class XamlBuilders
         {
-            public static object Build_292(IServiceProvider serviceProvider)
+            public static object BuildTreeViewItemLeftMarginConverter(IServiceProvider serviceProvider)
             {
                 var converter = new MarginMultiplierConverter();
                 // The indent comes from the TreeViewItemIndent resource at build time. A
@@ -31,7 +31,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 return converter;
             }
 
-            public static object Build_293(IServiceProvider serviceProvider)
+            public static object BuildTreeViewExpandCollapseChevronTheme(IServiceProvider serviceProvider)
             {
                 var theme = new ControlTheme { TargetType = typeof(ToggleButton) };
                 theme.Add(new Setter(Layoutable.MarginProperty, new Thickness(0.0, 0, 0, 0)));
@@ -42,10 +42,10 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 theme.Add(new Setter(TemplatedControl.ForegroundProperty, new DynamicResourceExtension("ForegroundMidBrush").ProvideValue(serviceProvider)));
                 theme.Add(new Setter(
                     TemplatedControl.TemplateProperty,
-                    new FuncControlTemplate((parent, nameScope) => Build_294(serviceProvider, nameScope))));
+                    new FuncControlTemplate((parent, nameScope) => BuildTreeViewExpandCollapseChevronTemplate(serviceProvider, nameScope))));
 
                 // The selector finds the Path by the name "ChevronPath" inside the template, so it
-                // must match the name registered in Build_294.
+                // must match the name registered in BuildTreeViewExpandCollapseChevronTemplate.
                 var checkedStyle = new Style(x => x.Nesting().Class(":checked").Template().OfType<Path>().Name("ChevronPath"));
                 // Setting RenderTransform replaces the whole TransformGroup from the template, so
                 // a checked chevron turns to 180 degrees outright rather than adding 180 to the
@@ -55,7 +55,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 return theme;
             }
 
-            private static Control Build_294(IServiceProvider serviceProvider, INameScope nameScope)
+            private static Control BuildTreeViewExpandCollapseChevronTemplate(IServiceProvider serviceProvider, INameScope nameScope)
             {
                 var border = new Border();
                 ((ISupportInitialize)border).BeginInit();

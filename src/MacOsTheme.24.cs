@@ -20,7 +20,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// This builds the control theme for TreeViewItem: base setters first, then state
             /// styles. Order matters, because a later style wins when styles of equal weight match.
             /// </summary>
-            public static unsafe object Build_295(IServiceProvider param)
+            public static unsafe object BuildTreeViewItemTheme(IServiceProvider param)
             {
                 ControlTheme theme = new ControlTheme
                 {
@@ -42,8 +42,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 // :focus-visible styles below.
                 theme.Add(new Setter(Control.FocusAdornerProperty, null));
 
-                // The template content is created through Build_296 for each TreeViewItem that
-                // applies this theme.
+                // The template content is created through BuildTreeViewItemTemplate for each
+                // TreeViewItem that applies this theme.
                 theme.Add(new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<TreeViewItem>(ThemeResourceBuilders.BuildTreeViewItemTemplate)));
 
                 theme.Add(new Style(x => x.Nesting().Class(":disabled").Template().OfType<Border>().Name("PART_LayoutRoot"))

@@ -21,7 +21,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
     {
         private partial class XamlBuilders
         {
-            public static object Build_23(IServiceProvider serviceProvider)
+            public static object BuildListBoxTemplate(IServiceProvider serviceProvider)
             {
                 // The context keeps a parent stack. Every PushParent below is matched by a
                 // PopParent in reverse order, so markup extensions resolve against the element
@@ -86,7 +86,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// come from dynamic resources, so theme changes at run time reapply. Its padding and
             /// margin reuse the combo box item keys.
             /// </summary>
-            public static unsafe object Build_24(IServiceProvider serviceProvider)
+            public static unsafe object BuildListBoxItemTheme(IServiceProvider serviceProvider)
             {
                 XamlContext context = CreateContext(serviceProvider);
                 var theme = new ControlTheme();

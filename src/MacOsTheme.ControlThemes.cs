@@ -50,15 +50,15 @@ internal partial class MacOsTheme : Styles
         // Lists, trees, scrolling
         Register(typeof(ListBox), sp => new ControlTheme(typeof(ListBox))
         {
-            Setters = { new Setter(TemplatedControl.TemplateProperty, new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlBuilders.Build_23, sp) }) },
+            Setters = { new Setter(TemplatedControl.TemplateProperty, new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlBuilders.BuildListBoxTemplate, sp) }) },
         });
-        Register(typeof(ListBoxItem), XamlBuilders.Build_24);
+        Register(typeof(ListBoxItem), XamlBuilders.BuildListBoxItemTheme);
         ((ControlTheme)Resources[typeof(ScrollViewer)]!).Add(new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<ScrollViewer>(BuildScrollViewerTemplate)));
-        Register("TreeViewItemLeftMarginConverter", XamlBuilders.Build_292);
-        Register("FluentTreeViewExpandCollapseChevron", XamlBuilders.Build_293);
-        Register(typeof(TreeViewItem), XamlBuilders.Build_295);
-        Register("ScrollBarThumbTheme", XamlBuilders.Build_254);
-        Register("ScrollBarPageButtonTheme", XamlBuilders.Build_256);
+        Register("TreeViewItemLeftMarginConverter", XamlBuilders.BuildTreeViewItemLeftMarginConverter);
+        Register("FluentTreeViewExpandCollapseChevron", XamlBuilders.BuildTreeViewExpandCollapseChevronTheme);
+        Register(typeof(TreeViewItem), XamlBuilders.BuildTreeViewItemTheme);
+        Register("ScrollBarThumbTheme", XamlBuilders.BuildScrollBarThumbTheme);
+        Register("ScrollBarPageButtonTheme", XamlBuilders.BuildScrollBarPageButtonTheme);
         Register(typeof(ScrollBar), _ => CreateScrollBarTheme());
 
         // Calendar and dates
