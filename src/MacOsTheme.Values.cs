@@ -69,7 +69,7 @@ internal partial class MacOsTheme : Styles
         Register("ToggleSwitchContainerUnCheckedDisabledBackground", _ => ThemeBrushes.CreateFaintestDarkBrush());
         Register("ToggleSwitchContainerUnCheckedDisabledBorderBrush", _ => ThemeBrushes.CreateMediumDarkBrush());
 
-        // Geometries, the font and the gradients of MacOSTheme.25.cs.
+        // Geometries, the font and the gradients of MacOsTheme.ThemeResourceBuilders.cs.
         Register("ChevronPath", ThemeResourceBuilders.BuildChevronUpGeometry);
         Register("CheckMarkPath", ThemeResourceBuilders.BuildCheckMarkGeometry);
         Register("PasswordRevealPath", ThemeResourceBuilders.BuildEyeGeometry);
