@@ -24,7 +24,6 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             {
                 var nameScope = p?.GetService(typeof(INameScope)) as INameScope;
                 Border temp = new Border();
-                CheckBox temp1;
                 ((ISupportInitialize)temp).BeginInit();
                 temp.Name = "RootPanel";
                 // The name is registered so template lookups by "RootPanel" find this border; the
@@ -35,8 +34,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 // 16777215 is 0x00FFFFFF in ARGB, so alpha is zero and the fill is fully
                 // transparent. A transparent fill still hit-tests, so clicks on the padding reach
                 // the row, while a null background would let them fall through.
-                temp.SetValue(Border.BackgroundProperty, (IBrush)new ImmutableSolidColorBrush(16777215u), BindingPriority.Template);
-                temp1 = new CheckBox();
+                temp.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(16777215u), BindingPriority.Template);
+                var temp1 = new CheckBox();
                 ((ISupportInitialize)temp1).BeginInit();
                 temp.Child = temp1;
                 AvaloniaObjectExtensions.Bind(temp1, ContentControl.ContentProperty, new TemplateBinding(ContentControl.ContentProperty), null);
@@ -62,23 +61,23 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 
             public static object BuildScrollBarThumbTheme(global::System.IServiceProvider p)
             {
-                var temp = new ControlTheme
+                var theme = new ControlTheme
                 {
                     TargetType = typeof(Thumb)
                 };
-                temp.Add(new Setter
+                theme.Add(new Setter
                 {
                     Property = TemplatedControl.BackgroundProperty,
                     Value = new DynamicResourceExtension("ScrollBarThumbBrush")
                 });
                 // The template is built on demand for each Thumb, so every thumb gets its own
                 // Border.
-                temp.Add(new Setter
+                theme.Add(new Setter
                 {
                     Property = TemplatedControl.TemplateProperty,
                     Value = new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(BuildScrollBarThumbTemplate, p) }
                 });
-                temp.Add(new Setter
+                theme.Add(new Setter
                 {
                     Property = Animatable.TransitionsProperty,
                     Value = new Transitions
@@ -98,7 +97,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                         }
                     }
                 });
-                temp.Add(new Style
+                theme.Add(new Style
                 {
                     Selector = Selectors.OfType(Selectors.Template(Selectors.Class(Selectors.Nesting(null), ":disabled")), typeof(Border)),
                     Setters =
@@ -110,19 +109,19 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                         }
                     }
                 });
-                return temp;
+                return theme;
             }
 
             public static object BuildScrollBarThumbTemplate(global::System.IServiceProvider p)
             {
-                Border temp2 = new Border();
-                ((ISupportInitialize)temp2).BeginInit();
-                AvaloniaObjectExtensions.Bind(temp2, Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), null);
+                Border border = new Border();
+                ((ISupportInitialize)border).BeginInit();
+                AvaloniaObjectExtensions.Bind(border, Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), null);
                 // The radius comes from a dynamic resource rather than a template binding, so a
                 // theme-wide change to ControlCornerRadius updates the thumb at runtime.
-                AvaloniaObjectExtensions.Bind(temp2, Border.CornerRadiusProperty, new DynamicResourceExtension("ControlCornerRadius"), null);
-                ((ISupportInitialize)temp2).EndInit();
-                return temp2;
+                AvaloniaObjectExtensions.Bind(border, Border.CornerRadiusProperty, new DynamicResourceExtension("ControlCornerRadius"), null);
+                ((ISupportInitialize)border).EndInit();
+                return border;
             }
 
             public static object BuildScrollBarPageButtonTheme(global::System.IServiceProvider p)
@@ -160,13 +159,13 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 
             public static object BuildScrollBarPageButtonTemplate(global::System.IServiceProvider p)
             {
-                Border temp2 = new Border();
-                ((ISupportInitialize)temp2).BeginInit();
+                Border border = new Border();
+                ((ISupportInitialize)border).BeginInit();
                 // Without this binding the border would draw nothing, and the transparent fill
                 // keeps the whole area hit-testable.
-                AvaloniaObjectExtensions.Bind(temp2, Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), null);
-                ((ISupportInitialize)temp2).EndInit();
-                return temp2;
+                AvaloniaObjectExtensions.Bind(border, Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), null);
+                ((ISupportInitialize)border).EndInit();
+                return border;
             }
         }
     }

@@ -20,7 +20,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// This builds the control theme for TreeViewItem: base setters first, then state
             /// styles. Order matters, because a later style wins when styles of equal weight match.
             /// </summary>
-            public static unsafe object BuildTreeViewItemTheme(IServiceProvider param)
+            public static object BuildTreeViewItemTheme(IServiceProvider param)
             {
                 ControlTheme theme = new ControlTheme
                 {
