@@ -20,11 +20,10 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
     {
         private partial class XamlBuilders
         {
-            public static object Build_253(global::System.IServiceProvider p)
+            public static object BuildMultiComboBoxSelectAllItemTemplate(global::System.IServiceProvider p)
             {
                 var nameScope = p?.GetService(typeof(INameScope)) as INameScope;
                 Border temp = new Border();
-                CheckBox temp1;
                 ((ISupportInitialize)temp).BeginInit();
                 temp.Name = "RootPanel";
                 // The name is registered so template lookups by "RootPanel" find this border; the
@@ -35,8 +34,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 // 16777215 is 0x00FFFFFF in ARGB, so alpha is zero and the fill is fully
                 // transparent. A transparent fill still hit-tests, so clicks on the padding reach
                 // the row, while a null background would let them fall through.
-                temp.SetValue(Border.BackgroundProperty, (IBrush)new ImmutableSolidColorBrush(16777215u), BindingPriority.Template);
-                temp1 = new CheckBox();
+                temp.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(16777215u), BindingPriority.Template);
+                var temp1 = new CheckBox();
                 ((ISupportInitialize)temp1).BeginInit();
                 temp.Child = temp1;
                 AvaloniaObjectExtensions.Bind(temp1, ContentControl.ContentProperty, new TemplateBinding(ContentControl.ContentProperty), null);
@@ -60,25 +59,25 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 return temp;
             }
 
-            public static object Build_254(global::System.IServiceProvider p)
+            public static object BuildScrollBarThumbTheme(global::System.IServiceProvider p)
             {
-                var temp = new ControlTheme
+                var theme = new ControlTheme
                 {
                     TargetType = typeof(Thumb)
                 };
-                temp.Add(new Setter
+                theme.Add(new Setter
                 {
                     Property = TemplatedControl.BackgroundProperty,
                     Value = new DynamicResourceExtension("ScrollBarThumbBrush")
                 });
                 // The template is built on demand for each Thumb, so every thumb gets its own
                 // Border.
-                temp.Add(new Setter
+                theme.Add(new Setter
                 {
                     Property = TemplatedControl.TemplateProperty,
-                    Value = new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(Build_255, p) }
+                    Value = new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(BuildScrollBarThumbTemplate, p) }
                 });
-                temp.Add(new Setter
+                theme.Add(new Setter
                 {
                     Property = Animatable.TransitionsProperty,
                     Value = new Transitions
@@ -98,7 +97,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                         }
                     }
                 });
-                temp.Add(new Style
+                theme.Add(new Style
                 {
                     Selector = Selectors.OfType(Selectors.Template(Selectors.Class(Selectors.Nesting(null), ":disabled")), typeof(Border)),
                     Setters =
@@ -110,22 +109,22 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                         }
                     }
                 });
-                return temp;
+                return theme;
             }
 
-            public static object Build_255(global::System.IServiceProvider p)
+            public static object BuildScrollBarThumbTemplate(global::System.IServiceProvider p)
             {
-                Border temp2 = new Border();
-                ((ISupportInitialize)temp2).BeginInit();
-                AvaloniaObjectExtensions.Bind(temp2, Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), null);
+                Border border = new Border();
+                ((ISupportInitialize)border).BeginInit();
+                AvaloniaObjectExtensions.Bind(border, Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), null);
                 // The radius comes from a dynamic resource rather than a template binding, so a
                 // theme-wide change to ControlCornerRadius updates the thumb at runtime.
-                AvaloniaObjectExtensions.Bind(temp2, Border.CornerRadiusProperty, new DynamicResourceExtension("ControlCornerRadius"), null);
-                ((ISupportInitialize)temp2).EndInit();
-                return temp2;
+                AvaloniaObjectExtensions.Bind(border, Border.CornerRadiusProperty, new DynamicResourceExtension("ControlCornerRadius"), null);
+                ((ISupportInitialize)border).EndInit();
+                return border;
             }
 
-            public static object Build_256(global::System.IServiceProvider p)
+            public static object BuildScrollBarPageButtonTheme(global::System.IServiceProvider p)
             {
                 // Page buttons keep their full stretched area for clicks and repeat, but Opacity 0
                 // and a transparent fill hide them.
@@ -153,20 +152,20 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 theme.Add(new Setter
                 {
                     Property = TemplatedControl.TemplateProperty,
-                    Value = new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(Build_257, p) }
+                    Value = new ControlTemplate { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(BuildScrollBarPageButtonTemplate, p) }
                 });
                 return theme;
             }
 
-            public static object Build_257(global::System.IServiceProvider p)
+            public static object BuildScrollBarPageButtonTemplate(global::System.IServiceProvider p)
             {
-                Border temp2 = new Border();
-                ((ISupportInitialize)temp2).BeginInit();
+                Border border = new Border();
+                ((ISupportInitialize)border).BeginInit();
                 // Without this binding the border would draw nothing, and the transparent fill
                 // keeps the whole area hit-testable.
-                AvaloniaObjectExtensions.Bind(temp2, Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), null);
-                ((ISupportInitialize)temp2).EndInit();
-                return temp2;
+                AvaloniaObjectExtensions.Bind(border, Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), null);
+                ((ISupportInitialize)border).EndInit();
+                return border;
             }
         }
     }
