@@ -6,7 +6,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 	{
 		private partial class XamlBuilders
 		{
-			public static unsafe global::System.Object Build_9(global::System.IServiceProvider p1)
+			public static unsafe global::System.Object BuildCalendarDayButtonTheme(global::System.IServiceProvider p1)
 			{
 				var xamlContext = CreateContext(p1);
 				global::Avalonia.Styling.ControlTheme __x0 = new global::Avalonia.Styling.ControlTheme();
@@ -48,7 +48,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 					{
 						global::Avalonia.Markup.Xaml.Templates.ControlTemplate __x15 = new global::Avalonia.Markup.Xaml.Templates.ControlTemplate();
 						xamlContext.PushParent(__x15);
-						__x15.Content = global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<global::Avalonia.Controls.Control>((nint)(delegate*<global::System.IServiceProvider, object>)(&Build_10), xamlContext);
+						__x15.Content = global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<global::Avalonia.Controls.Control>((nint)(delegate*<global::System.IServiceProvider, object>)(&BuildCalendarDayButtonTemplate), xamlContext);
 						xamlContext.PopParent();
 						__x14.Value = __x15;
 					}
@@ -139,7 +139,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				return __x0;
 			}
 
-			public static global::System.Object Build_10(global::System.IServiceProvider p2)
+			public static global::System.Object BuildCalendarDayButtonTemplate(global::System.IServiceProvider p2)
 			{
 				var xamlContext = CreateContext(p2);
 				xamlContext.IntermediateRoot = new global::Avalonia.Controls.Panel();

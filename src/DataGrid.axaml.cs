@@ -36,7 +36,7 @@ internal partial class MacOsTheme
             Property = TemplatedControl.TemplateProperty,
             Value = new ControlTemplate
             {
-                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlBuilders.Build_208, serviceProvider)
+                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlBuilders.BuildDataGridRowTemplate, serviceProvider)
             }
         });
 

@@ -23,7 +23,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
             /// element is registered in the template name scope so the row control can look up its
             /// PART_ children by name.
             /// </summary>
-            public static object Build_208(global::System.IServiceProvider @as) {
+            public static object BuildDataGridRowTemplate(global::System.IServiceProvider @as) {
                 INameScope nameScope = (INameScope)@as.GetService(typeof(INameScope));
 
                 Binding DataGridBinding(string path) => new Binding(path) {

@@ -14,12 +14,12 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
 internal partial class MacOsTheme : Styles
 {
     /// <summary>
-    /// Each Build_ method creates one resource value on demand from the service provider, so a
+    /// Each method here creates one resource value on demand from the service provider, so a
     /// fresh object is returned per call and nothing is cached here.
     /// </summary>
     private partial class XamlBuilders
     {
-        public static object Build_155(IServiceProvider serviceProvider)
+        public static object BuildLightButtonDefaultPointeroverBackground(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var brush = new SolidColorBrush();
@@ -44,7 +44,7 @@ internal partial class MacOsTheme : Styles
             return brush;
         }
 
-        public static object Build_156(IServiceProvider serviceProvider)
+        public static object BuildLightTabStripVerticalBackgroundBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var brush = new SolidColorBrush();
@@ -60,7 +60,7 @@ internal partial class MacOsTheme : Styles
             return brush;
         }
 
-        public static object Build_157(IServiceProvider serviceProvider)
+        public static object BuildLightCheckBoxPressedBackgroundBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var brush = new SolidColorBrush();
@@ -70,13 +70,13 @@ internal partial class MacOsTheme : Styles
             var colorBinding = colorResource.ProvideValue(context);
             context.ProvideTargetProperty = null;
             AvaloniaObjectExtensions.Bind(brush, SolidColorBrush.ColorProperty, colorBinding);
-            // 20% foreground; Build_167 uses the same level.
+            // 20% foreground; BuildLightSelectionInInactiveWindow uses the same level.
             brush.Opacity = 0.2d;
             context.PopParent();
             return brush;
         }
 
-        public static object Build_158(IServiceProvider serviceProvider)
+        public static object BuildLightControlBackgroundActiveHighBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var brush = new SolidColorBrush();
@@ -91,7 +91,7 @@ internal partial class MacOsTheme : Styles
             return brush;
         }
 
-        public static object Build_159(IServiceProvider serviceProvider)
+        public static object BuildLightDataGridDisabledVisualElementBackground(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var brush = new SolidColorBrush();
@@ -107,7 +107,7 @@ internal partial class MacOsTheme : Styles
             return brush;
         }
 
-        public static object Build_160(IServiceProvider serviceProvider)
+        public static object BuildLightControlBackgroundDisabledHighBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var brush = new SolidColorBrush();
@@ -124,7 +124,7 @@ internal partial class MacOsTheme : Styles
             return brush;
         }
 
-        public static object Build_161(IServiceProvider serviceProvider)
+        public static object BuildLightScrollBarThumbBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var brush = new SolidColorBrush();
@@ -140,7 +140,7 @@ internal partial class MacOsTheme : Styles
             return brush;
         }
 
-        public static object Build_162(IServiceProvider serviceProvider)
+        public static object BuildLightControlBorderDisabledBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var brush = new SolidColorBrush();
@@ -155,7 +155,7 @@ internal partial class MacOsTheme : Styles
             return brush;
         }
 
-        public static object Build_163(IServiceProvider serviceProvider)
+        public static object BuildLightCheckBoxBackgroundBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             // StaticResourceExtension resolves once when the value is built, so unlike the bound
@@ -163,20 +163,20 @@ internal partial class MacOsTheme : Styles
             return new StaticResourceExtension { ResourceKey = "ControlBackgroundHighBrush" }.ProvideValue(context);
         }
 
-        public static object Build_164(IServiceProvider serviceProvider)
+        public static object BuildLightThemeForegroundBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "ForegroundLowBrush" }.ProvideValue(context);
         }
 
-        public static object Build_165(IServiceProvider serviceProvider)
+        public static object BuildLightCalendarSelectedBackgroundColor(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             // Returns a Color, not a brush, so whatever consumes it must expect a Color.
             return new StaticResourceExtension { ResourceKey = "SystemAccentColor" }.ProvideValue(context);
         }
 
-        public static object Build_166(IServiceProvider serviceProvider)
+        public static object BuildLightLayoutBackgroundMidBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var brush = new SolidColorBrush();
@@ -192,7 +192,7 @@ internal partial class MacOsTheme : Styles
             return brush;
         }
 
-        public static object Build_167(IServiceProvider serviceProvider)
+        public static object BuildLightSelectionInInactiveWindow(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var brush = new SolidColorBrush();
@@ -207,7 +207,7 @@ internal partial class MacOsTheme : Styles
             return brush;
         }
 
-        public static object Build_168(IServiceProvider serviceProvider)
+        public static object BuildLightTextBoxBackgroundDisabledHighBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             // A fixed colour with no resource binding, so it stays the same in every theme
@@ -218,7 +218,7 @@ internal partial class MacOsTheme : Styles
             };
         }
 
-        public static object Build_169(IServiceProvider serviceProvider)
+        public static object BuildLightDataGridItemBackgroundAlternating(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var imageBrush = new ImageBrush();
@@ -239,7 +239,7 @@ internal partial class MacOsTheme : Styles
             return imageBrush;
         }
 
-        public static object Build_170(IServiceProvider serviceProvider)
+        public static object BuildLightFaintForegroundBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var brush = new SolidColorBrush();
@@ -255,7 +255,7 @@ internal partial class MacOsTheme : Styles
             return brush;
         }
 
-        public static object Build_171(IServiceProvider serviceProvider)
+        public static object BuildLightControlBorderRaisedTopColor(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             // The border lookups return Colors; the Low and Mid keys are each returned by two
@@ -263,25 +263,25 @@ internal partial class MacOsTheme : Styles
             return new StaticResourceExtension { ResourceKey = "ControlBorderLowColor" }.ProvideValue(context);
         }
 
-        public static object Build_172(IServiceProvider serviceProvider)
+        public static object BuildLightControlBorderRaisedBottomColor(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "ControlBorderMidColor" }.ProvideValue(context);
         }
 
-        public static object Build_173(IServiceProvider serviceProvider)
+        public static object BuildLightControlBorderRecessedTopColor(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "ControlBorderMidColor" }.ProvideValue(context);
         }
 
-        public static object Build_174(IServiceProvider serviceProvider)
+        public static object BuildLightControlBorderRecessedBottomColor(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "ControlBorderLowColor" }.ProvideValue(context);
         }
 
-        public static object Build_175(IServiceProvider serviceProvider)
+        public static object BuildLightAccentButtonTopColor(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             // Light1 and Dark1 variants of the accent colour come from the same accent family as
@@ -289,13 +289,13 @@ internal partial class MacOsTheme : Styles
             return new StaticResourceExtension { ResourceKey = "SystemAccentColorLight1" }.ProvideValue(context);
         }
 
-        public static object Build_176(IServiceProvider serviceProvider)
+        public static object BuildLightAccentButtonBottomColor(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "SystemAccentColor" }.ProvideValue(context);
         }
 
-        public static object Build_177(IServiceProvider serviceProvider)
+        public static object BuildLightTabItemSelectedPressedBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var brush = new SolidColorBrush();
@@ -311,49 +311,49 @@ internal partial class MacOsTheme : Styles
             return brush;
         }
 
-        public static object Build_178(IServiceProvider serviceProvider)
+        public static object BuildLightControlBackgroundAccentRecessedTopColor(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "SystemAccentColor" }.ProvideValue(context);
         }
 
-        public static object Build_179(IServiceProvider serviceProvider)
+        public static object BuildLightControlBackgroundAccentRecessedBottomColor(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "SystemAccentColorDark1" }.ProvideValue(context);
         }
 
-        public static object Build_180(IServiceProvider serviceProvider)
+        public static object BuildLightControlBorderAccentColor(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "SystemAccentColor" }.ProvideValue(context);
         }
 
-        public static object Build_181(IServiceProvider serviceProvider)
+        public static object BuildLightTextBoxBottomBorderBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "TransparentBrush" }.ProvideValue(context);
         }
 
-        public static object Build_182(IServiceProvider serviceProvider)
+        public static object BuildLightTextBoxInnerForeground(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "ForegroundLowBrush" }.ProvideValue(context);
         }
 
-        public static object Build_183(IServiceProvider serviceProvider)
+        public static object BuildLightMenuItemForegroundBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "ForegroundHighBrush" }.ProvideValue(context);
         }
 
-        public static object Build_184(IServiceProvider serviceProvider)
+        public static object BuildLightControlBackgroundMidBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "LayoutBackgroundHighBrush" }.ProvideValue(context);
         }
 
-        public static object Build_185(IServiceProvider serviceProvider)
+        public static object BuildLightScrollBarDisabledThumbBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             // Immutable brushes cannot be modified after creation, so consumers share the value
@@ -361,13 +361,13 @@ internal partial class MacOsTheme : Styles
             return new ImmutableSolidColorBrush(4290427578u);
         }
 
-        public static object Build_186(IServiceProvider serviceProvider)
+        public static object BuildLightCheckBoxPressedCheckedBackgroundBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new ImmutableSolidColorBrush(4280505816u);
         }
 
-        public static object Build_187(IServiceProvider serviceProvider)
+        public static object BuildDataGridRowGroupHeaderIconClosedPath(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             // Chevron path in a roughly 2048-unit box pointing right: the outer edge runs from x
@@ -376,7 +376,7 @@ internal partial class MacOsTheme : Styles
             return StreamGeometry.Parse("M515 93l930 931l-930 931l90 90l1022 -1021l-1022 -1021z");
         }
 
-        public static object Build_188(IServiceProvider serviceProvider)
+        public static object BuildDataGridRowGroupHeaderIconOpenedPath(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             // Same chevron pointing down in the same box: the apex sits at x 1024, y 1581, and the
@@ -385,13 +385,13 @@ internal partial class MacOsTheme : Styles
             return StreamGeometry.Parse("M109 486 19 576 1024 1581 2029 576 1939 486 1024 1401z");
         }
 
-        public static object Build_189(IServiceProvider serviceProvider)
+        public static object BuildDataGridRowBackgroundBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "SystemControlTransparentBrush" }.ProvideValue(context);
         }
 
-        public static object Build_190(IServiceProvider serviceProvider)
+        public static object BuildDataGridRowSelectedBackgroundOpacity(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             // The list accent Low and Medium opacity keys are each requested twice, once per
@@ -399,43 +399,43 @@ internal partial class MacOsTheme : Styles
             return new StaticResourceExtension { ResourceKey = "ListAccentLowOpacity" }.ProvideValue(context);
         }
 
-        public static object Build_191(IServiceProvider serviceProvider)
+        public static object BuildDataGridRowSelectedHoveredBackgroundOpacity(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "ListAccentMediumOpacity" }.ProvideValue(context);
         }
 
-        public static object Build_192(IServiceProvider serviceProvider)
+        public static object BuildDataGridRowSelectedUnfocusedBackgroundOpacity(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "ListAccentLowOpacity" }.ProvideValue(context);
         }
 
-        public static object Build_193(IServiceProvider serviceProvider)
+        public static object BuildDataGridRowSelectedHoveredUnfocusedBackgroundOpacity(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "ListAccentMediumOpacity" }.ProvideValue(context);
         }
 
-        public static object Build_194(IServiceProvider serviceProvider)
+        public static object BuildDataGridCellBackgroundBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "SystemControlTransparentBrush" }.ProvideValue(context);
         }
 
-        public static object Build_195(IServiceProvider serviceProvider)
+        public static object BuildDataGridCurrencyVisualPrimaryBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "SystemControlTransparentBrush" }.ProvideValue(context);
         }
 
-        public static object Build_196(IServiceProvider serviceProvider)
+        public static object BuildDataGridFillerColumnGridLinesBrush(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return new StaticResourceExtension { ResourceKey = "SystemControlTransparentBrush" }.ProvideValue(context);
         }
 
-        public static object Build_197(IServiceProvider serviceProvider)
+        public static object BuildDataGridCellTextBlockTheme(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             // A ControlTheme applies only to controls of exactly the target type that select it,

@@ -63,7 +63,7 @@ internal partial class MacOsTheme : Styles
 
         // Calendar and dates
         Register("FluentCalendarButton", _ => BuildCalendarNavigationButtonTheme());
-        Register(typeof(CalendarDayButton), XamlBuilders.Build_9);
+        Register(typeof(CalendarDayButton), XamlBuilders.BuildCalendarDayButtonTheme);
         Register(typeof(CalendarItem), _ => BuildCalendarItemTheme());
         Register(typeof(Calendar), _ => BuildCalendarTheme());
         Register(typeof(CalendarDatePicker), BuildCalendarDatePickerTheme);

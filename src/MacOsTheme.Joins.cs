@@ -36,7 +36,7 @@ internal partial class MacOsTheme : Styles
 
     private static Control BuildAutoCompleteBoxTemplate(AutoCompleteBox _, INameScope scope) => BuildTemplate(XamlBuilders.Build_2, scope);
 
-    private static Control BuildCalendarDatePickerTemplate(CalendarDatePicker _, INameScope scope) => BuildTemplate(XamlBuilders.Build_50, scope);
+    private static Control BuildCalendarDatePickerTemplate(CalendarDatePicker _, INameScope scope) => BuildTemplate(XamlBuilders.BuildCalendarDatePickerTemplateContent, scope);
 
     private static Control BuildMenuItemTemplate(MenuItem _, INameScope scope) => BuildTemplate(XamlBuilders.Build_234, scope);
 

@@ -86,18 +86,18 @@ internal partial class MacOsTheme : Styles
         Register("ClosableTagBackground", XamlBuilders.Build_58);
         Register("ClosableTagForeground", XamlBuilders.Build_59);
 
-        // DataGrid values, in the order of Build_187-197.
-        Register("DataGridRowGroupHeaderIconClosedPath", XamlBuilders.Build_187);
-        Register("DataGridRowGroupHeaderIconOpenedPath", XamlBuilders.Build_188);
-        Register("DataGridRowBackgroundBrush", XamlBuilders.Build_189);
-        Register("DataGridRowSelectedBackgroundOpacity", XamlBuilders.Build_190);
-        Register("DataGridRowSelectedHoveredBackgroundOpacity", XamlBuilders.Build_191);
-        Register("DataGridRowSelectedUnfocusedBackgroundOpacity", XamlBuilders.Build_192);
-        Register("DataGridRowSelectedHoveredUnfocusedBackgroundOpacity", XamlBuilders.Build_193);
-        Register("DataGridCellBackgroundBrush", XamlBuilders.Build_194);
-        Register("DataGridCurrencyVisualPrimaryBrush", XamlBuilders.Build_195);
-        Register("DataGridFillerColumnGridLinesBrush", XamlBuilders.Build_196);
-        Register("DataGridCellTextBlockTheme", XamlBuilders.Build_197);
+        // DataGrid values.
+        Register("DataGridRowGroupHeaderIconClosedPath", XamlBuilders.BuildDataGridRowGroupHeaderIconClosedPath);
+        Register("DataGridRowGroupHeaderIconOpenedPath", XamlBuilders.BuildDataGridRowGroupHeaderIconOpenedPath);
+        Register("DataGridRowBackgroundBrush", XamlBuilders.BuildDataGridRowBackgroundBrush);
+        Register("DataGridRowSelectedBackgroundOpacity", XamlBuilders.BuildDataGridRowSelectedBackgroundOpacity);
+        Register("DataGridRowSelectedHoveredBackgroundOpacity", XamlBuilders.BuildDataGridRowSelectedHoveredBackgroundOpacity);
+        Register("DataGridRowSelectedUnfocusedBackgroundOpacity", XamlBuilders.BuildDataGridRowSelectedUnfocusedBackgroundOpacity);
+        Register("DataGridRowSelectedHoveredUnfocusedBackgroundOpacity", XamlBuilders.BuildDataGridRowSelectedHoveredUnfocusedBackgroundOpacity);
+        Register("DataGridCellBackgroundBrush", XamlBuilders.BuildDataGridCellBackgroundBrush);
+        Register("DataGridCurrencyVisualPrimaryBrush", XamlBuilders.BuildDataGridCurrencyVisualPrimaryBrush);
+        Register("DataGridFillerColumnGridLinesBrush", XamlBuilders.BuildDataGridFillerColumnGridLinesBrush);
+        Register("DataGridCellTextBlockTheme", XamlBuilders.BuildDataGridCellTextBlockTheme);
 
         Register("KeyGestureConverter", _ => CreatePlatformKeyGestureConverter());
 
@@ -105,10 +105,11 @@ internal partial class MacOsTheme : Styles
     }
 
     /// <summary>
-    /// The Light set (Build_155-186) and the Dark set (CreateSharedBrushFactories) go by position:
-    /// Light entry i pairs with Dark entry i + 2. The dark set reads its static keys through this
-    /// theme with no variant, so these come after the shared values. Keys whose values the two
-    /// sets do not hold are in macOS/Color/Light.axaml and Dark.axaml.
+    /// The Light set (the XamlBuilders.BuildLight methods) and the Dark set
+    /// (CreateSharedBrushFactories) go by position: Light entry i pairs with Dark entry i + 2. The
+    /// dark set reads its static keys through this theme with no variant, so these come after the
+    /// shared values. Keys whose values the two sets do not hold are in macOS/Color/Light.axaml and
+    /// Dark.axaml.
     /// </summary>
     private void RegisterVariantValues()
     {
@@ -122,39 +123,39 @@ internal partial class MacOsTheme : Styles
             Register(dark, key, _ => darkSet[darkIndex]()!);
         }
 
-        Pair("ButtonDefaultPointeroverBackground", XamlBuilders.Build_155, 2);
-        Pair("TabStripVerticalBackgroundBrush", XamlBuilders.Build_156, 3);
-        Pair("CheckBoxPressedBackgroundBrush", XamlBuilders.Build_157, 4);
-        Pair("ControlBackgroundActiveHighBrush", XamlBuilders.Build_158, 5);
-        Pair("DataGridDisabledVisualElementBackground", XamlBuilders.Build_159, 6);
-        Pair("ControlBackgroundDisabledHighBrush", XamlBuilders.Build_160, 7);
-        Pair("ScrollBarThumbBrush", XamlBuilders.Build_161, 8);
-        Pair("ControlBorderDisabledBrush", XamlBuilders.Build_162, 9);
-        Pair("CheckBoxBackgroundBrush", XamlBuilders.Build_163, 10);
-        Pair("ThemeForegroundBrush", XamlBuilders.Build_164, 11);
-        Pair("CalendarSelectedBackgroundColor", XamlBuilders.Build_165, 12);
-        Pair("LayoutBackgroundMidBrush", XamlBuilders.Build_166, 13);
-        Pair("SelectionInInactiveWindow", XamlBuilders.Build_167, 14);
-        Pair("TextBoxBackgroundDisabledHighBrush", XamlBuilders.Build_168, 15);
-        Pair("DataGridItemBackgroundAlternating", XamlBuilders.Build_169, 16);
-        // Build_170 and dark entry 17 (4-5% foreground) have no key that reads them, nor have dark
-        // entries 0, 1 and 35.
-        Pair("ControlBorderRaisedTopColor", XamlBuilders.Build_171, 18);
-        Pair("ControlBorderRaisedBottomColor", XamlBuilders.Build_172, 19);
-        Pair("ControlBorderRecessedTopColor", XamlBuilders.Build_173, 20);
-        Pair("ControlBorderRecessedBottomColor", XamlBuilders.Build_174, 21);
-        Pair("AccentButtonTopColor", XamlBuilders.Build_175, 22);
-        Pair("AccentButtonBottomColor", XamlBuilders.Build_176, 23);
-        Pair("TabItemSelectedPressedBrush", XamlBuilders.Build_177, 24);
-        Pair("ControlBackgroundAccentRecessedTopColor", XamlBuilders.Build_178, 25);
-        Pair("ControlBackgroundAccentRecessedBottomColor", XamlBuilders.Build_179, 26);
-        Pair("ControlBorderAccentColor", XamlBuilders.Build_180, 27);
-        Pair("TextBoxBottomBorderBrush", XamlBuilders.Build_181, 28);
-        Pair("TextBoxInnerForeground", XamlBuilders.Build_182, 29);
-        Pair("MenuItemForegroundBrush", XamlBuilders.Build_183, 30);
-        Pair("ControlBackgroundMidBrush", XamlBuilders.Build_184, 31);
-        Pair("ScrollBarDisabledThumbBrush", XamlBuilders.Build_185, 32);
-        Pair("CheckBoxPressedCheckedBackgroundBrush", XamlBuilders.Build_186, 33);
+        Pair("ButtonDefaultPointeroverBackground", XamlBuilders.BuildLightButtonDefaultPointeroverBackground, 2);
+        Pair("TabStripVerticalBackgroundBrush", XamlBuilders.BuildLightTabStripVerticalBackgroundBrush, 3);
+        Pair("CheckBoxPressedBackgroundBrush", XamlBuilders.BuildLightCheckBoxPressedBackgroundBrush, 4);
+        Pair("ControlBackgroundActiveHighBrush", XamlBuilders.BuildLightControlBackgroundActiveHighBrush, 5);
+        Pair("DataGridDisabledVisualElementBackground", XamlBuilders.BuildLightDataGridDisabledVisualElementBackground, 6);
+        Pair("ControlBackgroundDisabledHighBrush", XamlBuilders.BuildLightControlBackgroundDisabledHighBrush, 7);
+        Pair("ScrollBarThumbBrush", XamlBuilders.BuildLightScrollBarThumbBrush, 8);
+        Pair("ControlBorderDisabledBrush", XamlBuilders.BuildLightControlBorderDisabledBrush, 9);
+        Pair("CheckBoxBackgroundBrush", XamlBuilders.BuildLightCheckBoxBackgroundBrush, 10);
+        Pair("ThemeForegroundBrush", XamlBuilders.BuildLightThemeForegroundBrush, 11);
+        Pair("CalendarSelectedBackgroundColor", XamlBuilders.BuildLightCalendarSelectedBackgroundColor, 12);
+        Pair("LayoutBackgroundMidBrush", XamlBuilders.BuildLightLayoutBackgroundMidBrush, 13);
+        Pair("SelectionInInactiveWindow", XamlBuilders.BuildLightSelectionInInactiveWindow, 14);
+        Pair("TextBoxBackgroundDisabledHighBrush", XamlBuilders.BuildLightTextBoxBackgroundDisabledHighBrush, 15);
+        Pair("DataGridItemBackgroundAlternating", XamlBuilders.BuildLightDataGridItemBackgroundAlternating, 16);
+        // BuildLightFaintForegroundBrush and dark entry 17 (4-5% foreground) have no key that reads
+        // them, nor have dark entries 0, 1 and 35.
+        Pair("ControlBorderRaisedTopColor", XamlBuilders.BuildLightControlBorderRaisedTopColor, 18);
+        Pair("ControlBorderRaisedBottomColor", XamlBuilders.BuildLightControlBorderRaisedBottomColor, 19);
+        Pair("ControlBorderRecessedTopColor", XamlBuilders.BuildLightControlBorderRecessedTopColor, 20);
+        Pair("ControlBorderRecessedBottomColor", XamlBuilders.BuildLightControlBorderRecessedBottomColor, 21);
+        Pair("AccentButtonTopColor", XamlBuilders.BuildLightAccentButtonTopColor, 22);
+        Pair("AccentButtonBottomColor", XamlBuilders.BuildLightAccentButtonBottomColor, 23);
+        Pair("TabItemSelectedPressedBrush", XamlBuilders.BuildLightTabItemSelectedPressedBrush, 24);
+        Pair("ControlBackgroundAccentRecessedTopColor", XamlBuilders.BuildLightControlBackgroundAccentRecessedTopColor, 25);
+        Pair("ControlBackgroundAccentRecessedBottomColor", XamlBuilders.BuildLightControlBackgroundAccentRecessedBottomColor, 26);
+        Pair("ControlBorderAccentColor", XamlBuilders.BuildLightControlBorderAccentColor, 27);
+        Pair("TextBoxBottomBorderBrush", XamlBuilders.BuildLightTextBoxBottomBorderBrush, 28);
+        Pair("TextBoxInnerForeground", XamlBuilders.BuildLightTextBoxInnerForeground, 29);
+        Pair("MenuItemForegroundBrush", XamlBuilders.BuildLightMenuItemForegroundBrush, 30);
+        Pair("ControlBackgroundMidBrush", XamlBuilders.BuildLightControlBackgroundMidBrush, 31);
+        Pair("ScrollBarDisabledThumbBrush", XamlBuilders.BuildLightScrollBarDisabledThumbBrush, 32);
+        Pair("CheckBoxPressedCheckedBackgroundBrush", XamlBuilders.BuildLightCheckBoxPressedCheckedBackgroundBrush, 33);
 
         // TabItem borders: the light pair from MacOsTheme.g.cs, the dark one from DeferredValues.
         Register(light, "TabItemOuterBorderThickness", XamlBuilders.Build_264);

@@ -16,7 +16,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
 
         private partial class XamlBuilders {
 
-            public static object Build_50(IServiceProvider serviceProvider) {
+            public static object BuildCalendarDatePickerTemplateContent(IServiceProvider serviceProvider) {
                 var context = CreateContext(serviceProvider);
                 var nameScope = context.AvaloniaNameScope;
 
