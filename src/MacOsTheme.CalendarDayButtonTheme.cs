@@ -9,15 +9,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 			public static unsafe global::System.Object BuildCalendarDayButtonTheme(global::System.IServiceProvider p1)
 			{
 				var xamlContext = CreateContext(p1);
-				global::Avalonia.Styling.ControlTheme __x0 = new global::Avalonia.Styling.ControlTheme();
-				global::Avalonia.Styling.ControlTheme __x1 = __x0;
-				xamlContext.PushParent(__x1);
-				__x1.TargetType = typeof(global::Avalonia.Controls.Primitives.CalendarDayButton);
-				__x1.Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter { Property = global::Avalonia.Controls.Button.ClickModeProperty, Value = global::Avalonia.Controls.ClickMode.Release });
-				__x1.Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter { Property = global::Avalonia.Layout.Layoutable.MinWidthProperty, Value = 16d });
-				__x1.Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter { Property = global::Avalonia.Layout.Layoutable.MinHeightProperty, Value = 16d });
-				__x1.Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter { Property = global::Avalonia.Layout.Layoutable.MarginProperty, Value = new global::Avalonia.Thickness(2d, 2d, 2d, 2d) });
-				__x1.Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter { Property = global::Avalonia.Controls.Primitives.TemplatedControl.PaddingProperty, Value = new global::Avalonia.Thickness(0d, 0d, 0d, 0d) });
+				global::Avalonia.Styling.ControlTheme theme = new global::Avalonia.Styling.ControlTheme();
+				xamlContext.PushParent(theme);
+				theme.TargetType = typeof(global::Avalonia.Controls.Primitives.CalendarDayButton);
+				theme.Add(new global::Avalonia.Styling.Setter { Property = global::Avalonia.Controls.Button.ClickModeProperty, Value = global::Avalonia.Controls.ClickMode.Release });
+				theme.Add(new global::Avalonia.Styling.Setter { Property = global::Avalonia.Layout.Layoutable.MinWidthProperty, Value = 16d });
+				theme.Add(new global::Avalonia.Styling.Setter { Property = global::Avalonia.Layout.Layoutable.MinHeightProperty, Value = 16d });
+				theme.Add(new global::Avalonia.Styling.Setter { Property = global::Avalonia.Layout.Layoutable.MarginProperty, Value = new global::Avalonia.Thickness(2d, 2d, 2d, 2d) });
+				theme.Add(new global::Avalonia.Styling.Setter { Property = global::Avalonia.Controls.Primitives.TemplatedControl.PaddingProperty, Value = new global::Avalonia.Thickness(0d, 0d, 0d, 0d) });
 				{
 					global::Avalonia.Styling.Setter __x4 = new global::Avalonia.Styling.Setter();
 					xamlContext.PushParent(__x4);
@@ -26,7 +25,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 					__x4.Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("ForegroundHighBrush").ProvideValue(xamlContext);
 					xamlContext.ProvideTargetProperty = null;
 					xamlContext.PopParent();
-					__x1.Add((global::Avalonia.Styling.SetterBase)__x4);
+					theme.Add(__x4);
 				}
 				{
 					global::Avalonia.Styling.Setter __x6 = new global::Avalonia.Styling.Setter();
@@ -36,11 +35,11 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 					__x6.Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("BackgroundBrush").ProvideValue(xamlContext);
 					xamlContext.ProvideTargetProperty = null;
 					xamlContext.PopParent();
-					__x1.Add((global::Avalonia.Styling.SetterBase)__x6);
+					theme.Add(__x6);
 				}
-				__x1.Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter { Property = global::Avalonia.Visual.ClipToBoundsProperty, Value = false });
-				__x1.Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter { Property = global::Avalonia.Controls.ContentControl.HorizontalContentAlignmentProperty, Value = global::Avalonia.Layout.HorizontalAlignment.Center });
-				__x1.Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter { Property = global::Avalonia.Controls.ContentControl.VerticalContentAlignmentProperty, Value = global::Avalonia.Layout.VerticalAlignment.Center });
+				theme.Add(new global::Avalonia.Styling.Setter { Property = global::Avalonia.Visual.ClipToBoundsProperty, Value = false });
+				theme.Add(new global::Avalonia.Styling.Setter { Property = global::Avalonia.Controls.ContentControl.HorizontalContentAlignmentProperty, Value = global::Avalonia.Layout.HorizontalAlignment.Center });
+				theme.Add(new global::Avalonia.Styling.Setter { Property = global::Avalonia.Controls.ContentControl.VerticalContentAlignmentProperty, Value = global::Avalonia.Layout.VerticalAlignment.Center });
 				{
 					global::Avalonia.Styling.Setter __x14 = new global::Avalonia.Styling.Setter();
 					xamlContext.PushParent(__x14);
@@ -53,7 +52,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 						__x14.Value = __x15;
 					}
 					xamlContext.PopParent();
-					__x1.Add((global::Avalonia.Styling.SetterBase)__x14);
+					theme.Add(__x14);
 				}
 				{
 					global::Avalonia.Styling.Style __x18 = new global::Avalonia.Styling.Style();
@@ -71,13 +70,13 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 							__x22.Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("CalendarSelectedBackgroundBrush").ProvideValue(xamlContext);
 							xamlContext.ProvideTargetProperty = null;
 							xamlContext.PopParent();
-							__x20.Add((global::Avalonia.Styling.SetterBase)__x22);
+							__x20.Add(__x22);
 						}
 						xamlContext.PopParent();
-						__x18.Add((global::Avalonia.Styling.IStyle)__x20);
+						__x18.Add(__x20);
 					}
 					xamlContext.PopParent();
-					__x1.Add((global::Avalonia.Styling.IStyle)__x18);
+					theme.Add(__x18);
 				}
 				{
 					global::Avalonia.Styling.Style __x24 = new global::Avalonia.Styling.Style();
@@ -91,10 +90,10 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 						__x26.Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("SystemAccentColor").ProvideValue(xamlContext);
 						xamlContext.ProvideTargetProperty = null;
 						xamlContext.PopParent();
-						__x24.Add((global::Avalonia.Styling.SetterBase)__x26);
+						__x24.Add(__x26);
 					}
 					xamlContext.PopParent();
-					__x1.Add((global::Avalonia.Styling.IStyle)__x24);
+					theme.Add(__x24);
 				}
 				{
 					global::Avalonia.Styling.Style __x27 = new global::Avalonia.Styling.Style();
@@ -108,15 +107,15 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 						__x29.Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("ForegroundLowBrush").ProvideValue(xamlContext);
 						xamlContext.ProvideTargetProperty = null;
 						xamlContext.PopParent();
-						__x27.Add((global::Avalonia.Styling.SetterBase)__x29);
+						__x27.Add(__x29);
 					}
 					xamlContext.PopParent();
-					__x1.Add((global::Avalonia.Styling.IStyle)__x27);
+					theme.Add(__x27);
 				}
 				{
 					global::Avalonia.Styling.Style __x30 = new global::Avalonia.Styling.Style { Selector = global::Avalonia.Styling.Selectors.Name(global::Avalonia.Styling.Selectors.OfType(global::Avalonia.Styling.Selectors.Template(global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Nesting(null), ":blackout")), typeof(global::Avalonia.Controls.Shapes.Rectangle)), "Blackout")};
-					__x30.Add((global::Avalonia.Styling.SetterBase)new global::Avalonia.Styling.Setter { Property = global::Avalonia.Visual.IsVisibleProperty, Value = true });
-					__x1.Add((global::Avalonia.Styling.IStyle)__x30);
+					__x30.Add(new global::Avalonia.Styling.Setter { Property = global::Avalonia.Visual.IsVisibleProperty, Value = true });
+					theme.Add(__x30);
 				}
 				{
 					global::Avalonia.Styling.Style __x32 = new global::Avalonia.Styling.Style();
@@ -130,13 +129,13 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 						__x34.Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("CalendarViewWeekDayForegroundDisabled").ProvideValue(xamlContext);
 						xamlContext.ProvideTargetProperty = null;
 						xamlContext.PopParent();
-						__x32.Add((global::Avalonia.Styling.SetterBase)__x34);
+						__x32.Add(__x34);
 					}
 					xamlContext.PopParent();
-					__x1.Add((global::Avalonia.Styling.IStyle)__x32);
+					theme.Add(__x32);
 				}
 				xamlContext.PopParent();
-				return __x0;
+				return theme;
 			}
 
 			public static global::System.Object BuildCalendarDayButtonTemplate(global::System.IServiceProvider p2)
@@ -147,7 +146,6 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				((global::System.ComponentModel.ISupportInitialize)(__x2 = (global::Avalonia.Controls.Panel)xamlContext.IntermediateRoot)).BeginInit();
 				xamlContext.PushParent(__x2);
 				{
-					var __x3 = __x2;
 					var __x4 = __x2;
 					{
 						global::Avalonia.Controls.Border __x5;
@@ -160,8 +158,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 							{
 								var __x8 = __x7;
 								__x7.Name = "Root";
-								object __xr2c = __x7;
-								xamlContext.AvaloniaNameScope.Register("Root", __xr2c);
+								xamlContext.AvaloniaNameScope.Register("Root", __x7);
 								__x8.Bind(
 									global::Avalonia.Controls.Border.BackgroundProperty,
 									new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.BackgroundProperty).ProvideValue()
@@ -175,11 +172,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 									__x7.Child = __x9;
 									var __x10 = __x9;
 									{
-										var __x11 = __x10;
 										var __x12 = __x10;
 										xamlContext.PushParent(__x12);
 										{
-											var __x13 = __x12;
 											var __x14 = __x12;
 											{
 												global::Avalonia.Controls.Presenters.ContentPresenter __x15;
@@ -189,14 +184,13 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 												{
 													var __x17 = __x16;
 													__x16.Name = "PART_ContentPresenter";
-													object __xr2d = __x16;
-													xamlContext.AvaloniaNameScope.Register("PART_ContentPresenter", __xr2d);
+													xamlContext.AvaloniaNameScope.Register("PART_ContentPresenter", __x16);
 													__x17.Bind(
 														global::Avalonia.Controls.Presenters.ContentPresenter.ContentTemplateProperty,
 														new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.ContentControl.ContentTemplateProperty).ProvideValue()
 													);
 													__x17.Bind(
-														(global::Avalonia.StyledProperty<object>)global::Avalonia.Controls.ContentControl.ContentProperty,
+														global::Avalonia.Controls.ContentControl.ContentProperty,
 														new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.ContentControl.ContentProperty).ProvideValue()
 													);
 													__x17.Bind(
@@ -225,8 +219,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 													{
 														var __x21 = __x20;
 														__x20.Name = "Blackout";
-														object __xr2e = __x20;
-														xamlContext.AvaloniaNameScope.Register("Blackout", __xr2e);
+														xamlContext.AvaloniaNameScope.Register("Blackout", __x20);
 														__x21.SetValue(global::Avalonia.Layout.Layoutable.HeightProperty, 1d, global::Avalonia.Data.BindingPriority.Template);
 														xamlContext.ProvideTargetProperty = global::Avalonia.Controls.Shapes.Shape.FillProperty;
 														var __x22 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("ForegroundHighBrush").ProvideValue(xamlContext);

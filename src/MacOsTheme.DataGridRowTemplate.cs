@@ -5,7 +5,6 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
     using global::Avalonia.Controls.Primitives;
     using global::Avalonia.Controls.Shapes;
     using global::Avalonia.Data;
-    using global::Avalonia.Data.Converters;
     using global::Avalonia.Layout;
     using global::Avalonia.Markup.Xaml.MarkupExtensions;
     using global::Daldevel.AvaloniaControls.Converters;
@@ -23,16 +22,16 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
             /// element is registered in the template name scope so the row control can look up its
             /// PART_ children by name.
             /// </summary>
-            public static object BuildDataGridRowTemplate(global::System.IServiceProvider @as) {
-                INameScope nameScope = (INameScope)@as.GetService(typeof(INameScope));
+            public static object BuildDataGridRowTemplate(global::System.IServiceProvider serviceProvider) {
+                INameScope nameScope = (INameScope)serviceProvider.GetService(typeof(INameScope));
 
                 Binding DataGridBinding(string path) => new Binding(path) {
                     RelativeSource = new RelativeSource(RelativeSourceMode.FindAncestor) { AncestorType = typeof(DataGrid) }
                 };
                 Binding ResourceBinding(string resourceKey) => new Binding {
-                    Source = new StaticResourceExtension(resourceKey).ProvideValue(@as)
+                    Source = new StaticResourceExtension(resourceKey).ProvideValue(serviceProvider)
                 };
-                IBinding DynamicResource(string resourceKey) => new DynamicResourceExtension(resourceKey).ProvideValue(@as);
+                IBinding DynamicResource(string resourceKey) => new DynamicResourceExtension(resourceKey).ProvideValue(serviceProvider);
 
                 Border rowBorder = new Border { Name = "RowBorder" };
                 nameScope.Register("RowBorder", rowBorder);
@@ -62,7 +61,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 // matched against the option list in ConverterParameter; the bindings added after
                 // the visibility value supply the candidate margins in that order.
                 MultiBinding marginBinding = new MultiBinding {
-                    Converter = (IMultiValueConverter)DevoMultiConverters.OptionsToChoiceConverter,
+                    Converter = DevoMultiConverters.OptionsToChoiceConverter,
                     ConverterParameter = "None,All,Horizontal,Vertical"
                 };
                 marginBinding.Bindings.Add(DataGridBinding("GridLinesVisibility"));
@@ -70,7 +69,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 // depends on whether the grid carries the MacOS_NonDistributed_Columns class; this
                 // nested result is one of the candidates for the outer choice.
                 MultiBinding columnsMarginBinding = new MultiBinding {
-                    Converter = (IMultiValueConverter)DevoMultiConverters.ClassToChoiceConverter,
+                    Converter = DevoMultiConverters.ClassToChoiceConverter,
                     ConverterParameter = "MacOS_NonDistributed_Columns"
                 };
                 columnsMarginBinding.Bindings.Add(DataGridBinding("Classes"));
@@ -83,7 +82,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 // Rounded corners come from the grid's GridLinesVisibility, picking between
                 // ControlCornerRadius and ZeroCornerRadius.
                 MultiBinding cornerRadiusBinding = new MultiBinding {
-                    Converter = (IMultiValueConverter)DevoMultiConverters.OptionsToChoiceConverter,
+                    Converter = DevoMultiConverters.OptionsToChoiceConverter,
                     ConverterParameter = "None,All,Horizontal,Vertical"
                 };
                 cornerRadiusBinding.Bindings.Add(DataGridBinding("GridLinesVisibility"));
