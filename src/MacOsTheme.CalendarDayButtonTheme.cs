@@ -6,9 +6,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 	{
 		private partial class XamlBuilders
 		{
-			public static unsafe global::System.Object BuildCalendarDayButtonTheme(global::System.IServiceProvider p1)
+			public static unsafe global::System.Object BuildCalendarDayButtonTheme(global::System.IServiceProvider serviceProvider)
 			{
-				var xamlContext = CreateContext(p1);
+				var xamlContext = CreateContext(serviceProvider);
 				global::Avalonia.Styling.ControlTheme theme = new global::Avalonia.Styling.ControlTheme();
 				xamlContext.PushParent(theme);
 				theme.TargetType = typeof(global::Avalonia.Controls.Primitives.CalendarDayButton);
@@ -138,9 +138,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				return theme;
 			}
 
-			public static global::System.Object BuildCalendarDayButtonTemplate(global::System.IServiceProvider p2)
+			public static global::System.Object BuildCalendarDayButtonTemplate(global::System.IServiceProvider serviceProvider)
 			{
-				var xamlContext = CreateContext(p2);
+				var xamlContext = CreateContext(serviceProvider);
 				xamlContext.IntermediateRoot = new global::Avalonia.Controls.Panel();
 				global::Avalonia.Controls.Panel __x2;
 				((global::System.ComponentModel.ISupportInitialize)(__x2 = (global::Avalonia.Controls.Panel)xamlContext.IntermediateRoot)).BeginInit();

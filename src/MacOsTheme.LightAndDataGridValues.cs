@@ -209,7 +209,6 @@ internal partial class MacOsTheme : Styles
 
         public static object BuildLightTextBoxBackgroundDisabledHighBrush(IServiceProvider serviceProvider)
         {
-            var context = CreateContext(serviceProvider);
             // A fixed colour with no resource binding, so it stays the same in every theme
             // variant.
             return new SolidColorBrush
@@ -355,7 +354,6 @@ internal partial class MacOsTheme : Styles
 
         public static object BuildLightScrollBarDisabledThumbBrush(IServiceProvider serviceProvider)
         {
-            var context = CreateContext(serviceProvider);
             // Immutable brushes cannot be modified after creation, so consumers share the value
             // without risk of one of them changing it.
             return new ImmutableSolidColorBrush(4290427578u);
@@ -363,13 +361,11 @@ internal partial class MacOsTheme : Styles
 
         public static object BuildLightCheckBoxPressedCheckedBackgroundBrush(IServiceProvider serviceProvider)
         {
-            var context = CreateContext(serviceProvider);
             return new ImmutableSolidColorBrush(4280505816u);
         }
 
         public static object BuildDataGridRowGroupHeaderIconClosedPath(IServiceProvider serviceProvider)
         {
-            var context = CreateContext(serviceProvider);
             // Chevron path in a roughly 2048-unit box pointing right: the outer edge runs from x
             // 515 to 1537 and the inner from 605 to 1445, giving a 90-unit stroke thickness;
             // consumers are expected to scale it down.
@@ -378,7 +374,6 @@ internal partial class MacOsTheme : Styles
 
         public static object BuildDataGridRowGroupHeaderIconOpenedPath(IServiceProvider serviceProvider)
         {
-            var context = CreateContext(serviceProvider);
             // Same chevron pointing down in the same box: the apex sits at x 1024, y 1581, and the
             // 90-unit offset between outer and inner edges matches the right-pointing shape so
             // both render with equal weight.
@@ -437,7 +432,6 @@ internal partial class MacOsTheme : Styles
 
         public static object BuildDataGridCellTextBlockTheme(IServiceProvider serviceProvider)
         {
-            var context = CreateContext(serviceProvider);
             // A ControlTheme applies only to controls of exactly the target type that select it,
             // so this has no effect on TextBlocks that do not use this theme.
             var theme = new ControlTheme
