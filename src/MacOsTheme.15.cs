@@ -22,7 +22,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 			/// holds a Panel with the highlight, the icon and label stack, and the submenu Popup.
 			/// Named parts are registered so the control can find them.
 			/// </summary>
-			public static object Build_234(global::System.IServiceProvider parentServiceProvider)
+			public static object BuildTopLevelMenuItemTemplate(global::System.IServiceProvider parentServiceProvider)
 			{
 				global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> context = CreateContext(parentServiceProvider);
 				context.IntermediateRoot = new global::Avalonia.Controls.Border();

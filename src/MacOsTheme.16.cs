@@ -24,7 +24,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// reads the shared separator thickness resource, so the line stands upright and
             /// centred between items.
             /// </summary>
-            public static object Build_235(IServiceProvider? serviceProvider)
+            public static object BuildTopLevelMenuItemSeparatorTemplate(IServiceProvider? serviceProvider)
             {
                 var context = CreateContext(serviceProvider);
                 var separator = new Separator();
@@ -58,7 +58,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// Control theme for the top menu bar: transparent background, shared item container
             /// theme, resource padding and a deferred template.
             /// </summary>
-            public static unsafe object Build_236(IServiceProvider? serviceProvider)
+            public static unsafe object BuildMenuTheme(IServiceProvider? serviceProvider)
             {
                 var context = CreateContext(serviceProvider);
                 var theme = new ControlTheme();
@@ -94,7 +94,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                     Property = TemplatedControl.TemplateProperty,
                     Value = new ControlTemplate
                     {
-                        Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)&Build_237, context)
+                        Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)&BuildMenuTemplate, context)
                     }
                 });
                 context.PopParent();
@@ -105,7 +105,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// Template for Menu: a Border that takes background, border, corner and padding from
             /// the templated Menu, holding the items presenter.
             /// </summary>
-            public static object Build_237(IServiceProvider? serviceProvider)
+            public static object BuildMenuTemplate(IServiceProvider? serviceProvider)
             {
                 var context = CreateContext(serviceProvider);
                 var border = new Border();
@@ -140,7 +140,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// Control theme for pop-up menu presenters; every visual value is a dynamic resource
             /// so it follows theme variant changes at run time.
             /// </summary>
-            public static unsafe object Build_238(IServiceProvider? serviceProvider)
+            public static unsafe object BuildMenuFlyoutPresenterTheme(IServiceProvider? serviceProvider)
             {
                 var context = CreateContext(serviceProvider);
                 var theme = new ControlTheme();
@@ -216,9 +216,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 templateSetter.Property = TemplatedControl.TemplateProperty;
                 var controlTemplate = new ControlTemplate();
                 context.PushParent(controlTemplate);
-                // Build_239 supplies the pop-up template; the template object is pushed as parent
-                // first so the deferred factory captures it in its context.
-                controlTemplate.Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)&Build_239, context);
+                // BuildMenuFlyoutPresenterTemplate supplies the pop-up template; the template object
+                // is pushed as parent first so the deferred factory captures it in its context.
+                controlTemplate.Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)&BuildMenuFlyoutPresenterTemplate, context);
                 context.PopParent();
                 templateSetter.Value = controlTemplate;
                 context.PopParent();

@@ -23,7 +23,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// the item's visual row and its popup side by side, so the popup takes no space in the
             /// row's layout.
             /// </summary>
-            public static object Build_246(global::System.IServiceProvider serviceProvider)
+            public static object BuildDefaultMenuItemTemplate(global::System.IServiceProvider serviceProvider)
             {
                 serviceProvider = CreateContext(serviceProvider);
                 // StaticResource values are looked up once, when the template is built. Every

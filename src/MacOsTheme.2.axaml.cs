@@ -25,7 +25,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// while its resource extension runs, so the extension sees the setter as its target,
             /// then it is popped before the next one.
             /// </summary>
-            public static object Build_15(IServiceProvider sp)
+            public static object BuildContextMenuTheme(IServiceProvider sp)
             {
                 var context = CreateContext(sp);
                 ControlTheme theme = new ControlTheme();
@@ -108,10 +108,10 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                     setter.Property = TemplatedControl.TemplateProperty;
                     ControlTemplate template = new ControlTemplate();
                     context.PushParent(template);
-                    // The template content is built lazily through Build_16, once for each
-                    // ContextMenu that applies this template, so every menu gets its own Border,
+                    // The template content is built lazily through BuildContextMenuTemplate, once for
+                    // each ContextMenu that applies this template, so every menu gets its own Border,
                     // ScrollViewer and ItemsPresenter tree.
-                    template.Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(Build_16, context);
+                    template.Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(BuildContextMenuTemplate, context);
                     context.PopParent();
                     setter.Value = template;
                     context.PopParent();
@@ -130,7 +130,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// and EndInit is called in reverse order after its children, so initialization runs
             /// once the whole subtree is ready.
             /// </summary>
-            public static object Build_16(IServiceProvider sp)
+            public static object BuildContextMenuTemplate(IServiceProvider sp)
             {
                 var context = CreateContext(sp);
                 context.IntermediateRoot = new Border();
@@ -220,7 +220,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             /// background, system bar colour, foreground, font size and font family for controls
             /// hosted in an embedded root.
             /// </summary>
-            public static object Build_17(IServiceProvider sp)
+            public static object BuildEmbeddableControlRootTheme(IServiceProvider sp)
             {
                 var context = CreateContext(sp);
                 ControlTheme theme = new ControlTheme();

@@ -83,11 +83,11 @@ internal partial class MacOsTheme : Styles
         Register("DaldevelMacOsMenuItemIconTheme", _ => CreateScaledContentControlTheme());
         Register("DaldevelMacOsTopLevelMenuItemIconTheme", _ => CreateSmallIconTheme());
         Register("DaldevelMacOsTopLevelMenuItem", _ => BuildMenuItemTheme());
-        Register(typeof(MenuItem), XamlBuilders.Build_245);
-        Register(typeof(Menu), XamlBuilders.Build_236);
-        Register(typeof(MenuFlyoutPresenter), XamlBuilders.Build_238);
+        Register(typeof(MenuItem), XamlBuilders.BuildDefaultMenuItemTheme);
+        Register(typeof(Menu), XamlBuilders.BuildMenuTheme);
+        Register(typeof(MenuFlyoutPresenter), XamlBuilders.BuildMenuFlyoutPresenterTheme);
         Register("HorizontalMenuFlyoutPresenter", _ => CreateHorizontalMenuFlyoutPresenterTheme());
-        Register(typeof(ContextMenu), XamlBuilders.Build_15);
+        Register(typeof(ContextMenu), XamlBuilders.BuildContextMenuTheme);
 
         // Tabs, expander, window root
         Register(typeof(TabItem), BuildTabItemTheme);
@@ -101,6 +101,6 @@ internal partial class MacOsTheme : Styles
             Source = new Uri("avares://Daldevel.AvaloniaTheme.MacOS/resources/dark/ControlThemes/ToggleButton.axaml"),
         });
         Register(typeof(Expander), XamlBuilders.Build_229);
-        Register(typeof(EmbeddableControlRoot), XamlBuilders.Build_17);
+        Register(typeof(EmbeddableControlRoot), XamlBuilders.BuildEmbeddableControlRootTheme);
     }
 }

@@ -38,9 +38,9 @@ internal partial class MacOsTheme : Styles
 
     private static Control BuildCalendarDatePickerTemplate(CalendarDatePicker _, INameScope scope) => BuildTemplate(XamlBuilders.Build_50, scope);
 
-    private static Control BuildMenuItemTemplate(MenuItem _, INameScope scope) => BuildTemplate(XamlBuilders.Build_234, scope);
+    private static Control BuildMenuItemTemplate(MenuItem _, INameScope scope) => BuildTemplate(XamlBuilders.BuildTopLevelMenuItemTemplate, scope);
 
-    private static Control BuildMenuItemSeparatorTemplate(MenuItem _, INameScope scope) => BuildTemplate(XamlBuilders.Build_235, scope);
+    private static Control BuildMenuItemSeparatorTemplate(MenuItem _, INameScope scope) => BuildTemplate(XamlBuilders.BuildTopLevelMenuItemSeparatorTemplate, scope);
 
     private static Control BuildVerticalScrollBarTemplate(ScrollBar _, INameScope scope) => BuildTemplate(VerticalScrollBarTemplate.Build, scope);
 
@@ -62,7 +62,7 @@ internal partial class MacOsTheme : Styles
 
         public static object Build_230(IServiceProvider serviceProvider) => BuildExpanderTemplate(CreateContext(serviceProvider).AvaloniaNameScope);
 
-        public static object Build_239(IServiceProvider serviceProvider)
+        public static object BuildMenuFlyoutPresenterTemplate(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             return ((MacOsTheme)((IRootObjectProvider)context).RootObject).BuildMenuFlyoutPresenterLayout(context.AvaloniaNameScope);

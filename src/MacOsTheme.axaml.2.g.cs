@@ -21,7 +21,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
 
         private partial class XamlBuilders
         {
-            public static unsafe object Build_245(global::System.IServiceProvider serviceProvider)
+            public static unsafe object BuildDefaultMenuItemTheme(global::System.IServiceProvider serviceProvider)
             {
                 CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> context = CreateContext(serviceProvider);
 
@@ -33,7 +33,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 theme.Add(new Setter(Control.FocusAdornerProperty, null));
                 theme.Add(new Setter(TemplatedControl.TemplateProperty, new ControlTemplate
                 {
-                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)&Build_246, context)
+                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)&BuildDefaultMenuItemTemplate, context)
                 }));
 
                 Style openChevron = new Style
