@@ -54,24 +54,24 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 // IsSharedSizeScope. Sibling items in the same submenu therefore share column
                 // widths, so icons, captions and shortcuts line up across rows.
                 var toggleIconColumn = new ColumnDefinition();
-                toggleIconColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(0.0, GridUnitType.Auto), BindingPriority.Template);
+                toggleIconColumn.SetValue(ColumnDefinition.WidthProperty, GridLength.Auto, BindingPriority.Template);
                 toggleIconColumn.SetValue(DefinitionBase.SharedSizeGroupProperty, "ToggleIcon", BindingPriority.Template);
                 grid.ColumnDefinitions.Add(toggleIconColumn);
 
                 var iconColumn = new ColumnDefinition();
-                iconColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(0.0, GridUnitType.Auto), BindingPriority.Template);
+                iconColumn.SetValue(ColumnDefinition.WidthProperty, GridLength.Auto, BindingPriority.Template);
                 iconColumn.SetValue(DefinitionBase.SharedSizeGroupProperty, "MenuItemIcon", BindingPriority.Template);
                 grid.ColumnDefinitions.Add(iconColumn);
 
                 var headerColumn = new ColumnDefinition();
-                headerColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(1.0, GridUnitType.Star), BindingPriority.Template);
+                headerColumn.SetValue(ColumnDefinition.WidthProperty, GridLength.Star, BindingPriority.Template);
                 grid.ColumnDefinitions.Add(headerColumn);
 
                 // Column 3 holds both the shortcut text and the chevron, placed on top of each
                 // other. One shared group, MenuItemChevronAndIGT, sizes them both, so a submenu
                 // row and a shortcut row give that column the same width.
                 var chevronColumn = new ColumnDefinition();
-                chevronColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(0.0, GridUnitType.Auto), BindingPriority.Template);
+                chevronColumn.SetValue(ColumnDefinition.WidthProperty, GridLength.Auto, BindingPriority.Template);
                 chevronColumn.SetValue(DefinitionBase.SharedSizeGroupProperty, "MenuItemChevronAndIGT", BindingPriority.Template);
                 grid.ColumnDefinitions.Add(chevronColumn);
 

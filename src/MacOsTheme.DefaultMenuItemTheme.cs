@@ -8,15 +8,13 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
     using Avalonia.Markup.Xaml.MarkupExtensions;
     using Avalonia.Markup.Xaml.Templates;
     using Avalonia.Markup.Xaml.XamlIl.Runtime;
+    using Avalonia.Media;
     using Avalonia.Media.Immutable;
     using Avalonia.Styling;
     using System;
     using System.Collections.Generic;
     
     
-    /// <summary>
-    /// MacOsTheme
-    /// </summary>
     internal partial class MacOsTheme : Avalonia.Styling.Styles {
 
         private partial class XamlBuilders
@@ -27,7 +25,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
 
                 ControlTheme theme = new ControlTheme { TargetType = typeof(MenuItem) };
                 theme.Add(new Setter(TemplatedControl.FontSizeProperty, new StaticResourceExtension("ControlFontSize").ProvideValue(context)));
-                theme.Add(new Setter(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(16777215u)));
+                theme.Add(new Setter(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(Colors.Transparent)));
                 theme.Add(new Setter(TemplatedControl.ForegroundProperty, new DynamicResourceExtension("ForegroundHighBrush")));
                 theme.Add(new Setter(TemplatedControl.PaddingProperty, new DynamicResourceExtension("MenuItemPadding")));
                 theme.Add(new Setter(Control.FocusAdornerProperty, null));

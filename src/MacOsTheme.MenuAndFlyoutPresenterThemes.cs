@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Presenters;
@@ -10,6 +9,7 @@ using Avalonia.Layout;
 using Avalonia.Markup.Xaml.MarkupExtensions;
 using Avalonia.Markup.Xaml.Templates;
 using Avalonia.Markup.Xaml.XamlIl.Runtime;
+using Avalonia.Media;
 using Avalonia.Media.Immutable;
 using Avalonia.Styling;
 
@@ -29,7 +29,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var context = CreateContext(serviceProvider);
                 var separator = new Separator();
                 context.IntermediateRoot = separator;
-                ((ISupportInitialize)separator).BeginInit();
+                separator.BeginInit();
                 context.PushParent(separator);
                 // NaN clears any fixed height so the Stretch alignment below decides the height; a
                 // number here would stop the separator filling the row.
@@ -50,7 +50,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 // bottom keeps it from touching the bar edges.
                 separator.SetValue(Layoutable.MarginProperty, new Thickness(4.0, 1.0, 4.0, 1.0), BindingPriority.Template);
                 context.PopParent();
-                ((ISupportInitialize)separator).EndInit();
+                separator.EndInit();
                 return separator;
             }
 
@@ -64,12 +64,11 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var theme = new ControlTheme();
                 context.PushParent(theme);
                 theme.TargetType = typeof(Menu);
-                // The value 16777215 has a zero alpha byte, so the bar background is fully
-                // transparent and the window behind shows through.
+                // The bar background is fully transparent, so the window behind shows through.
                 theme.Add(new Setter
                 {
                     Property = TemplatedControl.BackgroundProperty,
-                    Value = new ImmutableSolidColorBrush(16777215U)
+                    Value = new ImmutableSolidColorBrush(Colors.Transparent)
                 });
 
                 var itemContainerThemeSetter = new Setter();
@@ -110,7 +109,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 var context = CreateContext(serviceProvider);
                 var border = new Border();
                 context.IntermediateRoot = border;
-                ((ISupportInitialize)border).BeginInit();
+                border.BeginInit();
                 border.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), BindingPriority.Template);
                 border.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty), BindingPriority.Template);
                 border.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty), BindingPriority.Template);
@@ -119,7 +118,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 border.Bind(Decorator.PaddingProperty, new TemplateBinding(TemplatedControl.PaddingProperty), BindingPriority.Template);
 
                 var itemsPresenter = new ItemsPresenter();
-                ((ISupportInitialize)itemsPresenter).BeginInit();
+                itemsPresenter.BeginInit();
                 border.Child = itemsPresenter;
                 // The name PART_ItemsPresenter must match exactly and be registered in the name
                 // scope, because the Menu looks up this part by name to host its items.
@@ -130,9 +129,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 // Continue lets Tab move from the last menu item on to the next control instead of
                 // cycling within the bar.
                 itemsPresenter.SetValue(KeyboardNavigation.TabNavigationProperty, KeyboardNavigationMode.Continue, BindingPriority.Template);
-                ((ISupportInitialize)itemsPresenter).EndInit();
+                itemsPresenter.EndInit();
 
-                ((ISupportInitialize)border).EndInit();
+                border.EndInit();
                 return border;
             }
 

@@ -32,15 +32,13 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				// The root is pushed so that resource lookups below resolve relative to it. It is
 				// popped before EndInit.
 				context.PushParent(layoutRoot);
-				// Set properties
-				((global::Avalonia.StyledElement)layoutRoot).Name = "PART_LayoutRoot";
+				layoutRoot.Name = "PART_LayoutRoot";
 				context.AvaloniaNameScope.Register("PART_LayoutRoot", layoutRoot);
-				((global::Avalonia.AvaloniaObject)layoutRoot).Bind(global::Avalonia.Controls.Decorator.PaddingProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.PaddingProperty).ProvideValue(), null);
-				((global::Avalonia.AvaloniaObject)layoutRoot).Bind(global::Avalonia.Controls.Border.BackgroundProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.BackgroundProperty).ProvideValue(), null);
-				((global::Avalonia.AvaloniaObject)layoutRoot).Bind(global::Avalonia.Controls.Border.BorderBrushProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.BorderBrushProperty).ProvideValue(), null);
-				((global::Avalonia.AvaloniaObject)layoutRoot).Bind(global::Avalonia.Controls.Border.BorderThicknessProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.BorderThicknessProperty).ProvideValue(), null);
-				((global::Avalonia.AvaloniaObject)layoutRoot).SetValue(global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty, global::Avalonia.Layout.VerticalAlignment.Top, global::Avalonia.Data.BindingPriority.Template);
-				// Children
+				layoutRoot.Bind(global::Avalonia.Controls.Decorator.PaddingProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.PaddingProperty).ProvideValue(), null);
+				layoutRoot.Bind(global::Avalonia.Controls.Border.BackgroundProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.BackgroundProperty).ProvideValue(), null);
+				layoutRoot.Bind(global::Avalonia.Controls.Border.BorderBrushProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.BorderBrushProperty).ProvideValue(), null);
+				layoutRoot.Bind(global::Avalonia.Controls.Border.BorderThicknessProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.BorderThicknessProperty).ProvideValue(), null);
+				layoutRoot.SetValue(global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty, global::Avalonia.Layout.VerticalAlignment.Top, global::Avalonia.Data.BindingPriority.Template);
 				Panel mainLayout = new Panel();
 				layoutRoot.Child = mainLayout;
 
@@ -50,7 +48,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				context.AvaloniaNameScope.Register("MenuItemActiveBackground", menuItemActiveBackground);
 				// A brush is set even though it starts as the given constant, so the Border is
 				// hit-testable and can be recoloured by styles that target this name.
-				menuItemActiveBackground.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(16777215U), BindingPriority.Template);
+				menuItemActiveBackground.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(Colors.Transparent), BindingPriority.Template);
 				SetValueOrBind(menuItemActiveBackground, Border.CornerRadiusProperty, new StaticResourceExtension("SelectionCornerRadius").ProvideValue(context));
 				menuItemActiveBackground.Bind(Layoutable.MarginProperty, new DynamicResourceExtension("MenuItemActiveBackgroundMargin").ProvideValue(context), null);
 				// Each MultiBinding gives ClassToChoiceConverter the Menu's Classes and the class
@@ -123,7 +121,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				flexiblePaddingIconBorder.Name = "FlexiblePaddingIconBorder";
 				context.AvaloniaNameScope.Register("FlexiblePaddingIconBorder", flexiblePaddingIconBorder);
 				flexiblePaddingIconBorder.SetValue(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Center, BindingPriority.Template);
-				flexiblePaddingIconBorder.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(16777215U), BindingPriority.Template);
+				flexiblePaddingIconBorder.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(Colors.Transparent), BindingPriority.Template);
 				// Padding comes from one of two static resources, picked by the same class. Both
 				// resources must exist when the template is built, because StaticResource is
 				// resolved only once.
@@ -160,7 +158,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				iconLayout.Children.Add(toolBarItemActiveBackground);
 				toolBarItemActiveBackground.Name = "ToolBarItemActiveBackground";
 				context.AvaloniaNameScope.Register("ToolBarItemActiveBackground", toolBarItemActiveBackground);
-				toolBarItemActiveBackground.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(16777215U), BindingPriority.Template);
+				toolBarItemActiveBackground.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(Colors.Transparent), BindingPriority.Template);
 				SetValueOrBind(toolBarItemActiveBackground, Border.CornerRadiusProperty, new StaticResourceExtension("SelectionCornerRadius").ProvideValue(context));
 				toolBarItemActiveBackground.Bind(Layoutable.MarginProperty, new DynamicResourceExtension("MenuToolBarItemActiveBackgroundMargin").ProvideValue(context), null);
 				toolBarItemActiveBackground.Bind(Visual.IsVisibleProperty, new global::Avalonia.Data.MultiBinding
