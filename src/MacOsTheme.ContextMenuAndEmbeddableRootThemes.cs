@@ -133,9 +133,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             public static object BuildContextMenuTemplate(IServiceProvider sp)
             {
                 var context = CreateContext(sp);
-                context.IntermediateRoot = new Border();
-                object root = context.IntermediateRoot;
-                Border border = (Border)root;
+                Border border = new Border();
+                context.IntermediateRoot = border;
                 border.BeginInit();
                 context.PushParent(border);
                 context.ProvideTargetProperty = Layoutable.MarginProperty;
@@ -212,7 +211,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 border.EndInit();
                 // The Border is returned as the template root. The ScrollViewer and ItemsPresenter
                 // hang under it as its child chain.
-                return root;
+                return border;
             }
 
             /// <summary>

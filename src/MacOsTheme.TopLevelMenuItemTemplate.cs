@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Presenters;
@@ -25,10 +24,9 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 			public static object BuildTopLevelMenuItemTemplate(global::System.IServiceProvider parentServiceProvider)
 			{
 				global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> context = CreateContext(parentServiceProvider);
-				context.IntermediateRoot = new global::Avalonia.Controls.Border();
-				object root = context.IntermediateRoot;
-				((global::System.ComponentModel.ISupportInitialize)(root)).BeginInit();
-				global::Avalonia.Controls.Border layoutRoot = (global::Avalonia.Controls.Border)(root);
+				Border layoutRoot = new Border();
+				context.IntermediateRoot = layoutRoot;
+				layoutRoot.BeginInit();
 				// The root is pushed so that resource lookups below resolve relative to it. It is
 				// popped before EndInit.
 				context.PushParent(layoutRoot);
@@ -59,7 +57,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 					// This highlight and ToolBarItemActiveBackground take opposite constants for
 					// the same class, so only one of them is ever chosen to show.
 					Converter = global::Daldevel.AvaloniaControls.Converters.DevoMultiConverters.ClassToChoiceConverter,
-					ConverterParameter = "MacOS_Theme_MenuLabelBelowIcon",
+					ConverterParameter = MenuLabelBelowIconClass,
 					Bindings =
 					{
 						new global::Avalonia.Data.Binding
@@ -93,7 +91,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				itemIconLayout.Bind(StackPanel.OrientationProperty, new global::Avalonia.Data.MultiBinding
 				{
 					Converter = global::Daldevel.AvaloniaControls.Converters.DevoMultiConverters.ClassToChoiceConverter,
-					ConverterParameter = "MacOS_Theme_MenuLabelBelowIcon",
+					ConverterParameter = MenuLabelBelowIconClass,
 					Bindings =
 					{
 						new global::Avalonia.Data.Binding
@@ -128,7 +126,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				flexiblePaddingIconBorder.Bind(Decorator.PaddingProperty, new global::Avalonia.Data.MultiBinding
 				{
 					Converter = global::Daldevel.AvaloniaControls.Converters.DevoMultiConverters.ClassToChoiceConverter,
-					ConverterParameter = "MacOS_Theme_MenuLabelBelowIcon",
+					ConverterParameter = MenuLabelBelowIconClass,
 					Bindings =
 					{
 						new global::Avalonia.Data.Binding
@@ -164,7 +162,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				toolBarItemActiveBackground.Bind(Visual.IsVisibleProperty, new global::Avalonia.Data.MultiBinding
 				{
 					Converter = global::Daldevel.AvaloniaControls.Converters.DevoMultiConverters.ClassToChoiceConverter,
-					ConverterParameter = "MacOS_Theme_MenuLabelBelowIcon",
+					ConverterParameter = MenuLabelBelowIconClass,
 					Bindings =
 					{
 						new global::Avalonia.Data.Binding
@@ -268,7 +266,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				chevronPath.Bind(Visual.IsVisibleProperty, new global::Avalonia.Data.MultiBinding
 				{
 					Converter = global::Daldevel.AvaloniaControls.Converters.DevoMultiConverters.ClassToChoiceConverter,
-					ConverterParameter = "MacOS_Theme_MenuLabelBelowIcon",
+					ConverterParameter = MenuLabelBelowIconClass,
 					Bindings =
 					{
 						new global::Avalonia.Data.Binding
@@ -370,7 +368,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				popup.Bind(Popup.VerticalOffsetProperty, new global::Avalonia.Data.MultiBinding
 				{
 					Converter = global::Daldevel.AvaloniaControls.Converters.DevoMultiConverters.ClassToChoiceConverter,
-					ConverterParameter = "MacOS_Theme_MenuLabelBelowIcon",
+					ConverterParameter = MenuLabelBelowIconClass,
 					Bindings =
 					{
 						new global::Avalonia.Data.Binding
@@ -427,8 +425,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				// Pop must match the push above, or later templates built from this context would
 				// resolve against the wrong parent.
 				context.PopParent();
-				((global::System.ComponentModel.ISupportInitialize)(root)).EndInit();
-				return root;
+				layoutRoot.EndInit();
+				return layoutRoot;
 			}
 
 			/// <summary>
