@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Presenters;
@@ -22,25 +21,22 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 			/// holds a Panel with the highlight, the icon and label stack, and the submenu Popup.
 			/// Named parts are registered so the control can find them.
 			/// </summary>
-			public static object Build_234(global::System.IServiceProvider parentServiceProvider)
+			public static object BuildTopLevelMenuItemTemplate(global::System.IServiceProvider parentServiceProvider)
 			{
 				global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> context = CreateContext(parentServiceProvider);
-				context.IntermediateRoot = new global::Avalonia.Controls.Border();
-				object root = context.IntermediateRoot;
-				((global::System.ComponentModel.ISupportInitialize)(root)).BeginInit();
-				global::Avalonia.Controls.Border layoutRoot = (global::Avalonia.Controls.Border)(root);
+				Border layoutRoot = new Border();
+				context.IntermediateRoot = layoutRoot;
+				layoutRoot.BeginInit();
 				// The root is pushed so that resource lookups below resolve relative to it. It is
 				// popped before EndInit.
 				context.PushParent(layoutRoot);
-				// Set properties
-				((global::Avalonia.StyledElement)layoutRoot).Name = "PART_LayoutRoot";
+				layoutRoot.Name = "PART_LayoutRoot";
 				context.AvaloniaNameScope.Register("PART_LayoutRoot", layoutRoot);
-				((global::Avalonia.AvaloniaObject)layoutRoot).Bind(global::Avalonia.Controls.Decorator.PaddingProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.PaddingProperty).ProvideValue(), null);
-				((global::Avalonia.AvaloniaObject)layoutRoot).Bind(global::Avalonia.Controls.Border.BackgroundProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.BackgroundProperty).ProvideValue(), null);
-				((global::Avalonia.AvaloniaObject)layoutRoot).Bind(global::Avalonia.Controls.Border.BorderBrushProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.BorderBrushProperty).ProvideValue(), null);
-				((global::Avalonia.AvaloniaObject)layoutRoot).Bind(global::Avalonia.Controls.Border.BorderThicknessProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.BorderThicknessProperty).ProvideValue(), null);
-				((global::Avalonia.AvaloniaObject)layoutRoot).SetValue(global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty, global::Avalonia.Layout.VerticalAlignment.Top, global::Avalonia.Data.BindingPriority.Template);
-				// Children
+				layoutRoot.Bind(global::Avalonia.Controls.Decorator.PaddingProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.PaddingProperty).ProvideValue(), null);
+				layoutRoot.Bind(global::Avalonia.Controls.Border.BackgroundProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.BackgroundProperty).ProvideValue(), null);
+				layoutRoot.Bind(global::Avalonia.Controls.Border.BorderBrushProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.BorderBrushProperty).ProvideValue(), null);
+				layoutRoot.Bind(global::Avalonia.Controls.Border.BorderThicknessProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.BorderThicknessProperty).ProvideValue(), null);
+				layoutRoot.SetValue(global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty, global::Avalonia.Layout.VerticalAlignment.Top, global::Avalonia.Data.BindingPriority.Template);
 				Panel mainLayout = new Panel();
 				layoutRoot.Child = mainLayout;
 
@@ -50,7 +46,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				context.AvaloniaNameScope.Register("MenuItemActiveBackground", menuItemActiveBackground);
 				// A brush is set even though it starts as the given constant, so the Border is
 				// hit-testable and can be recoloured by styles that target this name.
-				menuItemActiveBackground.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(16777215U), BindingPriority.Template);
+				menuItemActiveBackground.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(Colors.Transparent), BindingPriority.Template);
 				SetValueOrBind(menuItemActiveBackground, Border.CornerRadiusProperty, new StaticResourceExtension("SelectionCornerRadius").ProvideValue(context));
 				menuItemActiveBackground.Bind(Layoutable.MarginProperty, new DynamicResourceExtension("MenuItemActiveBackgroundMargin").ProvideValue(context), null);
 				// Each MultiBinding gives ClassToChoiceConverter the Menu's Classes and the class
@@ -61,7 +57,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 					// This highlight and ToolBarItemActiveBackground take opposite constants for
 					// the same class, so only one of them is ever chosen to show.
 					Converter = global::Daldevel.AvaloniaControls.Converters.DevoMultiConverters.ClassToChoiceConverter,
-					ConverterParameter = "MacOS_Theme_MenuLabelBelowIcon",
+					ConverterParameter = MenuLabelBelowIconClass,
 					Bindings =
 					{
 						new global::Avalonia.Data.Binding
@@ -95,7 +91,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				itemIconLayout.Bind(StackPanel.OrientationProperty, new global::Avalonia.Data.MultiBinding
 				{
 					Converter = global::Daldevel.AvaloniaControls.Converters.DevoMultiConverters.ClassToChoiceConverter,
-					ConverterParameter = "MacOS_Theme_MenuLabelBelowIcon",
+					ConverterParameter = MenuLabelBelowIconClass,
 					Bindings =
 					{
 						new global::Avalonia.Data.Binding
@@ -123,14 +119,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				flexiblePaddingIconBorder.Name = "FlexiblePaddingIconBorder";
 				context.AvaloniaNameScope.Register("FlexiblePaddingIconBorder", flexiblePaddingIconBorder);
 				flexiblePaddingIconBorder.SetValue(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Center, BindingPriority.Template);
-				flexiblePaddingIconBorder.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(16777215U), BindingPriority.Template);
+				flexiblePaddingIconBorder.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(Colors.Transparent), BindingPriority.Template);
 				// Padding comes from one of two static resources, picked by the same class. Both
 				// resources must exist when the template is built, because StaticResource is
 				// resolved only once.
 				flexiblePaddingIconBorder.Bind(Decorator.PaddingProperty, new global::Avalonia.Data.MultiBinding
 				{
 					Converter = global::Daldevel.AvaloniaControls.Converters.DevoMultiConverters.ClassToChoiceConverter,
-					ConverterParameter = "MacOS_Theme_MenuLabelBelowIcon",
+					ConverterParameter = MenuLabelBelowIconClass,
 					Bindings =
 					{
 						new global::Avalonia.Data.Binding
@@ -160,13 +156,13 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				iconLayout.Children.Add(toolBarItemActiveBackground);
 				toolBarItemActiveBackground.Name = "ToolBarItemActiveBackground";
 				context.AvaloniaNameScope.Register("ToolBarItemActiveBackground", toolBarItemActiveBackground);
-				toolBarItemActiveBackground.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(16777215U), BindingPriority.Template);
+				toolBarItemActiveBackground.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(Colors.Transparent), BindingPriority.Template);
 				SetValueOrBind(toolBarItemActiveBackground, Border.CornerRadiusProperty, new StaticResourceExtension("SelectionCornerRadius").ProvideValue(context));
 				toolBarItemActiveBackground.Bind(Layoutable.MarginProperty, new DynamicResourceExtension("MenuToolBarItemActiveBackgroundMargin").ProvideValue(context), null);
 				toolBarItemActiveBackground.Bind(Visual.IsVisibleProperty, new global::Avalonia.Data.MultiBinding
 				{
 					Converter = global::Daldevel.AvaloniaControls.Converters.DevoMultiConverters.ClassToChoiceConverter,
-					ConverterParameter = "MacOS_Theme_MenuLabelBelowIcon",
+					ConverterParameter = MenuLabelBelowIconClass,
 					Bindings =
 					{
 						new global::Avalonia.Data.Binding
@@ -270,7 +266,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				chevronPath.Bind(Visual.IsVisibleProperty, new global::Avalonia.Data.MultiBinding
 				{
 					Converter = global::Daldevel.AvaloniaControls.Converters.DevoMultiConverters.ClassToChoiceConverter,
-					ConverterParameter = "MacOS_Theme_MenuLabelBelowIcon",
+					ConverterParameter = MenuLabelBelowIconClass,
 					Bindings =
 					{
 						new global::Avalonia.Data.Binding
@@ -372,7 +368,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				popup.Bind(Popup.VerticalOffsetProperty, new global::Avalonia.Data.MultiBinding
 				{
 					Converter = global::Daldevel.AvaloniaControls.Converters.DevoMultiConverters.ClassToChoiceConverter,
-					ConverterParameter = "MacOS_Theme_MenuLabelBelowIcon",
+					ConverterParameter = MenuLabelBelowIconClass,
 					Bindings =
 					{
 						new global::Avalonia.Data.Binding
@@ -429,8 +425,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 				// Pop must match the push above, or later templates built from this context would
 				// resolve against the wrong parent.
 				context.PopParent();
-				((global::System.ComponentModel.ISupportInitialize)(root)).EndInit();
-				return root;
+				layoutRoot.EndInit();
+				return layoutRoot;
 			}
 
 			/// <summary>

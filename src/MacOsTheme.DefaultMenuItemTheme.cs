@@ -8,32 +8,30 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
     using Avalonia.Markup.Xaml.MarkupExtensions;
     using Avalonia.Markup.Xaml.Templates;
     using Avalonia.Markup.Xaml.XamlIl.Runtime;
+    using Avalonia.Media;
     using Avalonia.Media.Immutable;
     using Avalonia.Styling;
     using System;
     using System.Collections.Generic;
     
     
-    /// <summary>
-    /// MacOsTheme
-    /// </summary>
     internal partial class MacOsTheme : Avalonia.Styling.Styles {
 
         private partial class XamlBuilders
         {
-            public static unsafe object Build_245(global::System.IServiceProvider serviceProvider)
+            public static unsafe object BuildDefaultMenuItemTheme(global::System.IServiceProvider serviceProvider)
             {
                 CompiledAvaloniaXaml.XamlIlContext.Context<MacOsTheme> context = CreateContext(serviceProvider);
 
                 ControlTheme theme = new ControlTheme { TargetType = typeof(MenuItem) };
                 theme.Add(new Setter(TemplatedControl.FontSizeProperty, new StaticResourceExtension("ControlFontSize").ProvideValue(context)));
-                theme.Add(new Setter(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(16777215u)));
+                theme.Add(new Setter(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(Colors.Transparent)));
                 theme.Add(new Setter(TemplatedControl.ForegroundProperty, new DynamicResourceExtension("ForegroundHighBrush")));
                 theme.Add(new Setter(TemplatedControl.PaddingProperty, new DynamicResourceExtension("MenuItemPadding")));
                 theme.Add(new Setter(Control.FocusAdornerProperty, null));
                 theme.Add(new Setter(TemplatedControl.TemplateProperty, new ControlTemplate
                 {
-                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)&Build_246, context)
+                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((IntPtr)(delegate*<IServiceProvider, object>)&BuildDefaultMenuItemTemplate, context)
                 }));
 
                 Style openChevron = new Style
