@@ -91,7 +91,7 @@ internal partial class MacOsTheme : Styles
 
         // Tabs, expander, window root
         Register(typeof(TabItem), BuildTabItemTheme);
-        Register(typeof(TabControl), XamlBuilders.Build_261);
+        Register(typeof(TabControl), XamlBuilders.BuildTabControlTheme);
         Register("ExpanderToggleButtonTheme", _ => CreateExpanderToggleButtonTheme());
         Register("ExpanderToggleButtonUpTheme", _ => CreateExpanderUpToggleButtonTheme());
         Register("ExpanderToggleButtonDownTheme", _ => CreateExpanderDownToggleButtonTheme());
@@ -100,7 +100,7 @@ internal partial class MacOsTheme : Styles
         {
             Source = new Uri("avares://Daldevel.AvaloniaTheme.MacOS/resources/dark/ControlThemes/ToggleButton.axaml"),
         });
-        Register(typeof(Expander), XamlBuilders.Build_229);
+        Register(typeof(Expander), XamlBuilders.BuildExpanderTheme);
         Register(typeof(EmbeddableControlRoot), XamlBuilders.Build_17);
     }
 }

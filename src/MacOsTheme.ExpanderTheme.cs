@@ -17,7 +17,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
     {
         private partial class XamlBuilders
         {
-            public static object Build_229(IServiceProvider serviceProvider)
+            public static object BuildExpanderTheme(IServiceProvider serviceProvider)
             {
                 // Dynamic lookups follow resource changes at runtime, such as a light/dark switch;
                 // Static ones are resolved once when the theme is built.
@@ -91,7 +91,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 theme.Add(new Setter(Visual.ClipToBoundsProperty, false));
                 theme.Add(new Setter(TemplatedControl.TemplateProperty, new ControlTemplate
                 {
-                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(Build_230, serviceProvider),
+                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(BuildExpanderTemplateContent, serviceProvider),
                 }));
 
                 // Clearing the render transform while pressed keeps the header from shifting or

@@ -60,7 +60,7 @@ internal partial class MacOsTheme : Styles
 
         public static object Build_64(IServiceProvider serviceProvider) => BuildComboBoxChevrons(CreateContext(serviceProvider));
 
-        public static object Build_230(IServiceProvider serviceProvider) => BuildExpanderTemplate(CreateContext(serviceProvider).AvaloniaNameScope);
+        public static object BuildExpanderTemplateContent(IServiceProvider serviceProvider) => BuildExpanderTemplate(CreateContext(serviceProvider).AvaloniaNameScope);
 
         public static object Build_239(IServiceProvider serviceProvider)
         {

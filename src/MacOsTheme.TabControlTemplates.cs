@@ -30,7 +30,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
             /// centred, bordered tab strip docked on the placement side and the selected-content
             /// presenter filling the rest.
             /// </summary>
-            public static object Build_262(global::System.IServiceProvider provider)
+            public static object BuildFramedTabControlTemplate(global::System.IServiceProvider provider)
             {
                 // Without a provider or a name scope the named parts are still built but never
                 // registered, so lookups by name will not find them.
@@ -160,7 +160,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
             /// holding a DockPanel with the padded tab strip docked on one side and the
             /// selected-content presenter filling the rest.
             /// </summary>
-            public static object Build_263(global::System.IServiceProvider provider)
+            public static object BuildVerticalStripTabControlTemplate(global::System.IServiceProvider provider)
             {
                 var nameScope = provider?.GetService(typeof(global::Avalonia.Controls.INameScope)) as global::Avalonia.Controls.INameScope;
                 var result = new global::Avalonia.Controls.Border();
@@ -239,7 +239,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
             /// Returns the "ButtonBorderThickness" resource, looked up once through the given
             /// provider when this value is built.
             /// </summary>
-            public static object Build_264(global::System.IServiceProvider provider)
+            public static object BuildLightTabItemOuterBorderThickness(global::System.IServiceProvider provider)
             {
                 return new global::Avalonia.Markup.Xaml.MarkupExtensions.StaticResourceExtension("ButtonBorderThickness").ProvideValue(provider);
             }
@@ -248,7 +248,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
             /// Returns the "ControlBorderRaisedBrush" resource, resolved once through the given
             /// provider.
             /// </summary>
-            public static object Build_265(global::System.IServiceProvider provider)
+            public static object BuildLightTabItemOuterBorderBrush(global::System.IServiceProvider provider)
             {
                 return new global::Avalonia.Markup.Xaml.MarkupExtensions.StaticResourceExtension("ControlBorderRaisedBrush").ProvideValue(provider);
             }
@@ -257,7 +257,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
             /// Returns the "LightTabItemInnerBorderThickness" resource, resolved once through the
             /// given provider.
             /// </summary>
-            public static object Build_266(global::System.IServiceProvider provider)
+            public static object BuildLightTabItemInnerBorderThickness(global::System.IServiceProvider provider)
             {
                 return new global::Avalonia.Markup.Xaml.MarkupExtensions.StaticResourceExtension("LightTabItemInnerBorderThickness").ProvideValue(provider);
             }
@@ -266,7 +266,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
             /// Returns the "ControlBackgroundHighBrush" resource, resolved once through the given
             /// provider.
             /// </summary>
-            public static object Build_267(global::System.IServiceProvider provider)
+            public static object BuildLightTabItemInnerBorderBrush(global::System.IServiceProvider provider)
             {
                 return new global::Avalonia.Markup.Xaml.MarkupExtensions.StaticResourceExtension("ControlBackgroundHighBrush").ProvideValue(provider);
             }

@@ -17,7 +17,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
     {
         private partial class XamlBuilders
         {
-            public static unsafe object Build_261(global::System.IServiceProvider serviceProvider)
+            public static unsafe object BuildTabControlTheme(global::System.IServiceProvider serviceProvider)
             {
                 var theme = new global::Avalonia.Styling.ControlTheme() {
                     TargetType = typeof(global::Avalonia.Controls.TabControl),
@@ -58,7 +58,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                                 new global::Avalonia.Styling.Setter() {
                                     Property = global::Avalonia.Controls.Primitives.TemplatedControl.TemplateProperty,
                                     Value = new global::Avalonia.Markup.Xaml.Templates.ControlTemplate() {
-                                        Content = global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<global::Avalonia.Controls.Control>((nint)(delegate*<global::System.IServiceProvider, object>)&Build_262, serviceProvider)
+                                        Content = global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<global::Avalonia.Controls.Control>((nint)(delegate*<global::System.IServiceProvider, object>)&BuildFramedTabControlTemplate, serviceProvider)
                                     }
                                 }
                             },
@@ -118,7 +118,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                                 new global::Avalonia.Styling.Setter() {
                                     Property = global::Avalonia.Controls.Primitives.TemplatedControl.TemplateProperty,
                                     Value = new global::Avalonia.Markup.Xaml.Templates.ControlTemplate() {
-                                        Content = global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<global::Avalonia.Controls.Control>((nint)(delegate*<global::System.IServiceProvider, object>)&Build_263, serviceProvider)
+                                        Content = global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<global::Avalonia.Controls.Control>((nint)(delegate*<global::System.IServiceProvider, object>)&BuildVerticalStripTabControlTemplate, serviceProvider)
                                     }
                                 }
                             },

@@ -15,7 +15,7 @@ internal partial class MacOsTheme : Styles
 {
     private static partial class XamlBuilders
     {
-        public static object Build_269(IServiceProvider serviceProvider)
+        public static object BuildHorizontalTabItemTemplate(IServiceProvider serviceProvider)
         {
             // The name scope can be absent. Registration is then skipped, and lookups by name such
             // as PART_ContentPresenter or FocusBorderElement find nothing.
@@ -75,7 +75,7 @@ internal partial class MacOsTheme : Styles
         /// Here the focus border itself is the root and holds the header. Its margin comes from a
         /// resource instead of fixed numbers.
         /// </summary>
-        public static object Build_270(IServiceProvider serviceProvider)
+        public static object BuildVerticalTabItemTemplate(IServiceProvider serviceProvider)
         {
             var nameScope = serviceProvider?.GetService(typeof(INameScope)) as INameScope;
 

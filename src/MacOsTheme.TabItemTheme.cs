@@ -112,7 +112,7 @@ internal partial class MacOsTheme : Styles
             Property = TemplatedControl.TemplateProperty,
             Value = new ControlTemplate()
             {
-                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlBuilders.Build_269, sp),
+                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlBuilders.BuildHorizontalTabItemTemplate, sp),
             },
         });
         Style topBottomFocusStyle = new Style();
@@ -222,7 +222,7 @@ internal partial class MacOsTheme : Styles
             Property = TemplatedControl.TemplateProperty,
             Value = new ControlTemplate()
             {
-                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlBuilders.Build_270, sp),
+                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlBuilders.BuildVerticalTabItemTemplate, sp),
             },
         });
         Style sideFocusStyle = new Style();

@@ -156,10 +156,10 @@ internal partial class MacOsTheme : Styles
         Pair("ScrollBarDisabledThumbBrush", XamlBuilders.Build_185, 32);
         Pair("CheckBoxPressedCheckedBackgroundBrush", XamlBuilders.Build_186, 33);
 
-        // TabItem borders: the light pair from MacOsTheme.g.cs, the dark one from DeferredValues.
-        Register(light, "TabItemOuterBorderThickness", XamlBuilders.Build_264);
-        Register(light, "TabItemOuterBorderBrush", XamlBuilders.Build_265);
-        Register(light, "TabItemInnerBorderBrush", XamlBuilders.Build_267);
+        // TabItem borders: the light ones from XamlBuilders, the dark ones from DeferredValues.
+        Register(light, "TabItemOuterBorderThickness", XamlBuilders.BuildLightTabItemOuterBorderThickness);
+        Register(light, "TabItemOuterBorderBrush", XamlBuilders.BuildLightTabItemOuterBorderBrush);
+        Register(light, "TabItemInnerBorderBrush", XamlBuilders.BuildLightTabItemInnerBorderBrush);
         Register(dark, "TabItemOuterBorderThickness", DeferredValues.BuildDarkTabItemOuterBorderThickness);
         Register(dark, "TabItemOuterBorderBrush", DeferredValues.BuildTransparentBrush);
         Register(dark, "TabItemInnerBorderBrush", DeferredValues.BuildControlBorderRaisedBrush);
