@@ -61,7 +61,7 @@ internal partial class MacOsTheme : Styles
             return CreateDynamicBrush(serviceProvider, "AccentForegroundColor", null);
         }
 
-        public static object CreateSecondaryStrongForegroundBrush(IServiceProvider serviceProvider)
+        public static object CreateAccentInactiveForegroundBrush(IServiceProvider serviceProvider)
         {
             // This brush uses the same colour and opacity as the strong foreground brush, but it
             // is a separate instance under its own resource.
@@ -73,12 +73,12 @@ internal partial class MacOsTheme : Styles
             return CreateDynamicBrush(serviceProvider, "ControlBackgroundHighColor", null);
         }
 
-        public static object CreateForegroundOverlayBrush(IServiceProvider serviceProvider)
+        public static object CreateRecessedBackgroundBrush(IServiceProvider serviceProvider)
         {
             return CreateDynamicBrush(serviceProvider, "ForegroundColor", 0.1);
         }
 
-        public static object CreateNearForegroundBrush(IServiceProvider serviceProvider)
+        public static object CreateToggleSwitchPillForegroundBrush(IServiceProvider serviceProvider)
         {
             return CreateDynamicBrush(serviceProvider, "ForegroundColor", 0.9);
         }

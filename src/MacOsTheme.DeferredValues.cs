@@ -131,16 +131,16 @@ internal partial class MacOsTheme : Avalonia.Styling.Styles
         public static object BuildDarkBackgroundBrush(IServiceProvider serviceProvider)
             => new SolidColorBrush { Color = Color.FromUInt32(4280361249u) };
 
-        public static object BuildSecondaryForegroundBrush(IServiceProvider serviceProvider)
+        public static object BuildForegroundMidBrush(IServiceProvider serviceProvider)
         {
-            // Same foreground colour as the tertiary brush; only the opacity differs, 0.73 here
+            // Same foreground colour as the mid-low brush; only the opacity differs, 0.73 here
             // against 0.55 there, giving two steps of fading that both track the theme.
             var brush = CreateDynamicBrush(serviceProvider, "ForegroundColor");
             brush.Opacity = 0.73;
             return brush;
         }
 
-        public static object BuildTertiaryForegroundBrush(IServiceProvider serviceProvider)
+        public static object BuildForegroundMidLowBrush(IServiceProvider serviceProvider)
         {
             var brush = CreateDynamicBrush(serviceProvider, "ForegroundColor");
             brush.Opacity = 0.55;

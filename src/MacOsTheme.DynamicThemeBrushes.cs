@@ -76,15 +76,15 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
             }
 
             /// <summary>
-            /// Currently identical to CreateAccentBrush; kept as its own factory so the alternate
+            /// Currently identical to CreateAccentBrush; kept as its own factory so the mid
             /// accent can differ without touching callers.
             /// </summary>
-            public static object CreateAlternateAccentBrush(IServiceProvider serviceProvider)
+            public static object CreateAccentMidBrush(IServiceProvider serviceProvider)
             {
                 return CreateSystemAccentBrush(serviceProvider);
             }
 
-            public static object CreateAlternateAccentForegroundBrush(IServiceProvider serviceProvider)
+            public static object CreateTreeViewItemSelectedForegroundBrush(IServiceProvider serviceProvider)
             {
                 return CreateDynamicBrush(serviceProvider, "AccentForegroundColor");
             }
@@ -94,7 +94,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                 return CreateDynamicBrush(serviceProvider, "AccentForegroundColor", 0.8);
             }
 
-            public static object CreateAlternatePopupBackgroundBrush(IServiceProvider serviceProvider)
+            public static object CreateMenuFlyoutBackgroundBrush(IServiceProvider serviceProvider)
             {
                 return CreateDynamicBrush(serviceProvider, "PopupBackgroundColor");
             }

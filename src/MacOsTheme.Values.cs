@@ -16,18 +16,18 @@ internal partial class MacOsTheme : Styles
         // variant, and a static lookup does not see the Light and Dark dictionaries.
         Register("TransparentBrush", DeferredResources.CreateTransparentBrush);
         Register("ForegroundHighBrush", DeferredResources.CreateStrongForegroundBrush);
-        Register("ForegroundMidBrush", DeferredValues.BuildSecondaryForegroundBrush);
-        Register("ForegroundMidLowBrush", DeferredValues.BuildTertiaryForegroundBrush);
+        Register("ForegroundMidBrush", DeferredValues.BuildForegroundMidBrush);
+        Register("ForegroundMidLowBrush", DeferredValues.BuildForegroundMidLowBrush);
         Register("ForegroundLowBrush", DeferredResources.CreateMutedForegroundBrush);
         Register("SimpleToggleSwitchContainerUnCheckedForeground", DeferredResources.CreateMutedForegroundBrush);
-        Register("ToggleSwitchPillForeground", DeferredResources.CreateNearForegroundBrush);
+        Register("ToggleSwitchPillForeground", DeferredResources.CreateToggleSwitchPillForegroundBrush);
         Register("SystemControlErrorTextForegroundBrush", DeferredResources.CreateErrorTextBrush);
         Register("ControlBackgroundHighBrush", DeferredResources.CreateControlBackgroundHighBrush);
-        Register("ControlBackgroundRecessedBrush", DeferredResources.CreateForegroundOverlayBrush);
+        Register("ControlBackgroundRecessedBrush", DeferredResources.CreateRecessedBackgroundBrush);
         Register("ControlBackgroundAccentRaisedBrush", DeferredResources.CreateAccentBrush);
         Register("ButtonBackgroundAccentRecessedBrush", DeferredResources.CreateAccentRecessedBackgroundBrush);
         Register("ControlForegroundAccentHighBrush", DeferredResources.CreateAccentForegroundBrush);
-        Register("ControlForegroundAccentInactiveHighBrush", DeferredResources.CreateSecondaryStrongForegroundBrush);
+        Register("ControlForegroundAccentInactiveHighBrush", DeferredResources.CreateAccentInactiveForegroundBrush);
         Register("ControlBorderRaisedBrush", DeferredResources.CreateRaisedBorderBrush);
         Register("TextBoxBorderBrush", DeferredResources.CreateRecessedBorderBrush);
         Register("ButtonBorderAccentBrush", DeferredResources.CreateBorderAccentBrush);
@@ -40,7 +40,7 @@ internal partial class MacOsTheme : Styles
         Register("ControlBorderAccentBrush", ThemeBrushes.CreateControlBorderAccentBrush);
         Register("TabControlBackgroundBrush", ThemeBrushes.CreateTabControlBackgroundBrush);
         Register("PopupBackgroundBrush", ThemeBrushes.CreatePopupBackgroundBrush);
-        Register("MenuFlyoutPresenterBackground", ThemeBrushes.CreateAlternatePopupBackgroundBrush);
+        Register("MenuFlyoutPresenterBackground", ThemeBrushes.CreateMenuFlyoutBackgroundBrush);
         Register("TextBoxBackgroundBrush", ThemeBrushes.CreateTextBoxBackgroundBrush);
         Register("TextBoxClearButtonBackgroundBrush", ThemeBrushes.CreateTextBoxClearButtonBackgroundBrush);
         Register("TextBoxSelectionHighlightBrush", ThemeBrushes.CreateFaintSystemAccentBrush);
@@ -48,8 +48,8 @@ internal partial class MacOsTheme : Styles
         Register("LayoutBackgroundHighBrush", ThemeBrushes.CreateFaintForegroundBrush);
         Register("DataGridItemBackgroundSelected", ThemeBrushes.CreateAccentBrush);
         Register("DataGridForegroundSelectedBrush", ThemeBrushes.CreateAccentForegroundBrush);
-        Register("ControlBackgroundAccentMidBrush", ThemeBrushes.CreateAlternateAccentBrush);
-        Register("TreeViewItemForegroundSelected", ThemeBrushes.CreateAlternateAccentForegroundBrush);
+        Register("ControlBackgroundAccentMidBrush", ThemeBrushes.CreateAccentMidBrush);
+        Register("TreeViewItemForegroundSelected", ThemeBrushes.CreateTreeViewItemSelectedForegroundBrush);
         Register("ScrollBarTrackBrush", ThemeBrushes.CreateScrollBarTrackBrush);
         Register("ScrollBarTrackBorderBrush", ThemeBrushes.CreateScrollBarTrackBorderBrush);
         Register("ButtonSpinnerButtonPressedBrush", ThemeBrushes.CreateButtonSpinnerButtonPressedBrush);
