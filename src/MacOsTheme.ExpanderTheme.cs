@@ -41,7 +41,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
                     // Source is a fixed resource, not the templated control, so the margin does
                     // not follow any property of the Expander.
                     binding.Source = Static("InputControlsSpaceForFocusBorder");
-                    binding.Converter = (IValueConverter)DevoConverters.ThicknessToSelectiveThicknessConverter;
+                    binding.Converter = DevoConverters.ThicknessToSelectiveThicknessConverter;
                     binding.ConverterParameter = Static(factorsKey);
                     return binding.ProvideValue(serviceProvider);
                 }

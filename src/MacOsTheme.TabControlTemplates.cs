@@ -49,16 +49,16 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                         new global::Avalonia.Data.TemplateBinding(global::Avalonia.Layout.Layoutable.HorizontalAlignmentProperty);
                     result[!global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty] =
                         new global::Avalonia.Data.TemplateBinding(global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty);
-                    global::Avalonia.Controls.DockPanel obj = new global::Avalonia.Controls.DockPanel();
-                    obj.BeginInit();
+                    var dockPanel = new global::Avalonia.Controls.DockPanel();
+                    dockPanel.BeginInit();
                     // Attached before EndInit so the child is in place while the parent's
                     // initialization is still open.
-                    result.Child = obj;
+                    result.Child = dockPanel;
                     {
-                        obj.SetValue(global::Avalonia.Visual.ClipToBoundsProperty, false, global::Avalonia.Data.BindingPriority.Template);
+                        dockPanel.SetValue(global::Avalonia.Visual.ClipToBoundsProperty, false, global::Avalonia.Data.BindingPriority.Template);
                         var tabstripPanel = new global::Avalonia.Controls.Border();
                         tabstripPanel.BeginInit();
-                        obj.Children.Add(tabstripPanel);
+                        dockPanel.Children.Add(tabstripPanel);
                         tabstripPanel.Name = "TabstripPanel";
                         nameScope?.Register("TabstripPanel", tabstripPanel);
                         tabstripPanel.SetValue(global::Avalonia.Visual.ClipToBoundsProperty, false, global::Avalonia.Data.BindingPriority.Template);
@@ -105,18 +105,18 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                             Converter = global::Daldevel.AvaloniaControls.Converters.DevoConverters.ThicknessToSelectiveThicknessConverter,
                             ConverterParameter = new global::Avalonia.Markup.Xaml.MarkupExtensions.StaticResourceExtension("TabControlSpaceForFocusFactors").ProvideValue(provider)
                         };
-                        var __control = new global::Avalonia.Controls.Presenters.ItemsPresenter();
-                        __control.BeginInit();
-                        tabstripPanel.Child = __control;
+                        var itemsPresenter = new global::Avalonia.Controls.Presenters.ItemsPresenter();
+                        itemsPresenter.BeginInit();
+                        tabstripPanel.Child = itemsPresenter;
                         // The PART_ names are the names TabControl looks up in its template, so
                         // renaming them or leaving them out breaks item hosting or the display of
                         // the selected content.
-                        __control.Name = "PART_ItemsPresenter";
-                        nameScope?.Register("PART_ItemsPresenter", __control);
-                        __control.SetValue(global::Avalonia.Visual.ClipToBoundsProperty, false, global::Avalonia.Data.BindingPriority.Template);
-                        __control[!global::Avalonia.Controls.Presenters.ItemsPresenter.ItemsPanelProperty] =
+                        itemsPresenter.Name = "PART_ItemsPresenter";
+                        nameScope?.Register("PART_ItemsPresenter", itemsPresenter);
+                        itemsPresenter.SetValue(global::Avalonia.Visual.ClipToBoundsProperty, false, global::Avalonia.Data.BindingPriority.Template);
+                        itemsPresenter[!global::Avalonia.Controls.Presenters.ItemsPresenter.ItemsPanelProperty] =
                             new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.ItemsControl.ItemsPanelProperty);
-                        __control.EndInit();
+                        itemsPresenter.EndInit();
                         tabstripPanel.EndInit();
                     }
                     {
@@ -124,7 +124,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                         // LastChildFill left as is, fills the space the strip does not take.
                         var contentHost = new global::Avalonia.Controls.Presenters.ContentPresenter();
                         contentHost.BeginInit();
-                        obj.Children.Add(contentHost);
+                        dockPanel.Children.Add(contentHost);
                         contentHost.Name = "PART_SelectedContentHost";
                         nameScope?.Register("PART_SelectedContentHost", contentHost);
                         contentHost[!global::Avalonia.Controls.Presenters.ContentPresenter.BorderBrushProperty] =
@@ -149,7 +149,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                             new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TabControl.SelectedContentTemplateProperty);
                         contentHost.EndInit();
                     }
-                    obj.EndInit();
+                    dockPanel.EndInit();
                 }
                 result.EndInit();
                 return result;
@@ -181,14 +181,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                         new global::Avalonia.Data.TemplateBinding(global::Avalonia.Layout.Layoutable.HorizontalAlignmentProperty);
                     result[!global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty] =
                         new global::Avalonia.Data.TemplateBinding(global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty);
-                    global::Avalonia.Controls.DockPanel obj = new global::Avalonia.Controls.DockPanel();
-                    obj.BeginInit();
-                    result.Child = obj;
+                    var dockPanel = new global::Avalonia.Controls.DockPanel();
+                    dockPanel.BeginInit();
+                    result.Child = dockPanel;
                     {
-                        obj.SetValue(global::Avalonia.Visual.ClipToBoundsProperty, false, global::Avalonia.Data.BindingPriority.Template);
+                        dockPanel.SetValue(global::Avalonia.Visual.ClipToBoundsProperty, false, global::Avalonia.Data.BindingPriority.Template);
                         var tabstripPanel = new global::Avalonia.Controls.Border();
                         tabstripPanel.BeginInit();
-                        obj.Children.Add(tabstripPanel);
+                        dockPanel.Children.Add(tabstripPanel);
                         tabstripPanel.Name = "TabstripPanel";
                         nameScope?.Register("TabstripPanel", tabstripPanel);
                         tabstripPanel.SetValue(global::Avalonia.Visual.ClipToBoundsProperty, false, global::Avalonia.Data.BindingPriority.Template);
@@ -199,37 +199,37 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal;
                         // Padding of 5 on the left and right and 10 on the top and bottom sets the
                         // vertical strip's items in from its background.
                         tabstripPanel.SetValue(global::Avalonia.Controls.Decorator.PaddingProperty, new global::Avalonia.Thickness(5, 10, 5, 10), global::Avalonia.Data.BindingPriority.Template);
-                        var __control = new global::Avalonia.Controls.Presenters.ItemsPresenter();
-                        __control.BeginInit();
-                        tabstripPanel.Child = __control;
-                        __control.Name = "PART_ItemsPresenter";
-                        nameScope?.Register("PART_ItemsPresenter", __control);
-                        __control.SetValue(global::Avalonia.Visual.ClipToBoundsProperty, false, global::Avalonia.Data.BindingPriority.Template);
-                        __control[!global::Avalonia.Controls.Presenters.ItemsPresenter.ItemsPanelProperty] =
+                        var itemsPresenter = new global::Avalonia.Controls.Presenters.ItemsPresenter();
+                        itemsPresenter.BeginInit();
+                        tabstripPanel.Child = itemsPresenter;
+                        itemsPresenter.Name = "PART_ItemsPresenter";
+                        nameScope?.Register("PART_ItemsPresenter", itemsPresenter);
+                        itemsPresenter.SetValue(global::Avalonia.Visual.ClipToBoundsProperty, false, global::Avalonia.Data.BindingPriority.Template);
+                        itemsPresenter[!global::Avalonia.Controls.Presenters.ItemsPresenter.ItemsPanelProperty] =
                             new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.ItemsControl.ItemsPanelProperty);
-                        __control.EndInit();
+                        itemsPresenter.EndInit();
                         tabstripPanel.EndInit();
 
                         // Unlike the framed template, this presenter gets no border from the
                         // control; the border brush, thickness and corner radius sit on the root
                         // element instead.
-                        var __control1 = new global::Avalonia.Controls.Presenters.ContentPresenter();
-                        __control1.BeginInit();
-                        obj.Children.Add(__control1);
-                        __control1.Name = "PART_SelectedContentHost";
-                        nameScope?.Register("PART_SelectedContentHost", __control1);
-                        __control1[!global::Avalonia.Layout.Layoutable.MarginProperty] =
+                        var contentHost = new global::Avalonia.Controls.Presenters.ContentPresenter();
+                        contentHost.BeginInit();
+                        dockPanel.Children.Add(contentHost);
+                        contentHost.Name = "PART_SelectedContentHost";
+                        nameScope?.Register("PART_SelectedContentHost", contentHost);
+                        contentHost[!global::Avalonia.Layout.Layoutable.MarginProperty] =
                             new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.Primitives.TemplatedControl.PaddingProperty);
-                        __control1[!global::Avalonia.Controls.Presenters.ContentPresenter.HorizontalContentAlignmentProperty] =
+                        contentHost[!global::Avalonia.Controls.Presenters.ContentPresenter.HorizontalContentAlignmentProperty] =
                             new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TabControl.HorizontalContentAlignmentProperty);
-                        __control1[!global::Avalonia.Controls.Presenters.ContentPresenter.VerticalContentAlignmentProperty] =
+                        contentHost[!global::Avalonia.Controls.Presenters.ContentPresenter.VerticalContentAlignmentProperty] =
                             new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TabControl.VerticalContentAlignmentProperty);
-                        __control1[!global::Avalonia.Controls.Presenters.ContentPresenter.ContentProperty] = new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TabControl.SelectedContentProperty);
-                        __control1[!global::Avalonia.Controls.Presenters.ContentPresenter.ContentTemplateProperty] =
+                        contentHost[!global::Avalonia.Controls.Presenters.ContentPresenter.ContentProperty] = new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TabControl.SelectedContentProperty);
+                        contentHost[!global::Avalonia.Controls.Presenters.ContentPresenter.ContentTemplateProperty] =
                             new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TabControl.SelectedContentTemplateProperty);
-                        __control1.EndInit();
+                        contentHost.EndInit();
                     }
-                    obj.EndInit();
+                    dockPanel.EndInit();
                 }
                 result.EndInit();
                 return result;
