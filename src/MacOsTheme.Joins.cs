@@ -60,7 +60,7 @@ internal partial class MacOsTheme : Styles
 
         public static object BuildPopUpToggleButtonTemplate(IServiceProvider serviceProvider) => BuildComboBoxChevrons(CreateContext(serviceProvider));
 
-        public static object Build_230(IServiceProvider serviceProvider) => BuildExpanderTemplate(CreateContext(serviceProvider).AvaloniaNameScope);
+        public static object BuildExpanderTemplateContent(IServiceProvider serviceProvider) => BuildExpanderTemplate(CreateContext(serviceProvider).AvaloniaNameScope);
 
         public static object BuildMenuFlyoutPresenterTemplate(IServiceProvider serviceProvider)
         {
