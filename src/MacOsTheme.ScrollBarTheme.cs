@@ -20,7 +20,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal
 
             // Both templates must supply the Root panel, TrackBorder, and VerticalRoot or
             // HorizontalRoot borders, or the selectors below match nothing. The horizontal one is
-            // the ScrollBar:horizontal style of MacOsTheme.2.axaml.
+            // the ScrollBar:horizontal style of DaldevelMacOsThemeGlobalStyles.axaml.
             Style vertical = new Style(x => x.Nesting().Class(":vertical"));
             vertical.Setters.Add(new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<ScrollBar>(BuildVerticalScrollBarTemplate)));
             theme.Children.Add(vertical);
