@@ -9,7 +9,7 @@ using Avalonia.Styling;
 namespace Daldevel.AvaloniaTheme.MacOS.Internal;
 
 /// <summary>
-/// Joins the template builders to the names their callers use. A Build_N body is run with the
+/// The template builders under the names their callers use. A XamlBuilders method is run with the
 /// template's name scope and the application's resources (this theme's and Fluent's) as parents.
 /// </summary>
 internal partial class MacOsTheme : Styles
