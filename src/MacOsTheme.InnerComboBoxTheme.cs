@@ -6,14 +6,13 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
     internal partial class MacOsTheme : global::Avalonia.Styling.Styles {
         private partial class XamlBuilders {
             
-            public static unsafe object BuildInnerComboBoxTheme(global::System.IServiceProvider @as) {
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context = CreateContext(@as);
-                global::Avalonia.Styling.ControlTheme @__that = new global::Avalonia.Styling.ControlTheme();
-                global::Avalonia.Styling.ControlTheme @__parent = @__that;
-                @context.PushParent(@__parent);
-                @__parent.TargetType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox.InnerComboBox);
-                global::Avalonia.Styling.ControlTheme obj = @__parent;
-                @__parent.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.Control.FocusAdornerProperty, Value = null});
+            public static unsafe object BuildInnerComboBoxTheme(global::System.IServiceProvider serviceProvider) {
+                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context = CreateContext(serviceProvider);
+                global::Avalonia.Styling.ControlTheme theme = new global::Avalonia.Styling.ControlTheme();
+                @context.PushParent(theme);
+                theme.TargetType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox.InnerComboBox);
+                global::Avalonia.Styling.ControlTheme obj = theme;
+                theme.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.Control.FocusAdornerProperty, Value = null});
                 obj.Add(new global::Avalonia.Styling.Setter{Property = global::Avalonia.Controls.ComboBox.MaxDropDownHeightProperty, Value = 504.0});
                 global::Avalonia.Styling.Setter setter = new global::Avalonia.Styling.Setter();
                 global::Avalonia.Styling.Setter node = setter;
@@ -27,16 +26,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Markup.Xaml.MarkupExtensions.ReflectionBindingExtension node4 = node2;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension relativeSourceExtension = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.FindAncestor);
                 relativeSourceExtension.AncestorType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox);
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context2 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.RelativeSourceProperty();
-                global::Avalonia.Data.RelativeSource value = relativeSourceExtension.ProvideValue(@context2);
+                global::Avalonia.Data.RelativeSource value = relativeSourceExtension.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 node4.RelativeSource = value;
                 node3.Mode = global::Avalonia.Data.BindingMode.OneWay;
                 @context.PopParent();
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context3 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                global::Avalonia.Data.Binding value2 = reflectionBindingExtension.ProvideValue(@context3);
+                global::Avalonia.Data.Binding value2 = reflectionBindingExtension.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 obj3.Value = value2;
                 @context.PopParent();
@@ -53,16 +50,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Markup.Xaml.MarkupExtensions.ReflectionBindingExtension node6 = node2;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension relativeSourceExtension2 = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.FindAncestor);
                 relativeSourceExtension2.AncestorType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox);
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context4 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.RelativeSourceProperty();
-                global::Avalonia.Data.RelativeSource value3 = relativeSourceExtension2.ProvideValue(@context4);
+                global::Avalonia.Data.RelativeSource value3 = relativeSourceExtension2.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 node6.RelativeSource = value3;
                 node5.Mode = global::Avalonia.Data.BindingMode.OneWay;
                 @context.PopParent();
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context5 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                global::Avalonia.Data.Binding value4 = reflectionBindingExtension2.ProvideValue(@context5);
+                global::Avalonia.Data.Binding value4 = reflectionBindingExtension2.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 obj5.Value = value4;
                 @context.PopParent();
@@ -79,16 +74,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Markup.Xaml.MarkupExtensions.ReflectionBindingExtension node8 = node2;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension relativeSourceExtension3 = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.FindAncestor);
                 relativeSourceExtension3.AncestorType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox);
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context6 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.RelativeSourceProperty();
-                global::Avalonia.Data.RelativeSource value5 = relativeSourceExtension3.ProvideValue(@context6);
+                global::Avalonia.Data.RelativeSource value5 = relativeSourceExtension3.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 node8.RelativeSource = value5;
                 node7.Mode = global::Avalonia.Data.BindingMode.OneWay;
                 @context.PopParent();
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context7 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                global::Avalonia.Data.Binding value6 = reflectionBindingExtension3.ProvideValue(@context7);
+                global::Avalonia.Data.Binding value6 = reflectionBindingExtension3.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 obj4.Value = value6;
                 @context.PopParent();
@@ -105,16 +98,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Markup.Xaml.MarkupExtensions.ReflectionBindingExtension node10 = node2;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension relativeSourceExtension4 = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.FindAncestor);
                 relativeSourceExtension4.AncestorType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox);
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context8 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.RelativeSourceProperty();
-                global::Avalonia.Data.RelativeSource value7 = relativeSourceExtension4.ProvideValue(@context8);
+                global::Avalonia.Data.RelativeSource value7 = relativeSourceExtension4.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 node10.RelativeSource = value7;
                 node9.Mode = global::Avalonia.Data.BindingMode.OneWay;
                 @context.PopParent();
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context9 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                global::Avalonia.Data.Binding value8 = reflectionBindingExtension4.ProvideValue(@context9);
+                global::Avalonia.Data.Binding value8 = reflectionBindingExtension4.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 setter5.Value = value8;
                 @context.PopParent();
@@ -131,16 +122,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Markup.Xaml.MarkupExtensions.ReflectionBindingExtension node12 = node2;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension relativeSourceExtension5 = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.FindAncestor);
                 relativeSourceExtension5.AncestorType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox);
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context10 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.RelativeSourceProperty();
-                global::Avalonia.Data.RelativeSource value9 = relativeSourceExtension5.ProvideValue(@context10);
+                global::Avalonia.Data.RelativeSource value9 = relativeSourceExtension5.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 node12.RelativeSource = value9;
                 node11.Mode = global::Avalonia.Data.BindingMode.OneWay;
                 @context.PopParent();
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context11 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                global::Avalonia.Data.Binding value10 = reflectionBindingExtension5.ProvideValue(@context11);
+                global::Avalonia.Data.Binding value10 = reflectionBindingExtension5.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 minHeightSetter.Value = value10;
                 @context.PopParent();
@@ -157,16 +146,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Markup.Xaml.MarkupExtensions.ReflectionBindingExtension node14 = node2;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension relativeSourceExtension6 = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.FindAncestor);
                 relativeSourceExtension6.AncestorType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox);
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context12 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.RelativeSourceProperty();
-                global::Avalonia.Data.RelativeSource value11 = relativeSourceExtension6.ProvideValue(@context12);
+                global::Avalonia.Data.RelativeSource value11 = relativeSourceExtension6.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 node14.RelativeSource = value11;
                 node13.Mode = global::Avalonia.Data.BindingMode.OneWay;
                 @context.PopParent();
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context13 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                global::Avalonia.Data.Binding value12 = reflectionBindingExtension6.ProvideValue(@context13);
+                global::Avalonia.Data.Binding value12 = reflectionBindingExtension6.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 setter8.Value = value12;
                 @context.PopParent();
@@ -183,16 +170,14 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 global::Avalonia.Markup.Xaml.MarkupExtensions.ReflectionBindingExtension node16 = node2;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension relativeSourceExtension7 = new global::Avalonia.Markup.Xaml.MarkupExtensions.RelativeSourceExtension(global::Avalonia.Data.RelativeSourceMode.FindAncestor);
                 relativeSourceExtension7.AncestorType = typeof(global::Daldevel.AvaloniaControls.Controls.EditableComboBox);
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context14 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.RelativeSourceProperty();
-                global::Avalonia.Data.RelativeSource value13 = relativeSourceExtension7.ProvideValue(@context14);
+                global::Avalonia.Data.RelativeSource value13 = relativeSourceExtension7.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 node16.RelativeSource = value13;
                 node15.Mode = global::Avalonia.Data.BindingMode.OneWay;
                 @context.PopParent();
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context15 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                global::Avalonia.Data.Binding value14 = reflectionBindingExtension7.ProvideValue(@context15);
+                global::Avalonia.Data.Binding value14 = reflectionBindingExtension7.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 obj9.Value = value14;
                 @context.PopParent();
@@ -209,9 +194,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 node.Property = global::Avalonia.Controls.ComboBox.PlaceholderForegroundProperty;
                 global::Avalonia.Styling.Setter setter11 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("ComboBoxPlaceHolderForeground");
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context16 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                global::Avalonia.Data.IBinding value15 = dynamicResourceExtension.ProvideValue(@context16);
+                global::Avalonia.Data.IBinding value15 = dynamicResourceExtension.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 setter11.Value = value15;
                 @context.PopParent();
@@ -242,9 +226,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 node.Property = global::Avalonia.Controls.Border.BackgroundProperty;
                 global::Avalonia.Styling.Setter obj15 = node;
                 global::Daldevel.AvaloniaControls.MarkupExtensions.WindowActiveResourceTogglerExtension windowActiveResourceTogglerExtension = new global::Daldevel.AvaloniaControls.MarkupExtensions.WindowActiveResourceTogglerExtension("ControlBackgroundAccentRaisedBrush", "ControlBackgroundHighBrush");
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context17 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                object value16 = windowActiveResourceTogglerExtension.ProvideValue(@context17);
+                object value16 = windowActiveResourceTogglerExtension.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 obj15.Value = value16;
                 @context.PopParent();
@@ -256,9 +239,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 node.Property = global::Avalonia.Controls.Border.BorderBrushProperty;
                 global::Avalonia.Styling.Setter setter15 = node;
                 global::Daldevel.AvaloniaControls.MarkupExtensions.WindowActiveResourceTogglerExtension windowActiveResourceTogglerExtension2 = new global::Daldevel.AvaloniaControls.MarkupExtensions.WindowActiveResourceTogglerExtension("ControlBorderAccentBrush", "ControlBorderBrush");
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context18 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                object value17 = windowActiveResourceTogglerExtension2.ProvideValue(@context18);
+                object value17 = windowActiveResourceTogglerExtension2.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 setter15.Value = value17;
                 @context.PopParent();
@@ -269,9 +251,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 node.Property = global::Avalonia.Controls.Border.BorderThicknessProperty;
                 global::Avalonia.Styling.Setter setter17 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension2 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("ControlBorderThickness");
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context19 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                global::Avalonia.Data.IBinding value18 = dynamicResourceExtension2.ProvideValue(@context19);
+                global::Avalonia.Data.IBinding value18 = dynamicResourceExtension2.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 setter17.Value = value18;
                 @context.PopParent();
@@ -289,9 +270,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 node.Property = global::Avalonia.Controls.Border.BorderBrushProperty;
                 global::Avalonia.Styling.Setter obj20 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension3 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("SystemControlErrorTextForegroundBrush");
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context20 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                global::Avalonia.Data.IBinding value19 = dynamicResourceExtension3.ProvideValue(@context20);
+                global::Avalonia.Data.IBinding value19 = dynamicResourceExtension3.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 obj20.Value = value19;
                 @context.PopParent();
@@ -315,9 +295,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 node.Property = global::Avalonia.Controls.Border.BorderBrushProperty;
                 global::Avalonia.Styling.Setter obj25 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension4 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("FocusBorderBrush");
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context21 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                global::Avalonia.Data.IBinding value20 = dynamicResourceExtension4.ProvideValue(@context21);
+                global::Avalonia.Data.IBinding value20 = dynamicResourceExtension4.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 obj25.Value = value20;
                 @context.PopParent();
@@ -329,9 +308,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 node.Property = global::Avalonia.Controls.Border.BorderThicknessProperty;
                 global::Avalonia.Styling.Setter setter21 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.StaticResourceExtension staticResourceExtension = new global::Avalonia.Markup.Xaml.MarkupExtensions.StaticResourceExtension("FocusBorderThickness");
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context22 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                object value21 = staticResourceExtension.ProvideValue(@context22);
+                object value21 = staticResourceExtension.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 setter21.Value = value21;
                 @context.PopParent();
@@ -358,9 +336,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 node.Property = global::Avalonia.Controls.Border.BorderBrushProperty;
                 global::Avalonia.Styling.Setter obj31 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension5 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("FocusBorderBrush");
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context23 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                global::Avalonia.Data.IBinding value22 = dynamicResourceExtension5.ProvideValue(@context23);
+                global::Avalonia.Data.IBinding value22 = dynamicResourceExtension5.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 obj31.Value = value22;
                 @context.PopParent();
@@ -372,9 +349,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 node.Property = global::Avalonia.Controls.Border.BorderThicknessProperty;
                 global::Avalonia.Styling.Setter setter24 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.StaticResourceExtension staticResourceExtension2 = new global::Avalonia.Markup.Xaml.MarkupExtensions.StaticResourceExtension("FocusBorderThickness");
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context24 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                object value23 = staticResourceExtension2.ProvideValue(@context24);
+                object value23 = staticResourceExtension2.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 setter24.Value = value23;
                 @context.PopParent();
@@ -420,9 +396,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 node.Property = global::Avalonia.Controls.Border.BackgroundProperty;
                 global::Avalonia.Styling.Setter obj42 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension6 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("ComboBoxBackgroundDisabled");
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context25 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                global::Avalonia.Data.IBinding value24 = dynamicResourceExtension6.ProvideValue(@context25);
+                global::Avalonia.Data.IBinding value24 = dynamicResourceExtension6.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 obj42.Value = value24;
                 @context.PopParent();
@@ -433,9 +408,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 node.Property = global::Avalonia.Controls.Border.BorderBrushProperty;
                 global::Avalonia.Styling.Setter obj43 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension7 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("ComboBoxBorderBrushDisabled");
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context26 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                global::Avalonia.Data.IBinding value25 = dynamicResourceExtension7.ProvideValue(@context26);
+                global::Avalonia.Data.IBinding value25 = dynamicResourceExtension7.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 obj43.Value = value25;
                 @context.PopParent();
@@ -454,9 +428,8 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 node.Property = global::Avalonia.Controls.Primitives.TemplatedControl.ForegroundProperty;
                 global::Avalonia.Styling.Setter obj46 = node;
                 global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension8 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("ComboBoxDropDownGlyphForegroundDisabled");
-                global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Daldevel.AvaloniaTheme.MacOS.Internal.MacOsTheme> @context27 = @context;
                 @context.ProvideTargetProperty = global::CompiledAvaloniaXaml.XamlIlHelpers.SetterValueProperty();
-                global::Avalonia.Data.IBinding value26 = dynamicResourceExtension8.ProvideValue(@context27);
+                global::Avalonia.Data.IBinding value26 = dynamicResourceExtension8.ProvideValue(@context);
                 @context.ProvideTargetProperty = null;
                 obj46.Value = value26;
                 @context.PopParent();
@@ -474,7 +447,7 @@ namespace Daldevel.AvaloniaTheme.MacOS.Internal {
                 @context.PopParent();
                 obj.Add(style9);
                 @context.PopParent();
-                return @__that;
+                return theme;
             }
         }
     }
